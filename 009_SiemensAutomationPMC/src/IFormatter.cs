@@ -1,0 +1,32 @@
+using Siemens.Automation.PMC.Core;
+using Siemens.Automation.PMC.Core.Project;
+using Siemens.Automation.PMC.Core.Storage;
+
+namespace Siemens.Automation.PMC
+{
+    /// <summary>
+    /// Result of checking a parameter value; only Success means the value is usable.
+    /// </summary>
+    public enum PropertyValueValidationStatus
+    {
+        OutOfRange,
+        InvalidValue,
+        LengthExceeded,
+        Success
+    }
+
+    /// <summary>
+    /// Formats parameter values for display and storage and checks user input.
+    /// </summary>
+    public interface IFormatter
+    {
+        string FormatProjectParameters();
+        string FormatDeviceParamters(string deviceValue);
+        string GetValueForStorage(string rawValue, string formattedValue);
+        /// <summary>
+        /// outValue holds the checked value; callers read it only on Success.
+        /// </summary>
+        PropertyValueValidationStatus TryGetValidParameterValue(string value, out string outValue);
+        string AutoCorrectValue(string value);
+    }
+}

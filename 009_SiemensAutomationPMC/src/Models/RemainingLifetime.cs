@@ -1,0 +1,13 @@
+namespace Siemens.Automation.PMC.Models
+{
+    /// <summary>
+    /// Ranges of remaining lifetime; DataNotAvailable is used when no value can be given.
+    /// </summary>
+    public enum RemainingLifetime
+    {
+        MoreThan3Years,
+        LessThan3MoreThan1Year,
+        LessThan1Year,
+        DataNotAvailable
+    }
+}

@@ -1,0 +1,9 @@
+namespace Siemens.Automation.PMC.Core.Archive
+{
+	public enum ArchiveValueType
+	{
+		Undefined,
+		AbsoluteValue,
+		AverageValue
+	}
+}

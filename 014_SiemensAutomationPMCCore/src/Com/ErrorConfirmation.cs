@@ -1,0 +1,9 @@
+namespace Siemens.Automation.PMC.Core.Com
+{
+	public enum ErrorConfirmation
+	{
+		None,
+		Cancel,
+		Retry
+	}
+}

@@ -1,0 +1,28 @@
+namespace Siemens.Automation.PMC.Core.Com
+{
+	public enum EventCategory
+	{
+		[DisplayNameResource(typeof(Resource), "Undefined")]
+		Undefined,
+
+		/// <summary>
+		///     A system event, focused to the systems health and procedure of operation. If this event occurs, if may be a hint,
+		///     that the system is no longer capable of serving same or all functions.
+		/// </summary>
+		[DisplayNameResource(typeof(Resource), "System")]
+		System,
+
+		/// <summary>
+		///     An operation event is something that should be watched in terms of reach limit or to follow all of the systems
+		///     events as okay.
+		/// </summary>
+		[DisplayNameResource(typeof(Resource), "Operation")]
+		Operation,
+
+		/// <summary>
+		/// An (user) event, wich has be triggered by acting, request something.
+		/// </summary>
+		[DisplayNameResource(typeof(Resource), "ManualOperation")]
+		ManualOperation
+	}
+}

@@ -1,0 +1,14 @@
+namespace Siemens.Automation.PMC.Core.Com
+{
+	public enum EventSeverity
+	{
+		[DisplayNameResource(typeof(Resource), "Information")]
+		Information,
+
+		[DisplayNameResource(typeof(Resource), "Warning")]
+		Warning,
+
+		[DisplayNameResource(typeof(Resource), "Alarm")]
+		Alarm
+	}
+}

@@ -1,0 +1,13 @@
+namespace Siemens.Automation.PMC.Core.Com {
+  public enum ModuleType {
+    /// <summary>
+    /// None is 0, so an unset value reads as None.
+    /// </summary>
+    None,
+    RS485,
+    Profibus,
+    Dido,
+    Profinet,
+    NConductor
+  }
+}

@@ -1,0 +1,6 @@
+namespace Siemens.Automation.PMC.Core.Com {
+  public enum MonitoringPollingRate {
+    Quick,
+    Slow
+  }
+}

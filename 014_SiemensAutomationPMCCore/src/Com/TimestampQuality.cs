@@ -1,0 +1,11 @@
+namespace Siemens.Automation.PMC.Core.Com {
+  public enum TimestampQuality {
+    Valid = 0,
+    Inaccurate = 1,
+    Supplement = 2,
+    /// <summary>
+    /// 3 is Inaccurate (1) and Supplement (2) combined.
+    /// </summary>
+    InaccurateSupplement = 3
+  }
+}

@@ -1,0 +1,8 @@
+namespace Siemens.Automation.PMC.Core
+{
+	public enum Endianess
+	{
+		LittleEndian,
+		BigEndian
+	}
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Siemens.Automation.PMC.Core
+{
+	[Flags]
+	public enum FeedbackChoice
+	{
+		Undefined = 0,
+		Yes = 1,
+		No = 2
+	}
+}

@@ -1,0 +1,7 @@
+namespace Siemens.Automation.PMC.Core
+{
+	public interface ICancelable
+	{
+		bool IsCanceled { get; }
+	}
+}

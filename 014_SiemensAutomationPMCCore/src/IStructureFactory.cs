@@ -1,0 +1,7 @@
+namespace Siemens.Automation.PMC.Core
+{
+	public interface IStructureFactory
+	{
+		T Get<T>() where T : class;
+	}
+}

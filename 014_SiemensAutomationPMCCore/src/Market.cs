@@ -1,0 +1,11 @@
+namespace Siemens.Automation.PMC.Core
+{
+	/// <summary>
+	///     Market support configuration
+	/// </summary>
+	public enum Market
+	{
+		IEC = 0,
+		UL = 1
+	}
+}

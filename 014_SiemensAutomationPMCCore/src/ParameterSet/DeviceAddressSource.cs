@@ -1,0 +1,13 @@
+using System.Xml.Serialization;
+using Newtonsoft.Json;
+using Siemens.Automation.PMC.Core.Project.Serialized;
+
+namespace Siemens.Automation.PMC.Core.ParameterSet {
+  /// <summary>
+  /// Whether the address is taken from the device itself or from its gateway device.
+  /// </summary>
+  public enum DeviceAddressSource {
+    CurrentDevice,
+    GatewayDevice,
+  }
+}

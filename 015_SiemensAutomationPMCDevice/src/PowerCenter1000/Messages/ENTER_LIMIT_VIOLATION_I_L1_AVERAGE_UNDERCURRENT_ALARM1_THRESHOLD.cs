@@ -1,0 +1,90 @@
+using System;
+using System.Collections.Generic;
+using System.Threading.Tasks;
+using Siemens.Automation.PMC.Core.Com;
+using Siemens.Automation.PMC.Core.Project;
+using Siemens.Automation.PMC.Device.AfddEm;
+using Siemens.Automation.PMC.Core.ParameterSet;
+
+namespace Siemens.Automation.PMC.Device.PowerCenter1000.Messages
+{
+    /// <summary>
+    /// Log message raised when the L1 average current enters undercurrent alarm 1. The threshold
+    /// here is a lower limit, but the payload layout is the same as for the overcurrent messages.
+    /// </summary>
+    public class ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD : Event
+    {
+        internal override EventCategory Category
+        {
+            get { return EventCategory.Error; }
+        }
+
+        internal override EventId Id
+        {
+            get { return EventIds.ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD; }
+        }
+
+        internal override string Mnemonic
+        {
+            get { return "ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD"; }
+        }
+
+        /// <summary>
+        /// The layout is a 4-byte current, a 2-byte period, a 4-byte threshold and a 4-byte
+        /// hysteresis, 14 bytes in all.
+        /// </summary>
+        internal override int[] GetSizesOfParameter()
+        {
+            return new[]
+            {
+                sizeof(Single), //Current
+                sizeof(UInt16), //Average Period
+                sizeof(Single), //Threshold
+                sizeof(Single), //Hysteresis
+            };
+        }
+
+        internal override Task<String> GetTextAsync(MessageLogEntryTextParameter parameter)
+        {
+            return Task.FromResult(GetResource("Event_ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD", parameter.Culture));
+        }
+
+        internal override async Task<IReadOnlyCollection<IMessageLogEntryDetail>> GetDetailsAsync(MessageLogEntryTextParameter parameter)
+        {
+            // The expected size is 3 * 4 + 2 = 14 bytes. A mismatched payload falls back to the
+            // base class details.
+            if (parameter.Entry.EscortValues.GetSize() != sizeof(Int32) * 3 + sizeof(UInt16))
+            {
+                return await base.GetDetailsAsync(parameter).ConfigureAwait(false);
+            }
+
+            var parameterSet = await AfddEm.AfddEm.TypeId.GetParameterSetAsync().ConfigureAwait(false);
+            // All details are grouped under the localized "EnterParameters" heading.
+            var value = GetResource("EnterParameters", parameter.Culture);
+
+            var current = parameter.Entry.EscortValues[0].ToFloat();
+            // The period is stored in 2 bytes and read as ushort.
+            var averageTime = parameter.Entry.EscortValues[1].ToUShort();
+            var threshold = parameter.Entry.EscortValues[2].ToFloat();
+            var hystersis = parameter.Entry.EscortValues[3].ToFloat();
+
+            var details = new List<IMessageLogEntryDetail>();
+            var tempAverage = parameterSet.ChannelTree.Get("I_L1_AVERAGE");
+            // The current is shown with two decimals, so 0.5 appears as "0.50".
+            details.Add(new MessageLogEntryDetail(tempAverage.GetText(parameter.Culture), current.ToString("0.00"), value));
+
+            var confTempAveragePeriod = parameterSet.PropertyTree.Get("CONF_I_L1_AVERAGE_PERIOD");
+            details.Add(new MessageLogEntryDetail(confTempAveragePeriod.GetText(parameter.Culture), averageTime, value));
+
+            // The limits come from the UNDERCURRENT_ALARM1 keys, which belong to this event's
+            // alarm level.
+            var confTempThreshold = parameterSet.PropertyTree.Get("CONF_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD");
+            details.Add(new MessageLogEntryDetail(confTempThreshold.GetText(parameter.Culture), threshold.ToString("0.00"), value));
+
+            var confTempHysteresis = parameterSet.PropertyTree.Get("CONF_I_L1_AVERAGE_UNDERCURRENT_ALARM1_HYSTERESIS");
+            details.Add(new MessageLogEntryDetail(confTempHysteresis.GetText(parameter.Culture), hystersis.ToString("0.00"), value));
+
+            return details;
+        }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Siemens.Automation.PMC.Device.Breaker
+{
+	/// <summary>
+	/// Two-bit switching state; Tripped is separate from Off.
+	/// </summary>
+	public enum StateOfCircuitBreaker : byte
+	{
+		Init = 0b00,
+		Off = 0b01,
+		On = 0b10,
+		Tripped = 0b11
+	}
+}

@@ -1,0 +1,25 @@
+#region Using
+
+using Siemens.Automation.PMC.Core.Com;
+using Siemens.Automation.PMC.Core.ParameterSet;
+using Siemens.Automation.PMC.Core.Project;
+using System.Threading.Tasks;
+
+#endregion
+
+namespace Siemens.Automation.PMC.Device.Sentron3WL
+{
+    /// <summary>
+    /// Computes the import (normal) active energy for tariff 1 from the kWh and MWh readings that
+    /// EnergyBase combines.
+    /// </summary>
+    [ComputedDataPoint("ActiveEnergyImportTariff1")]
+    public class ActiveEnergyImportTariff1Computed : EnergyBase, IComputedDataPointAction
+    {
+        Task IComputedDataPointAction.ExecuteAsync(IDevice device, IComputedDataPoint computedDataPoint, IDataPointValuesEditable values)
+        {
+            AddValue(computedDataPoint, "Energy/Wh/Normal/kWh", "Energy/Wh/Normal/MWh", values);
+            return Task.CompletedTask;
+        }
+    }
+}

@@ -1,0 +1,26 @@
+using System.Threading.Tasks;
+using Siemens.Automation.PMC.Core.Com;
+
+namespace Siemens.Automation.PMC.Device.Sentron3VA.Messages
+{
+    /// <summary>
+    /// Alert logged when communication power fails. It has no parameters, so it always shows the
+    /// same text.
+    /// </summary>
+    public class BreakdownCommunicationPower : Event
+    {
+        internal override EventCategory Category => EventCategory.Alert;
+        internal override EventId       Id       => EventIds.BreakdownCommunicationPower;
+        internal override string        Mnemonic => "BREAKDOWN_COMMUNICATION_POWER";
+
+        internal override int[] GetSizesOfParameter()
+        {
+            return new int[0];
+        }
+
+        internal override Task<string> GetTextAsync(MessageLogEntryTextParameter parameter)
+        {
+            return Task.FromResult(GetResource("EventBreakdownCommunicationPower", parameter.Culture));
+        }
+    }
+}

@@ -1,0 +1,40 @@
+using Siemens.Automation.PMC.Core.Com;
+using System.Threading.Tasks;
+
+namespace Siemens.Automation.PMC.Device.Sentron3VA.Messages
+{
+    public class LimitViolationLowerThreshold : LimitEvent
+    {
+        internal override EventCategory Category { get { return EventCategory.AlarmError; } }
+        internal override EventId Id { get { return EventIds.LimitViolationLowerThreshold; } }
+        internal override string Mnemonic { get { return "LIMIT_VIOLATION_LOWER_THRESHOLD"; } }
+
+        internal override int[] GetSizesOfParameter()
+        {
+            return new int[] { 4, 4, 4, 4, 4, 4 };
+        }
+
+        internal async override Task<string> GetTextAsync(MessageLogEntryTextParameter parameter)
+        {
+            // parameter.Entry.EscortValues[0] Value // measured
+            // parameter.Entry.EscortValues[1] Limit // Hysteresis
+            // parameter.Entry.EscortValues[2] Limit // Pickup Delay [ms]
+            // parameter.Entry.EscortValues[3] Limit // Source
+            // parameter.Entry.EscortValues[4] Limit // Value
+            // parameter.Entry.EscortValues[5] Limit // Limit Number
+
+            var limitNumber   = parameter.Entry.EscortValues[5].ToUInt();
+            // Escort value 3 is the source id. The resolved channel supplies both the display name
+            // and how the measured value is formatted.
+            var channel       = await parameter.Resolver.GetChannelBySourceIdAsync((int) parameter.Entry.EscortValues[3].ToUInt()).ConfigureAwait(false);
+            var sourceName    = parameter.GetText(channel);
+            // The raw measured float is handed to the channel for formatting, so units and scaling
+            // follow the source channel.
+            var actualValue   = parameter.GetChannelValue(channel, parameter.Entry.EscortValues[0].ToFloat());
+            // The resource text takes three placeholders in this order: limit number, source name,
+            // measured value.
+            return string.Format(GetResource("EventLimitViolationLowerThreshold", parameter.Culture),
+                                 limitNumber, sourceName, actualValue);
+        }
+    }
+}
