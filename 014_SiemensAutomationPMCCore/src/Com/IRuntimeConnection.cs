@@ -2,6 +2,12 @@ using System;
 using System.Threading.Tasks;
 
 namespace Siemens.Automation.PMC.Core.Com {
+  /// <summary>
+  /// A started runtime; disposing it stops that start.
+  /// </summary>
+  public interface IRuntimeConnection : IDisposable, IAsyncDisposable {
+  }
+
   internal interface IRuntimeInternalConnection {
     /// <summary>
     /// Stopping is keyed by the start id, so each stop matches one particular start.

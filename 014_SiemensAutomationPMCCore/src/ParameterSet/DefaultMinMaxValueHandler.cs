@@ -8,9 +8,9 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
 	/// </summary>
 	public class DefaultMinMaxValueHandler : IMinMaxValueHandler
 	{
-		Task<(ExtremeValue MinValue, ExtremeValue MaxValue)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
+		Task<(ExtremeValue minValue, ExtremeValue maxValue)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
 		{
-			return Task.FromResult((MinValue: item.MinValue, MaxValue: item.MaxValue));
+			return Task.FromResult((minValue: item.MinValue, maxValue: item.MaxValue));
 		}
 
 		IParameterSetItem IMinMaxValueHandler.GetMinValueItem(IParameterSetItem item) => null;

@@ -1,6 +1,5 @@
 using System.Xml.Serialization;
 using Newtonsoft.Json;
-using Siemens.Automation.PMC.Core.Project.Serialized;
 
 namespace Siemens.Automation.PMC.Core.ParameterSet {
   /// <summary>

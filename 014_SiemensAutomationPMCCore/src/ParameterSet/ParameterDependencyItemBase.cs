@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using System.Xml.Linq;
-using Siemens.Automation.PMC.Core.Project.Tags;
+using static Siemens.Automation.PMC.Core.Project.Tags;
 
 namespace Siemens.Automation.PMC.Core.ParameterSet
 {

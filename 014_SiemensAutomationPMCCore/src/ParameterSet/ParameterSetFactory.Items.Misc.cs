@@ -10,25 +10,8 @@ using System.Xml.Linq;
 using NodaTime;
 using NodaTime.Text;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Effigy;
-using Siemens.Automation.PMC.Core.Environment;
-using Siemens.Automation.PMC.Core.Environment.sr_Environment;
-using Siemens.Automation.PMC.Core.General.Extensions;
-using Siemens.Automation.PMC.Core.Legacy;
-using Siemens.Automation.PMC.Core.Licensing;
 using Siemens.Automation.PMC.Core.Logging;
-using Siemens.Automation.PMC.Core.Persistance;
-using Siemens.Automation.PMC.Core.Persistance.SaveChanges;
-using Siemens.Automation.PMC.Core.Persistance.SaveChanges.Channels;
-using Siemens.Automation.PMC.Core.Persistance.SaveChanges.ResetChanges;
-using Siemens.Automation.PMC.Core.Persistance.ValidationSteps.ProjectValidation;
-using Siemens.Automation.PMC.Core.Persistance.ValidationSteps.ProjectValidation.Compatibility;
-using Siemens.Automation.PMC.Core.Persistance.ValidationSteps.ProjectValidation.Configuration;
-using Siemens.Automation.PMC.Core.Persistance.ValidationSteps.ProjectValidation.Licensing;
-using Siemens.Automation.PMC.Core.Project.CockpitProperties;
 using Siemens.Automation.PMC.Core.Project.MasterData.ParameterSet;
-using Siemens.Automation.PMC.Core.SNTP;
-using Siemens.Automation.PMC.Core.Upgrade;
 
 namespace Siemens.Automation.PMC.Core.ParameterSet
 {

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Linq;
 using System.Xml.Linq;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Converter;
 using Siemens.Automation.PMC.Core.ParameterSet.TagExpressions;
 
 namespace Siemens.Automation.PMC.Core.ParameterSet

@@ -2,7 +2,6 @@ using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
-using Siemens.Automation.PMC.Core.Validation;
 using Newtonsoft.Json;
 using NodaTime;
 

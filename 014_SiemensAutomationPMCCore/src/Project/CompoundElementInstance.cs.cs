@@ -3,6 +3,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
+using Siemens.Automation.PMC.Core.ParameterSet.TagExpressions;
 
 namespace Siemens.Automation.PMC.Core.Project
 {
@@ -128,7 +129,7 @@ namespace Siemens.Automation.PMC.Core.Project
         string IProperty.MaxValueExpression { get; set; }
         bool IProperty.ReadOnly { get; set; }
         string[] IProperty.ReadOnlyTags => CompoundElement.ReadOnlyTags;
-        TagExpressions.TagExpression IProperty.ReadOnlyTagExpression => CompoundElement.ReadOnlyTagExpression;
+        TagExpression IProperty.ReadOnlyTagExpression => CompoundElement.ReadOnlyTagExpression;
 
         /// <summary>
         /// The value is created lazily from the definition's Default, not from the instance

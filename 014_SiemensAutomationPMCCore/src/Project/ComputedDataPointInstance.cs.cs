@@ -145,5 +145,13 @@ namespace Siemens.Automation.PMC.Core.Project
         }
 
         IList<string> IComputedDataPoint.SourceDataPointNames => ComputedDataPoint.DataPointNames;
+
+        // IValueContext
+
+        IProjectItem IValueContext.ProjectItem => Instances.Container;
+        string IValueContext.Name => Item.Name;
+        string IValueContext.Default => "";
+        IDropDownList IValueContext.DropDownList => DropDownList;
+        ValueFormat IValueContext.ValueFormat => ComputedDataPoint.ValueFormat;
     }
 }

@@ -8,7 +8,7 @@ namespace Siemens.Automation.PMC.Core.Project {
   /// An editable device property whose defaults, limits, scale and read-only state start from the
   /// definition but can be overridden per instance.
   /// </summary>
-  public class DevicePropertyInstance : DataPointInstance, IDeviceProperty {
+  public class DevicePropertyInstance : DataPointInstance, IDeviceProperty, IValueContext {
     private IParameterSetItemValue _value;
     private IDropDownList _dropDownList;
     private ExtremeValue _rawMinValue;

@@ -1,5 +1,4 @@
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Project.CoreServices.Gateway;
 
 namespace Siemens.Automation.PMC.Core.Project
 {

@@ -11,7 +11,7 @@ namespace Siemens.Automation.PMC.Core.Project
         /// <summary>
         /// The parameter depends on the storage type.
         /// </summary>
-        Task OpenAsync(object parameter, OpenType openType);
+        Task OpenAsync(object parameter, Project.OpenType openType);
         Task SaveAsync(IProject project, ISaveOptions options = null);
         Task SaveAsAsync(IProject project, ISaveOptions options);
         /// <summary>

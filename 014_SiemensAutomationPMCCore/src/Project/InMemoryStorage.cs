@@ -30,7 +30,7 @@ namespace Siemens.Automation.PMC.Core.Project
       return Task.CompletedTask;
     }
 
-    Task IStorage.OpenAsync(object parameter, OpenType openType)
+    Task IStorage.OpenAsync(object parameter, Project.OpenType openType)
     {
       return Task.CompletedTask;
     }

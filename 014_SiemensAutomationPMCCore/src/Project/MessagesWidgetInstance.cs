@@ -36,7 +36,7 @@ namespace Siemens.Automation.PMC.Core.Project
     }
 
     /// <inheritdoc />
-    protected override IEnumerable<(string PropertyName, string Value)> GetProperties()
+    protected override IEnumerable<(string Name, string Value)> GetProperties()
     {
       var w = this;
       // Rows is written with the invariant culture so the stored text reads the same back in every
@@ -45,11 +45,11 @@ namespace Siemens.Automation.PMC.Core.Project
     }
 
     /// <inheritdoc />
-    protected override async Task SetPropertyAsync((string PropertyName, string Value) property)
+    protected override async Task SetPropertyAsync((string Name, string Value) property)
     {
       await base.SetPropertyAsync(property).ConfigureAwait(false);
 
-      switch (property.PropertyName)
+      switch (property.Name)
       {
         case "Rows":
           // int.Parse uses the current culture and throws on text that is not a number.

@@ -9,7 +9,7 @@ namespace Siemens.Automation.PMC.Core.Project
     /// <summary>
     /// Instance implementation which provides access to the device name by using the 'Name' callback.
     /// </summary>
-    public class NamePropertyInstance : ParameterSetItemInstance, IProperty
+    public class NamePropertyInstance : ParameterSetItemInstance, IProperty, IValueContext
     {
         private IParameterSetItemValue _value;
 

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.Net;
 using NodaTime;
-using Siemens.Automation.PMC.Core.Collections;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 

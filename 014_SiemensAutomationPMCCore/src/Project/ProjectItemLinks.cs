@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
 using System.Threading.Tasks;
-using Siemens.Automation.PMC.Core.Extension;
 
 namespace Siemens.Automation.PMC.Core.Project
 {

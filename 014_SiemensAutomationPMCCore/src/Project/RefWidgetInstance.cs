@@ -17,23 +17,23 @@ namespace Siemens.Automation.PMC.Core.Project
         {
         }
 
-        protected override IEnumerable<(string PropertyId, string PropertyValue)> GetProperties()
+        protected override IEnumerable<(string Name, string Value)> GetProperties()
         {
             IRefWidget refWidget = this;
             // Persisted under the member name, which is the key SetPropertyAsync checks.
             return base.GetProperties().ConcatElement((nameof(refWidget.RefObjectId), refWidget.RefObjectId.ToString()));
         }
 
-        protected override async Task SetPropertyAsync((string PropertyId, string PropertyValue) property)
+        protected override async Task SetPropertyAsync((string Name, string Value) property)
         {
             await base.SetPropertyAsync(property).ConfigureAwait(false);
             IRefWidget refWidget = this;
-            switch (property.PropertyId)
+            switch (property.Name)
             {
                 case nameof(refWidget.RefObjectId):
                     // Base properties are applied first; parsing throws on text that is not a
                     // valid ObjectId.
-                    refWidget.RefObjectId = ObjectId.Parse(property.PropertyValue);
+                    refWidget.RefObjectId = ObjectId.Parse(property.Value);
                     break;
             }
         }

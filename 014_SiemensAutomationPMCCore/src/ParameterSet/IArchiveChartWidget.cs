@@ -1,0 +1,6 @@
+namespace Siemens.Automation.PMC.Core.ParameterSet
+{
+    public interface IArchiveChartWidget : IDataPointsWidget
+    {
+    }
+}

@@ -1,0 +1,6 @@
+namespace Siemens.Automation.PMC.Core.ParameterSet
+{
+    internal interface IParameterDependencyHandleItem : IParameterDependencyItem
+    {
+    }
+}

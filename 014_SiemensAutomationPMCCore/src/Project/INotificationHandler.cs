@@ -1,0 +1,6 @@
+namespace Siemens.Automation.PMC.Core.Project
+{
+    public interface INotificationHandler : INotificationPublisher, INotificationSubscriber
+    {
+    }
+}
