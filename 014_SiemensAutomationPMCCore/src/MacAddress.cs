@@ -54,6 +54,8 @@ namespace Siemens.Automation.PMC.Core
 
         public bool Equals(MacAddress other) => Bytes.SequenceEqual(other.Bytes);
 
+        public bool Equals(ReadOnlySpan<byte> other) => Bytes.SequenceEqual(other);
+
         public override bool Equals(object obj) => obj is MacAddress other && Equals(other);
 
         public override int GetHashCode() => BitConverter.ToInt32(Bytes.ToArray(), 2);

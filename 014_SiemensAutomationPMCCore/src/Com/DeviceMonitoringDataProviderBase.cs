@@ -90,7 +90,7 @@ namespace Siemens.Automation.PMC.Core.Com
 				// Derived connections are added to _connections first, then the runtime
 				// connection, so one Disconnect tears down both.
 				await ConnectAsync(_connections, context, disconnectToken).ConfigureAwait(false);
-				var runtimeConnection = await _device.Runtime.StartAsync(cancellationToken: disconnectToken).ConfigureAwait(false);
+				var runtimeConnection = await _device.Runtime.StartAsync(token: disconnectToken).ConfigureAwait(false);
 				_connections.Add(runtimeConnection);
 			}
 			catch (Exception ex)
@@ -242,7 +242,7 @@ namespace Siemens.Automation.PMC.Core.Com
 				{
 					if (!t.IsCancellationRequested)
 					{
-						var result = await _device.Runtime.ExecuteDeviceActionAsync<IDeviceActionInit, IPingDeviceAction>("Ping", cancellationToken: t).ConfigureAwait(false);
+						var result = await _device.Runtime.ExecuteDeviceActionAsync<IDeviceActionInit, IPingDeviceAction>("Ping", token: t).ConfigureAwait(false);
 						if (!result.IsSuccess)
 						{
 							// A failed ping is raised as an error, which ends the subscription and

@@ -12,7 +12,7 @@ namespace Siemens.Automation.PMC.Core.Com
         public static IObservable<IMessageLogEntry> WhenMessageRead(this ICommunicationFeatureMessages messages, ICommunication communication,
             IDeviceAddress deviceAddress, DataLogId dataLogId, EventOidRange range, MessageLogEntriesParameter parameter)
         {
-            return messages.WhenMessageRead<IMessageLogEntry>(communication, deviceAddress, dataLogId, range, parameter);
+            return messages.WhenMessageRead<IMessageLogEntry>(communication, deviceAddress, dataLogId, range, parameter, null);
         }
     }
 }

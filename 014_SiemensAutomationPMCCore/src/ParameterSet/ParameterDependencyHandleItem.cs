@@ -17,7 +17,7 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
 		internal ParameterDependencyHandleItem(ParameterDependencies parameterDependencies, XElement element)
 			: base(parameterDependencies, "Handle." + element.GetAttributeValue<string>("name", ""), "Handle." + element.GetAttributeValue<string>("name", ""), element)
 		{
-			var nS = ParameterDependencies.Namespace;
+			var nS = Core.ParameterSet.ParameterDependencies.Namespace;
 			Value = ParameterDependencyHandleValue.Create(this, element.GetElement(nS + "Value"));
 
 			// Registers this item under every name its condition references so changes to those

@@ -4,6 +4,7 @@ using System.Threading.Tasks;
 using System.Xml.Linq;
 using System.Collections.Generic;
 using System.Globalization;
+using Siemens.Automation.PMC.Core.Com;
 
 namespace Siemens.Automation.PMC.Core.ParameterSet
 {

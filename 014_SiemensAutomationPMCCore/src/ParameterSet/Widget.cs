@@ -22,8 +22,8 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
             // Without the attribute, the upper-case item name is used as the only uniform name.
             UniformNames = elementItem.GetAttributeValue<string>("UniformNames", Name.ToUpperInvariant()).SplitTrim(";").ToArrayOrEmpty();
             // Defaults to six columns, with a minimum of two.
-            ColSpan = elementItem.GetAttributeValue<ColSpan>("ColSpan", ParameterSet.ColSpan.Cols6);
-            MinColSpan = elementItem.GetAttributeValue<ColSpan>("MinColSpan", ParameterSet.ColSpan.Cols2);
+            ColSpan = elementItem.GetAttributeValue<ColSpan>("ColSpan", ColSpan.Cols6);
+            MinColSpan = elementItem.GetAttributeValue<ColSpan>("MinColSpan", ColSpan.Cols2);
             Icon = elementItem.GetAttributeValue("Icon", "");
 
             return this;
