@@ -41,5 +41,31 @@ namespace Siemens.Automation.PMC.Core
         {
             return Crc<UInt16, Crc16Traits>.CalculateCrc(data);
         }
+
+        /// <summary>
+        /// The Modbus RTU CRC over count bytes from offset: processed least significant bit first,
+        /// with the reflected polynomial 0xA001 and seed 0xFFFF. The two bytes come low byte first,
+        /// as they go on the wire.
+        /// </summary>
+        public static Byte[] Calculate(Byte[] data, int offset, int count)
+        {
+            UInt16 register = 0xFFFF;
+
+            for(int b = offset; b < offset + count; ++b)
+            {
+                register ^= data[b];
+                for(int i = 0; i < 8; i++)
+                {
+                    bool lsbRegisterBit = (register & 0x0001) != 0;
+                    register >>= 1;
+                    if(lsbRegisterBit)
+                    {
+                        register ^= 0xA001;
+                    }
+                }
+            }
+
+            return new[] { (Byte)register, (Byte)(register >> 8) };
+        }
     }
 }
