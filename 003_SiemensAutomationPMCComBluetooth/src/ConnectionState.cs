@@ -11,6 +11,8 @@ namespace Siemens.Automation.PMC.Com.Bluetooth
 		Connected,
 		Pairing,
 		Failed,
-		DeviceTypeMismatch
+		DeviceTypeMismatch,
+		Authenticated = Connected,
+		Paired = Connected
 	}
 }

@@ -15,7 +15,9 @@ namespace Siemens.Automation.PMC.Com.IpLess
         HardwareWriteProtectionActive = 0x01,
         ActiveProfinetCommunication = 0x02,
         IPv4AddressSetByDHCP = 0x03,
-        InsufficientAccessRights = 0x04
+        InsufficientAccessRights = 0x04,
+        Other = GeneralFault,
+        DhcpAssignment = IPv4AddressSetByDHCP
     }
 
 

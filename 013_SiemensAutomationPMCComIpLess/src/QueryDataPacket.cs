@@ -15,7 +15,8 @@ namespace Siemens.Automation.PMC.Com.IpLess
             OpCode_0x01 = 0x01,
             OpCode_0x03 = 0x03,
             OpCode_0x12 = 0x12,
-            OpCode_0x20 = 0x20
+            OpCode_0x20 = 0x20,
+            COM35 = OpCode_0x03
         }
 
         #endregion

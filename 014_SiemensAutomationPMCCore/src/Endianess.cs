@@ -3,6 +3,9 @@ namespace Siemens.Automation.PMC.Core
 	public enum Endianess
 	{
 		LittleEndian,
-		BigEndian
+		BigEndian,
+
+		Little = LittleEndian,
+		Big = BigEndian
 	}
 }

@@ -7,6 +7,8 @@ namespace Siemens.Automation.PMC.Core
 	{
 		Undefined = 0,
 		Yes = 1,
-		No = 2
+		No = 2,
+		OK = Yes,
+		One = Yes
 	}
 }

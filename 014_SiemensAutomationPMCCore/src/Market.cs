@@ -6,6 +6,10 @@ namespace Siemens.Automation.PMC.Core
 	public enum Market
 	{
 		IEC = 0,
-		UL = 1
+		UL = 1,
+
+		Iec50 = IEC,
+		Ul60 = UL,
+		WW = IEC
 	}
 }

@@ -8,6 +8,11 @@ namespace Siemens.Automation.PMC.Device.Breaker
 		Disconnected = 0b0,
 		Operational = 0b1,
 		Test = 0b10,
-		NotPresent = 0b11
+		NotPresent = 0b11,
+
+		Connected = Operational,
+		Operation = Operational,
+		EndPosition1 = Operational,
+		Unsupported = NotPresent
 	}
 }

@@ -29,6 +29,29 @@ namespace Siemens.Automation.PMC.Device.Breaker
 		OverTHDVoltage = 20,
 		ForwardPower = 21,
 		ReversePower = 22,
-		TechnicalError = 23
+		TechnicalError = 23,
+
+		// Names the callers use for the same causes.
+		None = NoRelease,
+		NoError = NoRelease,
+		NoFault = NoRelease,
+		Overload = LongtimeRelease,
+		Instantaneous = InstantaneousRelease,
+		Short = ShorttimeRelease,
+		ShortTime = ShorttimeRelease,
+		GroundFault = EarthFault,
+		PhaseUnbalanceN = OvercurrentInNWire,
+		RCD = ResidualCurrent,
+		ExtTripOV = OverVoltage,
+		ExtTripUV = UnderVoltage,
+		ExtTripOF = OverFrequency,
+		ExtTripFU = UnderFrequency,
+		ExtTripVoltage = VoltageAsymmetry,
+		ExtTripCurrent = CurrentAsymmetry,
+		ExtTripPR = PhaseRotation,
+		ExtTripOTC = OverTHDCurrent,
+		ExtTripOTV = OverTHDVoltage,
+		ExtTripFP = ForwardPower,
+		ExtTripRP = ReversePower
 	}
 }

@@ -8,6 +8,11 @@ namespace Siemens.Automation.PMC.Device.Breaker
 		Init = 0b00,
 		Off = 0b01,
 		On = 0b10,
-		Tripped = 0b11
+		Tripped = 0b11,
+
+		Unknown = Init,
+		CharginDisCharging = Off,
+		ChargingCharged = On,
+		TrippingIntentional = Tripped
 	}
 }

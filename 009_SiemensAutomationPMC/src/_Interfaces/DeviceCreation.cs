@@ -28,7 +28,8 @@ namespace Siemens.Automation.PMC._Interfaces
     {
         Invalid,
         COMx00,
-        PAC4200
+        PAC4200,
+        Pac4200 = PAC4200
     }
     #endregion
 

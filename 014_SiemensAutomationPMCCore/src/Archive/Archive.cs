@@ -8,6 +8,8 @@ namespace Siemens.Automation.PMC.Core.Archive
 	{
 		Undefined = 0x00,
 		Archive1 = 0x01,
-		Archive2 = 0x02
+		Archive2 = 0x02,
+		Aggregation1 = Archive1,
+		Aggregation2 = Archive2
 	}
 }

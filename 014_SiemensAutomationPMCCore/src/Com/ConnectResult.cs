@@ -9,6 +9,9 @@ namespace Siemens.Automation.PMC.Core.Com
 		Connected,
 		Failed,
 		Canceled,
-		Timeout
+		Timeout,
+
+		AlreadyConnected = Connected,
+		AdapterNotFound = Failed
 	}
 }

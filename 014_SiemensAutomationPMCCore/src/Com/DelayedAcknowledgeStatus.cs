@@ -5,6 +5,7 @@ namespace Siemens.Automation.PMC.Core.Com
 		Idle = 0x0000,
 		InProgress = 0x0001,
 		Success = 0x0002,
-		Failure = 0x0003
+		Failure = 0x0003,
+		Running = InProgress
 	}
 }

@@ -32,6 +32,16 @@ namespace Siemens.Automation.PMC.Core.Com
 		X_XXkUnit,
 		X_XXX,
 		X_XXX_Timestamp,
-		TimePeriod
+		TimePeriod,
+
+		// Names the callers use for the same formats.
+		Hex = Hex_X4,
+		Integer = X,
+		Time = TimePeriod,
+		IeeeFloat = Scale,
+		IeeeFloat2 = Scale_MinToX,
+		IeeeFloat3 = Scale_MinToX_X,
+		IeeeFloat4 = Scale_MinToX_XX,
+		IeeeFloat50 = Scale_MinToX_XXX
 	}
 }

@@ -4,6 +4,7 @@ namespace Siemens.Automation.PMC.Core.Com
 	{
 		None,
 		Cancel,
-		Retry
+		Retry,
+		ReconnectAttempt = Retry
 	}
 }

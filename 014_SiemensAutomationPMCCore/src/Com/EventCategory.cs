@@ -23,6 +23,29 @@ namespace Siemens.Automation.PMC.Core.Com
 		/// An (user) event, wich has be triggered by acting, request something.
 		/// </summary>
 		[DisplayNameResource(typeof(Resource), "ManualOperation")]
-		ManualOperation
+		ManualOperation,
+
+		// Categories the devices give their own events. Only Warning and Information have a display
+		// name in the resources.
+		OperatingInstructions,
+		Device,
+		Measurement,
+		DisruptionsInNetwork,
+		Failure,
+		Error,
+		[DisplayNameResource(typeof(Resource), "Warning")]
+		Warning,
+		[DisplayNameResource(typeof(Resource), "Information")]
+		Information,
+		Firmware,
+		LegacyOnly,
+		Alert,
+		AlarmError,
+		Status,
+		Debug,
+		Parameter,
+
+		Unknown = Undefined,
+		Info = Information
 	}
 }

@@ -9,6 +9,12 @@ namespace Siemens.Automation.PMC.Core.Com
 		Warning,
 
 		[DisplayNameResource(typeof(Resource), "Alarm")]
-		Alarm
+		Alarm,
+
+		// Names the callers use for the same values.
+		Info = Information,
+		Message = Information,
+		Normal = Information,
+		Error = Alarm
 	}
 }

@@ -8,6 +8,9 @@ namespace Siemens.Automation.PMC.Core.Com {
     Profibus,
     Dido,
     Profinet,
-    NConductor
+    NConductor,
+    NO_COM_MODULE = None,
+    PAC4200_MODULE_TCP = RS485,
+    ProfinetIO = Profinet
   }
 }

@@ -11,6 +11,7 @@ namespace Siemens.Automation.PMC.Core.Com {
     ValueIsInValidRange = 1 << 4,
     OptionIsTurnedOn = 1 << 5,
     OptionIsAvailable = 1 << 6,
-    Valid = ValueIsInValidRange | OptionIsTurnedOn | OptionIsAvailable
+    Valid = ValueIsInValidRange | OptionIsTurnedOn | OptionIsAvailable,
+    Okay = Valid
   }
 }

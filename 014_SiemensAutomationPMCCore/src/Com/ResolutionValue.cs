@@ -8,6 +8,7 @@ namespace Siemens.Automation.PMC.Core.Com {
     ZeroDecimals = 0x00,
     OneDecimal = 0x01,
     TwoDecimals = 0x02,
-    ThreeDecimals = 0x03
+    ThreeDecimals = 0x03,
+    NotSet = Undefined
   }
 }

@@ -6,6 +6,14 @@ namespace Siemens.Automation.PMC.Core.Com {
     Valid,
     Invalid,
     NotSupported,
-    Overflow
+    Overflow,
+    // Names the callers use for the same values.
+    OK = Valid,
+    Ok = Valid,
+    Good = Valid,
+    Bad = Invalid,
+    Error = Invalid,
+    NoData = Invalid,
+    Uncertain = Invalid
   }
 }

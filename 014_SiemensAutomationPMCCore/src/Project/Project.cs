@@ -210,7 +210,42 @@ namespace Siemens.Automation.PMC.Core.Project
 
 			First = V312,
 			LatestExport = V316,
-			Latest = V316
+			Latest = V316,
+
+			// Names the storage uses, matched to the releases above in release order. Several builds
+			// of one release share its bit.
+			Unknown = New,
+			Release_1 = V10,
+			Major_1_Patch_1_Build_16 = V10,
+			Major_1_Patch_1_Build_17 = V11,
+			Major_1_Patch_1_Build_18 = V20,
+			Major_1_Patch_1_Build_20 = V21,
+			Major_1_Patch_1_Build_22 = V211,
+			Major_1_Patch_1_Build_24 = V22,
+			Major_2_Build_0 = V23,
+			Major_3_Build_0 = V231,
+			Major_3_Patch_1_Build_7 = V2311,
+			Major_3_Patch_1_Build_8 = V2312,
+			Major_4_Build_0 = V30,
+			Major_5_Build_0 = V31,
+			Major_6_Build_0 = V32,
+			Major_7_Build_0 = V33,
+			Major_8_Build_0 = V34,
+			Major_9_Build_0 = V35,
+			Major_10_Build_0 = V36,
+			Major_11_Build_0 = V37,
+			Major_12_Build_0 = V38,
+			Major_13_Build_0 = V39,
+			Major_14_Build_0 = V310,
+			Major_15_Build_0 = V311,
+			Major_16_Patch_1_Build_3 = V312,
+			Major_16_Build_7 = V313,
+			Major_17_Build_0 = V314,
+			Major_18_Build_0 = V315,
+			Major_19_Build_0 = V316,
+			V2_0_0 = V315,
+			v4_1_5 = First,
+			v4_1_10 = Latest
 		}
 
 		public async Task DisposeAsync()

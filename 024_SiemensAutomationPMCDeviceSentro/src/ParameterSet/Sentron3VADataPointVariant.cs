@@ -193,7 +193,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA.ParameterSet
                 MaxExpression = dpv.GetAttributeValue(XName.Get("HExp"), ""),
                 Resolution =
                     dpv.GetAttributeValue("R",
-                        ResolutionValue.SignedShort | ResolutionValue.UnsignedShort),
+                        ResolutionValue.NotSet),
                 Step = dpv.GetAttributeValue("S", StepValue.One),
                 Visible = dpv.GetAttributeValue("V", true),
                 ReadOnly = dpv.GetAttributeValue("A", false),

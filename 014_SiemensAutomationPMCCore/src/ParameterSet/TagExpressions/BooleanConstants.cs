@@ -68,6 +68,11 @@ namespace Siemens.Automation.PMC.Core.ParameterSet.TagExpressions
         /// <summary>
         /// Factor.
         /// </summary>
-        FACTOR = 2004
+        FACTOR = 2004,
+
+        /// <summary>
+        /// End token.
+        /// </summary>
+        END_OF_LINE = ENDTOKEN
     }
 }

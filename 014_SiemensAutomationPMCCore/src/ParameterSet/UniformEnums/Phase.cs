@@ -34,5 +34,8 @@ namespace Siemens.Automation.PMC.Core.ParameterSet.UniformEnums
         /// Ground.
         /// </summary>
         G = 5,
+
+        None = Unknown,
+        Ground = G,
     }
 }

@@ -62,5 +62,15 @@ namespace Siemens.Automation.PMC.Core.ParameterSet.UniformEnums
         /// Warning for overcurrent.
         /// </summary>
         SMeanCurrent = 0x0200,
+
+        // Names the callers use for the same bits.
+        NoWarning = None,
+        OverloadWarningThresholdReached = Overload,
+        OverLoadNConductor = OverloadN,
+        PhaseUnbalanceCurrent = CurrentUnbalance,
+        MicroProcError = MicroProcessor,
+        ETUOvertemperature = OverTemperature,
+        LeadingOverloadTrippingAlarm = LeadingOverload,
+        ShortTimeMeanValueCurrent = SMeanCurrent,
     }
 }

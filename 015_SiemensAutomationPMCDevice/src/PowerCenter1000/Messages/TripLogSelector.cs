@@ -18,6 +18,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000.Messages
         MCCBTripInfo = 0x10,
         TestDeviceTrip = 0x20,
         SupplementalEntry = 0x40,
-        TripLogExtension = 0x80
+        TripLogExtension = 0x80,
+        PowerArcTripInfo = MCCBTripInfo
     }
 }

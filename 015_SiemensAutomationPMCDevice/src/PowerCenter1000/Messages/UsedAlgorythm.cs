@@ -13,6 +13,10 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000.Messages
         LF_CURRENT_PARALLEL_ARC_PROTECTION = 0x04,
         LF_CURRENT_SERIES_ARC_PROTECTION = 0x08,
         HF_SLOPES_SERIES_ARC_PROTECTION = 0x10,
-        HF_SW_TRIPS_SERIES_ARC_PROTECTION = 0x20
+        HF_SW_TRIPS_SERIES_ARC_PROTECTION = 0x20,
+        LFCurrentParallelArcProtectionActive = LF_CURRENT_PARALLEL_ARC_PROTECTION,
+        LFCurrentSeriesArcProtectionActive = LF_CURRENT_SERIES_ARC_PROTECTION,
+        HFSlopesSeriesArcProtectionActive = HF_SLOPES_SERIES_ARC_PROTECTION,
+        HFHwTripsSeriesArcProtectionActive = HF_SW_TRIPS_SERIES_ARC_PROTECTION
     }
 }
