@@ -144,7 +144,7 @@ namespace Siemens.Automation.PMC.Core.Com
                 var value = changeValue.Values.GetValue(changeValue.Channel, CultureInfo.InvariantCulture, DateTimeZone.Utc);
                 // Values with non-good quality are logged and skipped, so the property keeps its
                 // copied value.
-                if (value.Quality != ChannelQuality.Good)
+                if (value.Quality != ValueQuality.Good)
                 {
                     _logger.Warn($"Not valid value received for {property.Name} ({(byte)value.Quality})");
                     return;
