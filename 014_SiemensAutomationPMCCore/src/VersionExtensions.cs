@@ -126,5 +126,14 @@ namespace Siemens.Automation.PMC.Core
             if (!v.IsNullOrEmpty()) return v.ToString(fieldCount);
             return "";
         }
+
+        /// <summary>
+        /// Formats the version with its defined fields, or gives an empty string if the version is
+        /// null or empty.
+        /// </summary>
+        public static string ToStringOrEmpty(this Version v)
+        {
+            return v.IsNullOrEmpty() ? "" : v.ToString();
+        }
     }
 }
