@@ -1,7 +1,7 @@
 using System.Globalization;
 using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Com.DeviceInformation;
+using static Siemens.Automation.PMC.Core.Com.DeviceInformation;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
 

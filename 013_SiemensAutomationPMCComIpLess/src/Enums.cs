@@ -48,6 +48,15 @@ namespace Siemens.Automation.PMC.Com.IpLess
     }
 
 
+    /// <summary>
+    /// The primary application protocol a device reports (u16 at byte 64 of the COM35 layout).
+    /// </summary>
+    public enum ProtocolType : ushort
+    {
+        Http = 0x00
+    }
+
+
     public enum ActiveRole
     {
         /// <summary>

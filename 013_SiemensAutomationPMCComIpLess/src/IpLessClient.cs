@@ -77,7 +77,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
                         // Reply data is used as the template for the config frame, keeping device
                         // fields that are not changed.
                         var queryDataPacket = new QueryDataPacket(responseData);
-                        if (queryDataPacket.Header.Opcode == (byte)Opcode.QueryData)
+                        if (queryDataPacket.Header.Opcode == Packet.OpcodeQueryData)
                         {
                             // configuredata:
                             var configdataPacket = new ConfigdataPacket(
@@ -96,7 +96,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
                                 var packetHeader = new PacketHeader(responseConfigureData);
                                 // A missing reply, another opcode or a Nack all return false
                                 // without a reset.
-                                if (packetHeader.Opcode == (byte)Opcode.Configured)
+                                if (packetHeader.Opcode == Packet.OpcodeConfigured)
                                 {
                                     var configuredPacket = new ConfiguredPacket(responseConfigureData);
                                     if (configuredPacket.Payload.IsAck)
@@ -131,7 +131,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
 
                     var responseData = await _udpClient.ReceiveAsync(tokenTmp).ConfigureAwait(false);
 
-                    if (responseData != null && new PacketHeader(responseData).Opcode == (byte)Opcode.Identifying)
+                    if (responseData != null && new PacketHeader(responseData).Opcode == Packet.OpcodeIdentifying)
                     {
                         var identifyingPacket = new IdentifyingPacket(responseData);
                         return identifyingPacket.Payload.IsAck;
@@ -144,7 +144,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
 
         Task<IDetailedDeviceInfo> IIpLessClient.QueryAsync(MacAddress macAddressOfRecipient, CancellationToken token)
         {
-            return _taskQueue.AddAsync(nameof(IIpLessClient.QueryAsync), async (token2) =>
+            return _taskQueue.AddAsync<IDetailedDeviceInfo>(nameof(IIpLessClient.QueryAsync), async (token2) =>
             {
                 var tokenTmp = GetToken(token2);
 
@@ -155,7 +155,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
 
                     var responseData = await _udpClient.ReceiveAsync(tokenTmp).ConfigureAwait(false);
 
-                    if (responseData != null && new PacketHeader(responseData).Opcode == (byte)Opcode.QueryData)
+                    if (responseData != null && new PacketHeader(responseData).Opcode == Packet.OpcodeQueryData)
                     {
                         return await QueryDataDeviceInfo.CreateAsync(new QueryDataPacket(responseData)).ConfigureAwait(false);
                     }
@@ -208,7 +208,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
                                 if (bytes != null)
                                 {
                                     var packetHeader = new PacketHeader(bytes);
-                                    if (packetHeader.Opcode == (byte)Opcode.Offer)
+                                    if (packetHeader.Opcode == Packet.OpcodeOffer)
                                     {
                                         var di = await OfferDeviceInfo.CreateAsync(new OfferPacket(bytes)).ConfigureAwait(false);
                                         observer.OnNext(di);

@@ -1,5 +1,6 @@
 using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core;
+using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
 
@@ -53,8 +54,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
             if (_detailedDeviceInfo != null)
             {
                 properties.GetByCompareId<IStorageItem>("FirmwareRevision")?.Value.SetValue(_detailedDeviceInfo.FirmwareVersion);
-                // Both revision fields take FirmwareVersion.
-                properties.GetByCompareId<IStorageItem>("BootloaderRevision")?.Value.SetValue(_detailedDeviceInfo.FirmwareVersion);
+                properties.GetByCompareId<IStorageItem>("BootloaderRevision")?.Value.SetValue(_detailedDeviceInfo.BootloaderVersion);
             }
 
             return Task.CompletedTask;

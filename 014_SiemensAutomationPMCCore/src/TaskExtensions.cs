@@ -31,5 +31,13 @@ namespace Siemens.Automation.PMC.Core
             else
                 tcs.SetResult(result);
         }
+
+        /// <summary>
+        /// Passes the exception of a task that fails (not one cancelled) on to the observer.
+        /// </summary>
+        public static void ErrorIfFailed<T>(this Task task, IObserver<T> observer)
+        {
+            task.ContinueWith(t => observer.OnError(t.Exception.InnerException), TaskContinuationOptions.OnlyOnFaulted);
+        }
     }
 }

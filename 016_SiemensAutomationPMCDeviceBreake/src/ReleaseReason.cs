@@ -52,6 +52,15 @@ namespace Siemens.Automation.PMC.Device.Breaker
 		ExtTripOTC = OverTHDCurrent,
 		ExtTripOTV = OverTHDVoltage,
 		ExtTripFP = ForwardPower,
-		ExtTripRP = ReversePower
+		ExtTripRP = ReversePower,
+		RP = ReversePowerDirection,
+		DifferentialProtection = ExtendedProtection,
+
+		// Causes the callers name that no member above stands for.
+		Other = 24,
+		Undefined = 25,
+		Manual = 26,
+		Ssp = 27,
+		NEC = 28
 	}
 }

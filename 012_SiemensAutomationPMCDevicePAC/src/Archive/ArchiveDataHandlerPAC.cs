@@ -3,7 +3,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Archive;
-using Siemens.Automation.PMC.Core.Archive.AggregationArchive;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Logging;
 using Siemens.Automation.PMC.Core.Project;

@@ -1,0 +1,64 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Reactive.Linq;
+using System.Threading.Tasks;
+using Autofac;
+using Siemens.Automation.PMC.Com.IpLess;
+using Siemens.Automation.PMC.Core;
+using Siemens.Automation.PMC.Core.Dependencies.Autofac;
+using Stubs.Devices;
+using Xunit;
+
+namespace Tests;
+
+/// <summary>
+/// IpLess through the client the container hands out, with the stand-in as the device. The tests
+/// share UDP ports 17008 and 17009, so they stay in this one class and run one after the other.
+/// </summary>
+public sealed class IpLessTests : IDisposable
+{
+    private readonly DeviceHost _host;
+    private readonly Autofac.IContainer _container;
+    private readonly IIpLessClient _client;
+
+    public IpLessTests()
+    {
+        // The client sends to the stand-in on the loopback instead of broadcasting.
+        Environment.SetEnvironmentVariable("IPLESS_BROADCAST_ADDRESS", "127.0.0.1");
+        _host = DeviceHost.Start(DeviceFile.Parse("""
+            { "ipLess": { "devices": [ { "mac": "02:00:00:00:00:01", "ip": "127.0.0.5", "orderNumber": "ORDER-PAC3200",
+                                         "firmwareVersion": "V2.4.0", "bootloaderVersion": "V1.0.0" } ] } }
+            """));
+        _container = new ContainerBuilder().AddCoreSupport().AddProtocolSupport(IpLess.ProtocolId).Build();
+        _client = _container.Resolve<IIpLessClient>();
+    }
+
+    public void Dispose()
+    {
+        _client.Dispose();
+        _container.Dispose();
+        _host.Dispose();
+    }
+
+    private async Task<IBasicDeviceInfo> DiscoverAsync() => (await _client.WhenDiscovered().ToList()).Single();
+
+    [Fact]
+    public async Task Discovery_finds_the_device_with_its_mac_ip_and_order_number()
+    {
+        var device = await DiscoverAsync();
+
+        Assert.Equal(MacAddress.Parse("02:00:00:00:00:01"), device.MacAddress);
+        Assert.Equal(IPAddress.Parse("127.0.0.5"), device.IpAddress);
+        Assert.Equal("ORDER-PAC3200", device.OrderNumber);
+    }
+
+    [Fact]
+    public async Task Configdata_changes_the_ip()
+    {
+        var device = await DiscoverAsync();
+
+        Assert.True(await _client.ConfigdataAsync(device.MacAddress, IPAddress.Parse("127.0.0.6")));
+        Assert.Equal(IPAddress.Parse("127.0.0.6"), (await DiscoverAsync()).IpAddress);
+    }
+}
