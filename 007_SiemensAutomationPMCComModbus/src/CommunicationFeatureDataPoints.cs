@@ -39,7 +39,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
       return dataPointValues.values;
     }
 
-    IObservable<(IDataPointAddress dpAddress, T value)> ICommunicationFeatureDataPoints.WhenDataPointRead<T>(ICommunication communication, params IDataPointAddress[] dataPointAddresses)
+    IObservable<(IDataPointAddress dataPointAddress, T value)> ICommunicationFeatureDataPoints.WhenDataPointRead<T>(ICommunication communication, params IDataPointAddress[] dataPointAddresses)
     {
       var modbus = GetCommunication(communication);
       var obs = Observable.Create<(IDataPointAddress dpAddress, T value)>(WhenRead);
@@ -85,7 +85,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
       }
     }
 
-    IObservable<(IDataPointValues values, T subscriptionToken)> ICommunicationFeatureDataPoints.WhenDataPointsRead<T>(ICommunication communication, IEnumerable<(IEnumerable<IDataPointAddress>, T)> data)
+    IObservable<(IDataPointValues values, T parameter)> ICommunicationFeatureDataPoints.WhenDataPointsRead<T>(ICommunication communication, IEnumerable<(IEnumerable<IDataPointAddress> dataPointAddresses, T parameter)> data)
     {
       return Observable.Create(
                               async (IObserver<(IDataPointValues values, T subscription)> observer) =>
@@ -192,7 +192,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
       await WriteRegisterAsync(modbus, dataPointAddress, bytes, token).ConfigureAwait(continueOnCapturedContext: false);
     }
 
-    async Task ICommunicationFeatureDataPoints.WriteDataPointsAsync(ICommunication communication, IReadOnlyCollection<(IDataPointAddress dpAddress, object value)> data, IProgress<IDataPointAddress?>? progress, CancellationToken token)
+    async Task ICommunicationFeatureDataPoints.WriteDataPointsAsync(ICommunication communication, IReadOnlyCollection<(IDataPointAddress dataPointAddress, object value)> data, IProgress<IDataPointAddress> progress, CancellationToken token)
     {
       var modbus = GetCommunication(communication);
       var converter = new ModbusByteArrayConverter();
@@ -203,15 +203,15 @@ namespace Siemens.Automation.PMC.Com.Modbus
       {
         // A compound element covers only part of one register data point. These elements are
         // grouped by register address and merged into a single write of the whole data point.
-        if (d.dpAddress.IsCompoundBits() || d.dpAddress.IsCompoundBytes())
+        if (d.dataPointAddress.IsCompoundBits() || d.dataPointAddress.IsCompoundBytes())
         {
           compoundElementsToWrite ??= new List<(IDataPointAddress dpAddress, object value)>(data.CountForReserve());
           compoundElementsToWrite.Add(d);
         }
         else
         {
-          var itemBytes = GetBytesToWrite(converter, d.dpAddress, d.value);
-          dataToWrite.Add((d.dpAddress, itemBytes));
+          var itemBytes = GetBytesToWrite(converter, d.dataPointAddress, d.value);
+          dataToWrite.Add((d.dataPointAddress, itemBytes));
         }
       }
 

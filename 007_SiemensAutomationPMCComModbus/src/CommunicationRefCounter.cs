@@ -38,7 +38,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
             }
         }
 
-        Task<T?> ICommunicationFeatureProvider.GetFeatureAsync<T>(IDevice device) => ((ICommunicationFeatureProvider)_communication).GetFeatureAsync<T>(device);
+        Task<T> ICommunicationFeatureProvider.GetFeatureAsync<T>(IDevice device) => ((ICommunicationFeatureProvider)_communication).GetFeatureAsync<T>(device);
 
         bool ICommunication.IsConnected => ((ICommunication)_communication).IsConnected;
 

@@ -7,7 +7,6 @@ using NodaTime.Text;
 using NodaTime;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Tasks;
 using System.Diagnostics.CodeAnalysis;
 using Siemens.Automation.PMC.Core.ParameterSet;
 

@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using NodaTime;
 using Siemens.Automation.PMC.Core;
-using Siemens.Automation.PMC.Core.Collections.Queues;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Logging;
 using Siemens.Automation.PMC.Core.ParameterSet;
