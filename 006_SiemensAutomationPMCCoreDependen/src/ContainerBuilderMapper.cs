@@ -71,7 +71,10 @@ namespace Siemens.Automation.PMC.Core.Dependencies.Autofac
 
          IDependencyBuilder IDependencyBuilder.RegisterType<TComponent, TService>(ProtocolId protocolId)
         {
-            _builder.RegisterType<TComponent>().Keyed<TService>(protocolId);
+            // An abstract component (a base com interface) is skipped, since Autofac cannot
+            // construct it and refuses to register it.
+            if (!typeof(TComponent).IsAbstract)
+                _builder.RegisterType<TComponent>().Keyed<TService>(protocolId);
             return this;
         }
 
