@@ -38,6 +38,36 @@ namespace Siemens.Automation.PMC.Device.Sentron3WA.ParameterSet
     }
 
     /// <summary>
+    /// Cause of the last trip as the breaker reports it in Etu_BREAKER_LAST_TRIP. Codes 0, 1, 2, 4
+    /// and 5 match the texts of the breaker status display; code 3 (INST) has no member.
+    /// </summary>
+    public enum DDC_BreakerLastTrip
+    {
+        DDI_BreakerLastTrip_Undefined = 0,
+        DDI_BreakerLastTrip_Overload = 1,
+        DDI_BreakerLastTrip_Short = 2,
+        DDI_BreakerLastTrip_GroundFault = 4,
+        DDI_BreakerLastTrip_NC = 5,
+        DDI_BreakerLastTrip_ExtTrip = 6,
+        DDI_BreakerLastTrip_Manual = 7,
+        DDI_BreakerLastTrip_Other = 8,
+        DDI_BreakerLastTrip_Ssp = 9,
+        DDI_BreakerLastTrip_RCD = 10,
+        DDI_BreakerLastTrip_RP = 11,
+        DDI_BreakerLastTrip_ExtTripCu = 12,
+        DDI_BreakerLastTrip_ExtTripVu = 13,
+        DDI_BreakerLastTrip_ExtTripOTC = 14,
+        DDI_BreakerLastTrip_ExtTripOTV = 15,
+        DDI_BreakerLastTrip_ExtTripUv = 16,
+        DDI_BreakerLastTrip_ExtTripOv = 17,
+        DDI_BreakerLastTrip_ExtTripFp = 18,
+        DDI_BreakerLastTrip_ExtTripRp = 19,
+        DDI_BreakerLastTrip_ExtTripUf = 20,
+        DDI_BreakerLastTrip_ExtTripOf = 21,
+        DDI_BreakerLastTrip_ExtTripPr = 22
+    }
+
+    /// <summary>
     /// Phase identifier. 0 means the phase is not known.
     /// </summary>
     public enum DDC_Phase
