@@ -564,9 +564,9 @@ namespace Siemens.Automation.PMC.Storage.Splx
             // A port stored as empty falls back to TcpPort.Modbus; for example an empty "Port"
             // element yields the Modbus port rather than an empty value.
             if (!_tcpPort.HasValue)
-                _tcpPort = tcp.GetElement("Port").GetValue(new TcpPort()).IfEmpty(TcpPort.Modbus);
+                _tcpPort = tcp.GetElement("Port").GetValue(new TcpPort()).IfEmpty(Core.Com.TcpPort.Modbus);
             if (!_tcpGatewayPort.HasValue)
-                _tcpGatewayPort = tcp.GetElement("GatewayPort").GetValue(new TcpPort()).IfEmpty(TcpPort.Modbus);
+                _tcpGatewayPort = tcp.GetElement("GatewayPort").GetValue(new TcpPort()).IfEmpty(Core.Com.TcpPort.Modbus);
             if (_tcpGateway == null)
                 _tcpGateway = tcp.GetElement("Gateway")?.GetValue<IPAddress>();
             if (_tcpSubnetMask == null)

@@ -16,7 +16,7 @@ namespace Siemens.Automation.PMC.Storage.Splx
     using Core.Logging;
     using Storage.Splx.Conversion;
 
-    public class FileStorage : IStorage, IAsyncDisposable
+    public class FileStorage : IStorage, Core.IAsyncDisposable
 	{
 		#region Fields
 
@@ -82,7 +82,7 @@ namespace Siemens.Automation.PMC.Storage.Splx
 			try
 			{
 				// try saving with _fileName
-				ISaveOptions optionsTmp = options ?? new SaveOptions();
+				ISaveOptions optionsTmp = options ?? new Core.Project.SaveOptions();
 				// A plain save always writes back to the current file, overriding any Parameter
 				// set by the caller.
 				optionsTmp.Parameter = _fileName;

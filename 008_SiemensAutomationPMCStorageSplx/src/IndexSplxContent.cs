@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
+using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Project;
 
 namespace Siemens.Automation.PMC.Storage.Splx

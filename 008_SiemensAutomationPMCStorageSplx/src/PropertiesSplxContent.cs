@@ -40,7 +40,7 @@ namespace Siemens.Automation.PMC.Storage.Splx
             }
         }
 
-        public IEnumerable<(string, string)> Entries
+        public IEnumerable<(string Key, string Value)> Entries
         {
             get
             {

@@ -244,7 +244,7 @@ namespace Siemens.Automation.PMC.Storage.Splx
         /// <summary>
         /// Validate the file consistency
         /// </summary>
-        public int Validate(Version projectFormatVersion, bool isRepair)
+        public int Validate(Version projectFormatVersion, bool isRepair = false)
         {
             int issueCount = 0;
             // ToDictionary throws if two items share an ObjectId; items come from distinct part

@@ -81,6 +81,7 @@ namespace Siemens.Automation.PMC.Core
         /// <summary>
         /// Converts text read from XML. Numbers and booleans use the invariant culture, enums are
         /// parsed by name or number ignoring case, other types through their static Parse(string).
+        /// Empty text gives null for reference types, as an empty element stands for no value.
         /// </summary>
         public static T ConvertValue<T>(this string value)
         {
@@ -92,6 +93,9 @@ namespace Siemens.Automation.PMC.Core
                 return (T)Enum.Parse(type, value, true);
             if (type.IsPrimitive || type == typeof(decimal))
                 return (T)Convert.ChangeType(value, type, CultureInfo.InvariantCulture);
+
+            if (value.IsNullOrEmpty() && !type.IsValueType)
+                return default;
 
             // A delegate rather than Invoke, so exceptions of Parse reach the caller unwrapped.
             var parse = type.GetMethod("Parse", new[] { typeof(string) });

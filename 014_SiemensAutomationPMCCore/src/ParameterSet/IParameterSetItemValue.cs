@@ -44,7 +44,7 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
         /// <summary>
         /// The count sets how many version components are read.
         /// </summary>
-        Version ToVersion(int count);
+        Version ToVersion(int count = 3);
         VersionDesignator ToVersionDesignator();
     }
 }

@@ -58,6 +58,11 @@ namespace Siemens.Automation.PMC.Core.Project
             return await instances.GetRootItems<IParameterSetItem>().WhereAsync(async x => await x.IsVisibleAsync().ConfigureAwait(false)).SelectManyAsync(async x => await x.GetVisibleSelfAndDescendantsAsync<T>().ConfigureAwait(false)).ConfigureAwait(false);
         }
 
+        public static IProperty GetByCompareId(this IParameterSetItemInstances instances, string compareId)
+        {
+            return instances.GetByCompareId<IProperty>(compareId);
+        }
+
         public static IEnumerable<T> GetByCompareId<T>(this IParameterSetItemInstances instances, params string[] compareIds) where T : class
         {
             foreach (var compareId in compareIds)
