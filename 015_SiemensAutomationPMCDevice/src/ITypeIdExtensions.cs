@@ -43,7 +43,7 @@ namespace Siemens.Automation.PMC.Device
             return Utils.GetEndDevices().FirstOrDefault(x => GetMlfbKey(x) == mlfbkey);
         }
 
-        public static TypeId GetTypeIdForMLFB(string mlfb)
+        public static TypeId GetTypeIdForMLFB(this string mlfb)
         {
             // Trailing blanks are trimmed from the input only, since device reads can be
             // space-padded; a null mlfb throws.

@@ -1,4 +1,5 @@
 using Siemens.Automation.PMC.Core.Com;
+using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Device.PowerCenter1000;
 using System;
 using System.Threading.Tasks;

@@ -49,7 +49,7 @@ namespace Siemens.Automation.PMC.Device.AuxCom
             builder.RegisterDeviceInterface<EndDeviceComInterface>(DeviceInterfaceId.Zigbee, TypeId);
             // Data point, device information and message features are bound to Modbus TCP only.
             builder.RegisterCommunicationFeature<CommunicationFeatureDataPointsPowerCenter1000, ICommunicationFeatureDataPoints>(ModbusTcp.ProtocolId, TypeId);
-            builder.RegisterCommunicationFeature<CommunicationFeatureDeviceInformation, ICommunicationFeatureDeviceInformation>(ModbusTcp.ProtocolId, TypeId);
+            builder.RegisterCommunicationFeature<PowerCenter1000.CommunicationFeatureDeviceInformation, ICommunicationFeatureDeviceInformation>(ModbusTcp.ProtocolId, TypeId);
             builder.RegisterCommunicationFeature<CommunicationFeatureMessages, ICommunicationFeatureMessages>(ModbusTcp.ProtocolId, TypeId);
             builder.RegisterStructureFactory<DelayedAcknowledgeCommandStatusStructureFactory, DelayedAcknowledgeCommandStatus>(ModbusTcp.ProtocolId);
             builder.RegisterSingletonType<ModbusTcpCommunicationFactoryPowerCenter1000, IModbusTcpCommunicationFactory>();

@@ -10,7 +10,6 @@ using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.Breaker;
-using Siemens.Automation.PMC.Device.Breaker.Blocks;
 
 namespace Siemens.Automation.PMC.Device.EndDevice
 {
@@ -64,7 +63,7 @@ namespace Siemens.Automation.PMC.Device.EndDevice
     {
         private string _currentThreshold;
         private string _actualCurrent;
-        private (float current, float threshold) _current;
+        private (float IpuDisplay, float InDisplay) _current;
         private IParameterSetItemInstances _channels;
         private int _threshold;
         protected CultureInfo CultureInfo;
@@ -113,7 +112,7 @@ namespace Siemens.Automation.PMC.Device.EndDevice
 
         string IBreakerCurrentDisplay.PhaseOfMaximalCurrent => "";
 
-        (float current, float threshold) IBreakerCurrentDisplay.Current => _current;
+        (float IpuDisplay, float InDisplay) IBreakerCurrentDisplay.Current => _current;
 
         protected abstract IEnumerable<string> GetAlarmDataPointsNames();
         protected abstract bool UpdateDisplayText(ChangedValues values, out bool valueReceived);
@@ -177,8 +176,7 @@ namespace Siemens.Automation.PMC.Device.EndDevice
         {
             if (values.Values.HasValue(L1Name))
             {
-                // The tuple is filled as (threshold, current), the reverse of the declared
-                // (current, threshold) names.
+                // The tuple is filled as (threshold, current), as the other breaker displays do.
                 _current = (_threshold, values.Values.GetFloatValue(L1Name));
             }
         }

@@ -15,7 +15,7 @@ namespace Siemens.Automation.PMC.Device.EndDevice
         {
         }
 
-        public EndDeviceDevice(IRuntime runtime, IDeviceStorage storage, ObjectId objectId, IComInterfaceFactory comInterfaceFactory, IDeviceServiceFactory deviceServiceFactory, System.Threading.Tasks.Task<ParameterSet> parameterSet) : base(parameterSet, runtime, storage, objectId, comInterfaceFactory, deviceServiceFactory)
+        public EndDeviceDevice(IRuntime runtime, IDeviceStorage storage, ObjectId objectId, IComInterfaceFactory comInterfaceFactory, IDeviceServiceFactory deviceServiceFactory, System.Threading.Tasks.Task<Core.ParameterSet.ParameterSet> parameterSet) : base(parameterSet, runtime, storage, objectId, comInterfaceFactory, deviceServiceFactory)
         {
         }
 

@@ -45,7 +45,7 @@ namespace Siemens.Automation.PMC.Device.McbEm
             builder.RegisterDeviceInterface<EndDeviceComInterface>(DeviceInterfaceId.Zigbee, TypeId);
 
             builder.RegisterCommunicationFeature<CommunicationFeatureDataPointsPowerCenter1000, ICommunicationFeatureDataPoints>(ModbusTcp.ProtocolId, TypeId);
-            builder.RegisterCommunicationFeature<CommunicationFeatureDeviceInformation, ICommunicationFeatureDeviceInformation>(ModbusTcp.ProtocolId, TypeId);
+            builder.RegisterCommunicationFeature<PowerCenter1000.CommunicationFeatureDeviceInformation, ICommunicationFeatureDeviceInformation>(ModbusTcp.ProtocolId, TypeId);
 
             // Also registered by SmartFuse; both devices share these Modbus registrations.
             builder.RegisterStructureFactory<DelayedAcknowledgeCommandStatusStructureFactory, DelayedAcknowledgeCommandStatus>(ModbusTcp.ProtocolId);

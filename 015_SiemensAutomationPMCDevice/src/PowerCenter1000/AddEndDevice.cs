@@ -32,7 +32,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
         {
         }
 
-        void IAddEndDeviceInit.SetDeviceList(IEnumerable<(DiscoveredEndDevice deviceToPair, byte[] installationCode)> pairingDeviceInformation)
+        void IAddEndDeviceInit.SetDeviceList(IEnumerable<(DiscoveredEndDevice endDevice, byte[] pairingRequest)> pairingDeviceInformation)
         {
             _pairingDeviceInformation = pairingDeviceInformation;
         }
@@ -42,7 +42,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
             _temporaryEndDevice = tempDevice;
         }
 
-        IObservable<(DiscoveredEndDevice discoveredEndDevice, ZigbeePairingResult result)> IAddEndDeviceInit.PairingProgress => _progress;
+        IObservable<(DiscoveredEndDevice endDevice, ZigbeePairingResult result)> IAddEndDeviceInit.PairingProgress => _progress;
 
         protected override async Task ExecuteAsync(DeviceActionContext context)
         {

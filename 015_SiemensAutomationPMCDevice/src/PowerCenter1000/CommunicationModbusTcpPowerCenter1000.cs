@@ -25,7 +25,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
         /// finishes the read later, so the result is fetched through the delayed acknowledge
         /// registers instead.
         /// </summary>
-        protected override async Task<(uint OidOfNextLogRecordOnDevice, byte[][] LogEntries)> ReadDataLogAsync(byte modbusAddress, DataLogId dataLogIdentifier, uint startOid, byte numberOfRecords, CancellationToken token)
+        protected override async Task<(uint oid, byte[][] Records)> ReadDataLogAsync(byte modbusAddress, DataLogId dataLogIdentifier, uint startOid, byte numberOfRecords, CancellationToken token)
         {
             var request = new ReadDataLogRequest(dataLogIdentifier, startOid, numberOfRecords);
             var response = await SendReadDataLogRequestAsync(modbusAddress, token, request).ConfigureAwait(false);

@@ -2,6 +2,7 @@ using System;
 using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
+using Siemens.Automation.PMC.Core.Project;
 
 namespace Siemens.Automation.PMC.Device.PowerCenter1000
 {

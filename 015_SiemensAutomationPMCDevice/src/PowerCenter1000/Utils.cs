@@ -5,7 +5,6 @@ using Siemens.Automation.PMC.Com.Modbus;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
-using Siemens.Automation.PMC.Core.Parsing;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.PowerCenter1000.ParameterSet;
 using System.Linq;
@@ -93,7 +92,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
                                                          orderNumberProperty,
                                                          serialNumberProperty,
                                                          plantIdentifierProperty
-                                                     }).ConfigureAwait(false);
+                                                     }, default).ConfigureAwait(false);
 
             discoveredEndDevice.OrderNumber = dataValues.GetValue(orderNumberProperty, CultureInfo.CurrentUICulture, DateTimeZone.Utc).Value;
             discoveredEndDevice.SerialNumber = dataValues.GetValue(serialNumberProperty, CultureInfo.CurrentUICulture, DateTimeZone.Utc).Value;

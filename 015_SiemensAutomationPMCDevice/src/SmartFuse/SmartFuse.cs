@@ -55,7 +55,7 @@ namespace Siemens.Automation.PMC.Device.SmartFuse
             builder.RegisterDeviceInterface<EndDeviceComInterface>(DeviceInterfaceId.Zigbee, TypeId);
 
             builder.RegisterCommunicationFeature<CommunicationFeatureDataPointsPowerCenter1000, ICommunicationFeatureDataPoints>(ModbusTcp.ProtocolId, TypeId);
-            builder.RegisterCommunicationFeature<CommunicationFeatureDeviceInformation, ICommunicationFeatureDeviceInformation>(ModbusTcp.ProtocolId, TypeId);
+            builder.RegisterCommunicationFeature<PowerCenter1000.CommunicationFeatureDeviceInformation, ICommunicationFeatureDeviceInformation>(ModbusTcp.ProtocolId, TypeId);
             // Only the fuse registers the messages feature; McbEm does not.
             builder.RegisterCommunicationFeature<CommunicationFeatureMessages, ICommunicationFeatureMessages>(ModbusTcp.ProtocolId, TypeId);
 

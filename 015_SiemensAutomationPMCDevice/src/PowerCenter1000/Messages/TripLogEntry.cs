@@ -9,7 +9,6 @@ using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.Breaker;
-using Siemens.Automation.PMC.Device.Breaker.Blocks;
 using Siemens.Automation.PMC.Com.Bluetooth;
 
 namespace Siemens.Automation.PMC.Device.PowerCenter1000.Messages
