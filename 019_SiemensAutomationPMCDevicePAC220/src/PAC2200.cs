@@ -7,7 +7,6 @@ using Siemens.Automation.PMC.Device.PAC2200.Archive;
 using Siemens.Automation.PMC.Device.PAC2200.ParameterSet;
 using Siemens.Automation.PMC.Com.Modbus;
 using System.Threading.Tasks;
-using Siemens.Automation.PMC.Core.ParameterSet.Json;
 
 namespace Siemens.Automation.PMC.Device.PAC2200
 {

@@ -74,7 +74,7 @@ namespace Siemens.Automation.PMC.Device.PAC2200
 
         private async Task ExecuteResetWidgetLayoutAsync(DeviceActionContext context)
         {
-            IParameterSetItemInstances widgets = await context.Device.GetWidgetsAsync().ConfigureAwait(false);
+            IWidgetInstances widgets = await context.Device.GetWidgetsAsync().ConfigureAwait(false);
             await widgets.ResetToDefaultsAsync().ConfigureAwait(false);
             // The project is saved so that the reset widget defaults persist.
             await context.Device.Project.SaveAsync().ConfigureAwait(false);

@@ -9,7 +9,7 @@ namespace Siemens.Automation.PMC.Device.PAC2200.ParameterSet
         /// Min and max come straight from the channel already in memory, so no device read happens
         /// and the task is always already complete.
         /// </summary>
-        Task<(ExtremeValue MinValue, ExtremeValue MaxValue)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
+        Task<(ExtremeValue minValue, ExtremeValue maxValue)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
         {
             return Task.FromResult((item.MinValue, item.MaxValue));
         }

@@ -6,7 +6,7 @@ namespace Siemens.Automation.PMC.Device.PAC3100.ParameterSet
 {
     public class MinMaxValueHandler : IMinMaxValueHandler
     {
-        Task<(ExtremeValue min, ExtremeValue max)>
+        Task<(ExtremeValue minValue, ExtremeValue maxValue)>
             IMinMaxValueHandler.GetMinMaxValueAsync([NotNull] IChannel item)
         {
             // The channel already carries its own extremes, so nothing is read from the device.
