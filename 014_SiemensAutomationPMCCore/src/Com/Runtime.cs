@@ -127,6 +127,15 @@ namespace Siemens.Automation.PMC.Core.Com
 
     private ComData _comData;
 
+    public Runtime(IDeviceActionFactory deviceActionFactory, IComputedDataPointActionFactory computedDataPointActionFactory, Func<ITaskQueue> taskQueueFactory)
+    {
+      _deviceActionFactory = deviceActionFactory;
+      _computedDataPointActionFactory = computedDataPointActionFactory;
+      _taskQueue = new Lazy<ITaskQueue>(taskQueueFactory);
+      _subscriptions = new RuntimeSubscriptions(this);
+      _comData = new ComData(null);
+    }
+
     private bool IsConnected => _comData.IsConnected;
 
     private bool IsStarted => _comData.IsStarted;
