@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Globalization;
 
 namespace Siemens.Automation.PMC.Core
@@ -48,6 +50,15 @@ namespace Siemens.Automation.PMC.Core
         public static bool IsAnySet<T>(this T value, T flags) where T : struct, Enum
         {
             return (ToBits(value) & ToBits(flags)) != 0;
+        }
+
+        /// <summary>
+        /// The defined members whose bits are all set in value, in declaration order; a member of
+        /// 0 is always among them.
+        /// </summary>
+        public static IEnumerable<T> GetFlags<T>(this T value) where T : struct, Enum
+        {
+            return Enum.GetValues<T>().Where(flag => value.HasFlag(flag));
         }
 
         private static ulong ToBits<T>(T value) where T : struct, Enum

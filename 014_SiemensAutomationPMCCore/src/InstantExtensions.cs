@@ -52,6 +52,14 @@ namespace Siemens.Automation.PMC.Core
             return timestamp.InZone(timeZone).ToString(NodaTextPatterns.WithOffset, culture);
         }
 
+        /// <summary>
+        /// The bytes BigEndianConverter.ToUtc reads back in the same format.
+        /// </summary>
+        public static byte[] GetBytes(this Instant value, DateTimeFormat format)
+        {
+            return BigEndianConverter.GetBytes(value, format);
+        }
+
         public static String ToIso8601(this Instant timestamp)
         {
             // The fraction is a literal ".0", so sub-second precision is dropped. "Z" is appended

@@ -13,6 +13,8 @@ namespace Siemens.Automation.PMC.Core
 
         public static string ToNotNull(this string s) => s ?? "";
 
+        public static string ToStringIfNullOrEmpty(this string s, string other) => string.IsNullOrEmpty(s) ? other : s;
+
         /// <summary>
         /// Splits and trims the parts; empty parts are dropped. Null gives an empty array, e.g.
         /// "A; B;" gives ["A","B"].

@@ -3,9 +3,6 @@ using System.Threading.Tasks;
 using NodaTime;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Com.Escort;
-using Siemens.Automation.PMC.Core.Com.Messages;
-using Siemens.Automation.PMC.Core.Messages;
 
 namespace Siemens.Automation.PMC.Device.PAC4200.Messages
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Messages;
 
 namespace Siemens.Automation.PMC.Device.PAC4200.Messages
 {
