@@ -12,6 +12,7 @@ using Siemens.Automation.PMC.Core.Dependencies.Autofac;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.PAC4200;
+using Siemens.Automation.PMC.Device.PAC4200.ParameterSet;
 using Stubs.Devices;
 using Xunit;
 
@@ -41,7 +42,8 @@ namespace Program.Tests
 
         private readonly DeviceHost _host = DeviceHost.Start(DeviceFile.Parse($@"{{ ""modbusTcp"": [
             {{ ""port"": 0, ""units"": {{ ""247"": {Unit} }} }},
-            {{ ""port"": 0, ""units"": {{ ""5"": {Unit} }} }} ] }}"));
+            {{ ""port"": 0, ""units"": {{ ""5"": {Unit} }} }} ],
+            ""modbusRtuTcp"": [ {{ ""port"": 0, ""units"": {{ ""5"": {Unit} }} }} ] }}"));
 
         private readonly IContainer _container = new ContainerBuilder().AddCoreSupport()
             .AddDeviceSupport(PAC4200.TypeId)
@@ -53,7 +55,7 @@ namespace Program.Tests
             _host.Dispose();
         }
 
-        private async Task<(IProject, IDevice)> AddMeterAsync()
+        private async Task<(IProject, IDevice)> AddMeterAsync(int gatewayPort = 17002)
         {
             var project = _container.Resolve<IProject>();
             var storage = new InMemoryDeviceStorage
@@ -61,7 +63,7 @@ namespace Program.Tests
                 Name = "PAC4200",
                 ComInterfaceDataProvider = new TcpComInterfaceDataProvider(HostAddress.Parse("127.0.0.1"),
                     TcpPort.FromInt(_host.ModbusTcp[0].EndPoint.Port), ModbusAddress.Default, default,
-                    TcpPort.FromInt(_host.ModbusTcp[1].EndPoint.Port)),
+                    TcpPort.FromInt(gatewayPort)),
             };
             return (project, (IDevice)await project.Items.AddAsync(PAC4200.TypeId, storage, project.MasterData));
         }
@@ -93,12 +95,23 @@ namespace Program.Tests
             Assert.Equal(new[] { EventSeverity.Alarm, EventSeverity.Warning }, entries.Select(x => x.Severity));
         }
 
-        [Fact]
-        public async Task Serial_meter_behind_the_gateway_port_answers_through_the_gateway()
+        /// <summary>
+        /// Modbus gateway: Modbus TCP to the gateway port with the serial address as unit id; serial
+        /// gateway: bare RTU frames over TCP to the gateway port.
+        /// </summary>
+        [Theory]
+        [InlineData(SerialProtocol.ModbusGateway)]
+        [InlineData(SerialProtocol.SerialGateway)]
+        public async Task Serial_meter_behind_the_gateway_port_answers_through_the_gateway(SerialProtocol protocol)
         {
-            var (project, gateway) = await AddMeterAsync();
+            var port = protocol == SerialProtocol.ModbusGateway ? _host.ModbusTcp[1].EndPoint.Port : _host.ModbusRtuTcp[0].EndPoint.Port;
+            var (project, gateway) = await AddMeterAsync(port);
             await Using.Async(gateway.Changes().Begin(), async () =>
-                (await gateway.GetPropertiesAsync()).Get<IProperty>("Slot1_PluggedModule").Value.SetValue((int)ModuleType.RS485));
+            {
+                var properties = await gateway.GetPropertiesAsync();
+                properties.Get<IProperty>("Slot1_PluggedModule").Value.SetValue((int)ModuleType.RS485);
+                properties.Get<IProperty>("Slot1_PacRS485_Protocol").Value.SetValue((int)protocol);
+            });
             var storage = new InMemoryDeviceStorage
             {
                 Name = "Serial PAC4200",

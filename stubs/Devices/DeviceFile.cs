@@ -7,6 +7,7 @@
 //   {
 //     "modbusTcp": [ endpoint ],          Modbus TCP servers
 //     "td400":     [ endpoint ],          TD400 relay endpoints (framing: see Td400Relay.cs)
+//     "modbusRtuTcp": [ endpoint ],       bare RTU frames over TCP (PAC4200 serial gateway port)
 //     "ipLess": {                         IpLess responder
 //       "address": "127.0.0.1", "port": 17008,            where requests are received
 //       "replyAddress": "127.0.0.1", "replyPort": 17009,  where every reply is sent
@@ -51,6 +52,7 @@ public sealed class DeviceFile : Spec
 {
     public List<EndpointSpec> ModbusTcp { get; set; } = new();
     public List<EndpointSpec> Td400 { get; set; } = new();
+    public List<EndpointSpec> ModbusRtuTcp { get; set; } = new();
     public IpLessSpec IpLess { get; set; }
 
     public static DeviceFile Load(string path) => Parse(File.ReadAllText(path));

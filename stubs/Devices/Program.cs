@@ -59,6 +59,7 @@ public sealed class DeviceHost : IDisposable
 
     public IReadOnlyList<ModbusTcpServer> ModbusTcp { get; private init; }
     public IReadOnlyList<Td400Relay> Td400 { get; private init; }
+    public IReadOnlyList<ModbusRtuTcpServer> ModbusRtuTcp { get; private init; }
     public IpLessResponder IpLess { get; private init; }
 
     public static DeviceHost Start(DeviceFile file)
@@ -67,11 +68,12 @@ public sealed class DeviceHost : IDisposable
         {
             ModbusTcp = file.ModbusTcp.Select(s => new ModbusTcpServer(s)).ToList(),
             Td400 = file.Td400.Select(s => new Td400Relay(s)).ToList(),
+            ModbusRtuTcp = file.ModbusRtuTcp.Select(s => new ModbusRtuTcpServer(s)).ToList(),
             IpLess = file.IpLess == null ? null : new IpLessResponder(file.IpLess),
         };
         try
         {
-            foreach (var e in host.ModbusTcp.Concat<TcpEndpoint>(host.Td400)) { e.Start(host._cts.Token); }
+            foreach (var e in host.ModbusTcp.Concat<TcpEndpoint>(host.Td400).Concat(host.ModbusRtuTcp)) { e.Start(host._cts.Token); }
             host.IpLess?.Start(host._cts.Token);
         }
         catch
@@ -85,7 +87,7 @@ public sealed class DeviceHost : IDisposable
     public void Dispose()
     {
         _cts.Cancel();
-        foreach (var e in ModbusTcp.Concat<TcpEndpoint>(Td400)) { e.Stop(); }
+        foreach (var e in ModbusTcp.Concat<TcpEndpoint>(Td400).Concat(ModbusRtuTcp)) { e.Stop(); }
         IpLess?.Stop();
     }
 }
