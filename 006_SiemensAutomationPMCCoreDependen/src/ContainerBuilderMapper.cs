@@ -39,12 +39,17 @@ namespace Siemens.Automation.PMC.Core.Dependencies.Autofac
             }
         }
 
-         IDependencyBuilder IDependencyBuilder.RegisterType<TComponent, TService>(bool isExternallyOwned)
+         IDependencyBuilder IDependencyBuilder.RegisterType<TComponent, TService>(bool isExternallyOwned, bool single, bool notAutoResolve)
         {
             var registration = _builder.RegisterType<TComponent>().As<TService>();
 
             if (isExternallyOwned)
                 registration.ExternallyOwned();
+            // single: one shared instance; notAutoResolve: an earlier registration stays the default.
+            if (single)
+                registration.SingleInstance();
+            if (notAutoResolve)
+                registration.PreserveExistingDefaults();
 
             return this;
         }
@@ -53,12 +58,19 @@ namespace Siemens.Automation.PMC.Core.Dependencies.Autofac
          /// Keyed by TypeId only, so resolving needs ResolveKeyed with the same TypeId; a plain
          /// Resolve of TService will not find this registration.
          /// </summary>
-         IDependencyBuilder IDependencyBuilder.RegisterType<TComponent, TService>(TypeId typeId, bool isExternallyOwned)
+         IDependencyBuilder IDependencyBuilder.RegisterType<TComponent, TService>(TypeId typeId, bool isExternallyOwned, bool single, bool notAutoResolve, bool registerAlsoBaseType)
         {
             var registration = _builder.RegisterType<TComponent>().Keyed<TService>(typeId);
 
             if (isExternallyOwned)
                 registration.ExternallyOwned();
+            if (single)
+                registration.SingleInstance();
+            if (notAutoResolve)
+                registration.PreserveExistingDefaults();
+            // The component is also found under its base class with the same key.
+            if (registerAlsoBaseType)
+                registration.Keyed(typeId, typeof(TComponent).BaseType);
 
             return this;
         }

@@ -9,9 +9,9 @@ namespace Siemens.Automation.PMC.Core
 	{
 		DependencyBuilderOptions Options { get; }
 
-		IDependencyBuilder RegisterType<TComponent, TService>(bool isExternallyOwned = false);
+		IDependencyBuilder RegisterType<TComponent, TService>(bool isExternallyOwned = false, bool single = false, bool notAutoResolve = false);
 
-		IDependencyBuilder RegisterType<TComponent, TService>(TypeId typeId, bool isExternallyOwned = false);
+		IDependencyBuilder RegisterType<TComponent, TService>(TypeId typeId, bool isExternallyOwned = false, bool single = false, bool notAutoResolve = false, bool registerAlsoBaseType = false);
 
 		IDependencyBuilder RegisterType<TComponent, TService>(ProjectStorageId projectStorageId);
 

@@ -42,7 +42,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
 				OnErrorOccured(new Exception("Breaker is not available"));
 				return null;
 			}
-			BreakerStatus value = structureBreakerStatus.ToBreakerStatus();
+			BreakerStatus? value = structureBreakerStatus.ToBreakerStatus();
 			return value;
 		}
 	}

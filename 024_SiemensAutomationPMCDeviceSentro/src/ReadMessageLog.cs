@@ -63,7 +63,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
                 {
                     var tripLog = await fileFeature
                         .ReadFileAsync(context.Communication, comInterface.DeviceAddress,
-                        FileId.TripLog, context.CancellationToken)
+                        Sentron3VA.FileId.TripLog, context.CancellationToken)
                         .ConfigureAwait(false);
 
                     // A ModbusException leaves _tripLogEntries null; publishing still goes ahead,

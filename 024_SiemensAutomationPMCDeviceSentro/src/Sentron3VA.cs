@@ -1,6 +1,5 @@
 using Siemens.Automation.PMC.Com.Modbus;
 using Siemens.Automation.PMC.Core;
-using Siemens.Automation.PMC.Core.Ai;
 using Siemens.Automation.PMC.Core.Archive;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Logging;

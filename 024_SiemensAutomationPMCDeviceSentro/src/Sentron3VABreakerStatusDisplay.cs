@@ -9,7 +9,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
 {
 	public class Sentron3VABreakerStatusDisplay : BreakerStatusDisplay
 	{
-		protected override TypeId TypeId => Core.Project.Sentron3VA.TypeId;
+		protected override TypeId TypeId => Sentron3VA.TypeId;
 		protected override IEnumerable<String> GetDataPointsNamesToRegister()
 		{
 			yield return "BREAKER_PROFILE_STATUS";

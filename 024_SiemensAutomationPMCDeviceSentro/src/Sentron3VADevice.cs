@@ -14,19 +14,19 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
 		private readonly Sentron3VAVariantUpdater _variantUpdater;
 
 		public Sentron3VADevice(IRuntime runtime, IDeviceStorage storage, ObjectId objectId, IComInterfaceFactory comInterfaceFactory, IDeviceServiceFactory deviceServiceFactory)
-			: base(Core.Project.Sentron3VA.TypeId.GetParameterSetAsync(), runtime, storage, objectId, comInterfaceFactory, deviceServiceFactory)
+			: base(Sentron3VA.TypeId.GetParameterSetAsync(), runtime, storage, objectId, comInterfaceFactory, deviceServiceFactory)
 		{
 			_variantUpdater = new Sentron3VAVariantUpdater(this, deviceServiceFactory.GetMinMaxValueHandler());
 		}
 
 		protected override TypeId GetTypeId()
 		{
-			return Core.Project.Sentron3VA.TypeId;
+			return Sentron3VA.TypeId;
 		}
 
 		protected override async Task<Version> GetComponentVersionAsync()
 		{
-			var firmwareCom = (await GetPropertiesAsync().ConfigureAwait(false)).Get<IProperty>("FirmwareCom");
+			var firmwareCom = (await ((IParameterSetContainer)this).GetPropertiesAsync().ConfigureAwait(false)).Get<IProperty>("FirmwareCom");
 			if (firmwareCom != null)
 			{
 				return firmwareCom.Value.ToVersion(2);
@@ -38,9 +38,9 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
 		{
 			await base.UpdateVariantValuesAsync().ConfigureAwait(false);
 
-			var properties = await GetPropertiesAsync().ConfigureAwait(false);
+			var properties = await ((IParameterSetContainer)this).GetPropertiesAsync().ConfigureAwait(false);
 
-			var variant = (await Core.Project.Sentron3VA.GetVariantsAsync().ConfigureAwait(false)).GetVariant(properties.Get<IProperty>("Market").Value.ToEnum<DDC_Market>(), properties.Get<IProperty>("FrameSize").Value.ToEnum<DDC_FrameSize>(), properties.Get<IProperty>("EtuType").Value.ToEnum<ETU_TYPE>(), properties.Get<IProperty>("In").Value.ToEnum<DDC_In>(), properties.Get<IProperty>("Poles").Value.ToEnum<DDC_Poles>(), properties.Get<IProperty>("Aic").Value.ToEnum<DDC_Aic>());
+			var variant = (await Sentron3VA.GetVariantsAsync().ConfigureAwait(false)).GetVariant(properties.Get<IProperty>("Market").Value.ToEnum<DDC_Market>(), properties.Get<IProperty>("FrameSize").Value.ToEnum<DDC_FrameSize>(), properties.Get<IProperty>("EtuType").Value.ToEnum<ETU_TYPE>(), properties.Get<IProperty>("In").Value.ToEnum<DDC_In>(), properties.Get<IProperty>("Poles").Value.ToEnum<DDC_Poles>(), properties.Get<IProperty>("Aic").Value.ToEnum<DDC_Aic>());
 			await _variantUpdater.UpdateValuesAsync(variant).ConfigureAwait(false);
 		}
 	}

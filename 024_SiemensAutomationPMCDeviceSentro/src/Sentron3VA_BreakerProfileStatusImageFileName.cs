@@ -2,6 +2,7 @@ using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.Breaker;
+using Siemens.Automation.PMC.Device.Sentron3VA.ParameterSet;
 
 namespace Siemens.Automation.PMC.Device.Sentron3VA
 {
@@ -52,7 +53,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
             {
                 var ddl = parameterSet.DropDownCollectionTree.Get<Core.ParameterSet.DropDownList>("TextsStatusDisplay");
                 cultureInfoString = new Core.CultureInfoString(c =>
-                    ddl.GetTextByValue(TextsStatusDisplay._0x1_NotAvailable.ToString()));
+                    ddl.GetTextByValue(TextsStatusDisplay._0x1_NotAvailable.ToString("D")));
             }
             else
             {
@@ -83,7 +84,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
             {
                 var ddl = parameterSet.DropDownCollectionTree.Get<Core.ParameterSet.DropDownList>("TextsStatusDisplay");
                 cultureInfoString = new Core.CultureInfoString(c =>
-                    ddl.GetTextByValue(TextsStatusDisplay._0x1_NotAvailable.ToString()));
+                    ddl.GetTextByValue(TextsStatusDisplay._0x1_NotAvailable.ToString("D")));
             }
             else
             {

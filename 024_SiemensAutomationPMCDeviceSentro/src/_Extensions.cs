@@ -9,9 +9,4 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
     /// </summary>
     void SetOnlyTripLog();
   }
-
-  public interface ISentron3VADeviceActionConfiguration
-  {
-    bool IsConnectToGhost { get; }
-  }
 }

@@ -34,7 +34,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA.Messages
                 // The range supplies the first object id and how many entries to request.
                 var (oid, numberOfEntries) = range.GetReadDataLogData();
                 var messageLogEntries = new MessageLogEntries(64);
-                var readConfig = new ReadDataLogConfiguration(length: 10);
+                var readConfig = new ReadDataLogConfiguration(10);
                 // Each raw record is decoded into an entry, entries beyond the requested end id
                 // are dropped, and the optional filter decides what reaches subscribers.
                 return communicationModbus.WhenDataLogEntryRead(deviceAddress.ToModbusAddress(), dataLogId, oid, numberOfEntries, readConfig)

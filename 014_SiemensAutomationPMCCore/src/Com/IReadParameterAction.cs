@@ -1,0 +1,7 @@
+namespace Siemens.Automation.PMC.Core.Com {
+  /// <summary>
+  /// A device action that reads parameters (the ReadAllParameters/ReadParameters actions).
+  /// </summary>
+  public interface IReadParameterAction : IDeviceAction {
+  }
+}
