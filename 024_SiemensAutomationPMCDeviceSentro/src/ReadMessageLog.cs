@@ -138,7 +138,10 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
                 .GetFeatureAsync<ICommunicationFeatureMessages>()
                 .ConfigureAwait(false);
 
-            return;
+            _subscription = comFeatureMessages
+                .WhenMessageRead<Messages.MessageLogEntry>(context.Communication, deviceAddress, DataLogIdentifier.DeviceEventLog,
+                                                           _range, new MessageLogEntriesParameter(context.Device), FilterFunc)
+                .Subscribe(_messageLogEntries.OnNext, OnError, OnCompleted);
 
             bool FilterFunc(Messages.MessageLogEntry messageLogEntries)
             {

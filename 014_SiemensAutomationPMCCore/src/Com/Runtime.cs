@@ -125,7 +125,7 @@ namespace Siemens.Automation.PMC.Core.Com
       }
     }
 
-    private ComData _comData;
+    private ComData _comData = new ComData(null);
 
     private bool IsConnected => _comData.IsConnected;
 
@@ -134,6 +134,14 @@ namespace Siemens.Automation.PMC.Core.Com
     private readonly ConcurrentDictionary<Guid, Guid> _startIds = new ConcurrentDictionary<Guid, Guid>();
     private readonly ConcurrentDictionary<Guid, Guid> _runtimeStartIds = new ConcurrentDictionary<Guid, Guid>();
     private readonly ConcurrentDictionary<TimeSpan, Lazy<TimeSpan>> _runningPollingCycles = new ConcurrentDictionary<TimeSpan, Lazy<TimeSpan>>();
+
+    public Runtime(IDeviceActionFactory deviceActionFactory, IComputedDataPointActionFactory computedDataPointActionFactory, Func<ITaskQueue> taskQueueFactory)
+    {
+      _deviceActionFactory = deviceActionFactory;
+      _computedDataPointActionFactory = computedDataPointActionFactory;
+      _taskQueue = new Lazy<ITaskQueue>(taskQueueFactory);
+      _subscriptions = new RuntimeSubscriptions(this);
+    }
 
     #region Disposable support
 
