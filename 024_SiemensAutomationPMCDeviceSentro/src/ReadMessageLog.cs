@@ -63,7 +63,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
                 {
                     var tripLog = await fileFeature
                         .ReadFileAsync(context.Communication, comInterface.DeviceAddress,
-                        FileId.TripLog, context.CancellationToken)
+                        Sentron3VA.FileId.TripLog, context.CancellationToken)
                         .ConfigureAwait(false);
 
                     // A ModbusException leaves _tripLogEntries null; publishing still goes ahead,
@@ -138,7 +138,10 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
                 .GetFeatureAsync<ICommunicationFeatureMessages>()
                 .ConfigureAwait(false);
 
-            return;
+            _subscription = comFeatureMessages
+                .WhenMessageRead<Messages.MessageLogEntry>(context.Communication, deviceAddress, DataLogIdentifier.DeviceEventLog,
+                                                           _range, new MessageLogEntriesParameter(context.Device), FilterFunc)
+                .Subscribe(_messageLogEntries.OnNext, OnError, OnCompleted);
 
             bool FilterFunc(Messages.MessageLogEntry messageLogEntries)
             {
