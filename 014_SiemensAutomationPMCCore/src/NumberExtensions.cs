@@ -52,6 +52,17 @@ namespace Siemens.Automation.PMC.Core
         }
 
         /// <summary>
+        /// A uint has no invalid marker and reads as 0 when missing, so only a value other than 0
+        /// sets success.
+        /// </summary>
+        public static uint IsValid(this uint value, ref bool success)
+        {
+            if (value != 0)
+                success = true;
+            return value;
+        }
+
+        /// <summary>
         /// The first value not below min, compared in float precision; if every value is below
         /// min, the largest one. For example (0.4, 0.5, 0.63) with min 0.45 gives 0.5.
         /// </summary>

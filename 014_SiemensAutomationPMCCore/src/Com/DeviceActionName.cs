@@ -13,6 +13,7 @@ namespace Siemens.Automation.PMC.Core.Com
 		public const string ReadAllParameters = nameof(ReadAllParameters);
 		public const string ReadParameters = nameof(ReadParameters);
 		public const string ReadMessageLog = nameof(ReadMessageLog);
+		public const string Reset = nameof(Reset);
 
 		public const string SendModbusPdu = nameof(SendModbusPdu);
 		public const string SetBlinkingMode = nameof(SetBlinkingMode);
