@@ -2,11 +2,10 @@ using System.Threading.Tasks;
 
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
-using Siemens.Automation.PMC.Device.PAC.ParameterSet.ContainerTypeService;
 
 namespace Siemens.Automation.PMC.Device.PAC3200
 {
-    [DeviceAction(DeviceActionNames.Default)]
+    [DeviceAction(DeviceActionName.Default)]
     public class PAC3200DeviceAction : DeviceAction
     {
         /// <summary>

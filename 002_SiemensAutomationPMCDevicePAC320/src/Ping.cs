@@ -10,7 +10,7 @@ namespace Siemens.Automation.PMC.Device.PAC3200
     /// <summary>
     /// Represents ping device action.
     /// </summary>
-    [DeviceAction(DeviceActionNames.Ping)]
+    [DeviceAction(DeviceActionName.Ping)]
     public class Ping : PAC3200DeviceAction, IPingDeviceAction
     {
         /// <summary>

@@ -12,7 +12,7 @@ namespace Siemens.Automation.PMC.Device.PAC3200
     /// <summary>
     /// Represents reset device action.
     /// </summary>
-    [DeviceAction(DeviceActionNames.Reset)]
+    [DeviceAction(DeviceActionName.Reset)]
     public class Reset : PAC3200DeviceAction
     {
         private static readonly ILog _logger = Log.GetLogger(typeof(Reset));

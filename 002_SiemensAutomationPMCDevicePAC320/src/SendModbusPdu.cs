@@ -6,15 +6,14 @@ using Siemens.Automation.PMC.Com.Modbus;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Core.ParameterSet;
-using Siemens.Automation.PMC.Device.PAC.ParameterSet.ContainerTypeService;
 
 namespace Siemens.Automation.PMC.Device.PAC3200
 {
     /// <summary>
     /// Represents SendModbusPdu device action.
     /// </summary>
-    [DeviceAction(DeviceActionNames.SendModbusPdu)]
-    public class SendModbusPdu : PAC3200DeviceAction, ISendModbusPduDeviceAction
+    [DeviceAction(DeviceActionName.SendModbusPdu)]
+    public class SendModbusPdu : PAC3200DeviceAction, ISendModbusPduDeviceAction, ISendModbusPduDeviceActionInit
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="DeviceAction"/> class.

@@ -5,14 +5,13 @@ using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Core.ParameterSet;
-using Siemens.Automation.PMC.Device.PAC.ParameterSet.ContainerTypeService;
 
 namespace Siemens.Automation.PMC.Device.PAC3200
 {
     /// <summary>
     /// Represents SetBlinkingMode device action.
     /// </summary>
-    [DeviceAction(DeviceActionNames.SetBlinkingMode)]
+    [DeviceAction(DeviceActionName.SetBlinkingMode)]
     public class SetBlinkingMode : PAC3200DeviceAction, ISetBlinkingModeDeviceActionInit
     {
         private CancellationToken _token;

@@ -1,7 +1,6 @@
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Archive;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Device.PAC.ParameterSet.ContainerTypeService;
 using System;
 using System.Threading.Tasks;
 
@@ -10,7 +9,7 @@ namespace Siemens.Automation.PMC.Device.PAC3200
     /// <summary>
     /// Represents the StartArchiveService device action.
     /// </summary>
-    [DeviceAction(DeviceActionNames.StartArchiveService)]
+    [DeviceAction(DeviceActionName.StartArchiveService)]
     public class StartArchiveService : PAC3200DeviceAction, IStartArchiveServiceDeviceActionInit
     {
         /// <summary>

@@ -2,15 +2,15 @@ using System;
 using System.Reactive.Linq;
 using System.Threading.Tasks;
 
+using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Device.PAC.ParameterSet.ContainerTypeService;
 
 namespace Siemens.Automation.PMC.Device.PAC3200
 {
     /// <summary>
     /// Represents the StartDeviceMonitoringService device action.
     /// </summary>
-    [DeviceAction(DeviceActionNames.StartDeviceMonitoringService)]
+    [DeviceAction(DeviceActionName.StartDeviceMonitoringService)]
     public class StartDeviceMonitoringService : PAC3200DeviceAction, IStartDeviceMonitoringServiceDeviceActionInit
     {
         /// <summary>

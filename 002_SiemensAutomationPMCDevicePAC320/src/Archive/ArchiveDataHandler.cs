@@ -3,7 +3,6 @@ using Siemens.Automation.PMC.Core.Archive;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
-using Siemens.Automation.PMC.Device.PAC.ParameterSet;
 using System;
 using System.Linq;
 using System.Threading.Tasks;

@@ -1,5 +1,4 @@
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Device.PAC.ParameterSet;
 
 namespace Siemens.Automation.PMC.Device.PAC3200.ParameterSet 
 { 

@@ -11,7 +11,7 @@ namespace Siemens.Automation.PMC.Device.PAC3220.ParameterSet
     /// </summary>
     public class MinMaxValueHandler : IMinMaxValueHandler
     {
-        Task<(ExtremeValue min, ExtremeValue max)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
+        Task<(ExtremeValue minValue, ExtremeValue maxValue)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
         {
             // Values already held on the channel are returned; nothing is read from the device
             // here.
