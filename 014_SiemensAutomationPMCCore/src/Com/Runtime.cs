@@ -144,15 +144,6 @@ namespace Siemens.Automation.PMC.Core.Com
     private readonly ConcurrentDictionary<Guid, Guid> _runtimeStartIds = new ConcurrentDictionary<Guid, Guid>();
     private readonly ConcurrentDictionary<TimeSpan, Lazy<TimeSpan>> _runningPollingCycles = new ConcurrentDictionary<TimeSpan, Lazy<TimeSpan>>();
 
-    public Runtime(IDeviceActionFactory deviceActionFactory, IComputedDataPointActionFactory computedDataPointActionFactory, Func<ITaskQueue> taskQueueFactory)
-    {
-      _deviceActionFactory = deviceActionFactory;
-      _computedDataPointActionFactory = computedDataPointActionFactory;
-      _taskQueue = new Lazy<ITaskQueue>(taskQueueFactory);
-      _subscriptions = new RuntimeSubscriptions(this);
-      _comData = new ComData(null);
-    }
-
     #region Disposable support
 
     public void Dispose() => Dispose(true);
