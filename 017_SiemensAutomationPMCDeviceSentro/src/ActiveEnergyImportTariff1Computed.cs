@@ -3,6 +3,7 @@
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
+using Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet;
 using System.Threading.Tasks;
 
 #endregion

@@ -5,8 +5,6 @@ using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet;
 using Siemens.Automation.PMC.Core.Logging;
 using Siemens.Automation.PMC.Core;
-using Siemens.Automation.PMC.Core.Messages;
-using Siemens.Automation.PMC.Core.TimeSync;
 
 namespace Siemens.Automation.PMC.Device.Sentron3WL
 {

@@ -4,6 +4,8 @@ using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
+using Siemens.Automation.PMC.Device.Breaker;
+using Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet;
 using System.Threading.Tasks;
 
 #endregion
@@ -29,7 +31,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
                 var ddl = parameterSet.DropDownCollectionTree.Get<DropDownList>(nameof(TextsStatusDisplay));
                 // Without a profile status, the message is the "not available" entry of the status
                 // display drop-down list, looked up for each culture.
-                cultureInfoString = new CultureInfoString(c => ddl.GetTextByValue(TextsStatusDisplay._0x1_NotAvailable.ToString()));
+                cultureInfoString = new CultureInfoString(c => ddl.GetTextByValue(TextsStatusDisplay._0x1_NotAvailable.ToString("D")));
             }
             else
             {

@@ -1,5 +1,6 @@
 using System;
 using Siemens.Automation.PMC.Core;
+using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet;
 

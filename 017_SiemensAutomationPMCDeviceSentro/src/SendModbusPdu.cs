@@ -12,7 +12,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
     /// Sends a raw Modbus PDU through the gateway feature and keeps the response.
     /// </summary>
     [DeviceAction("SendModbusPdu")]
-    public class SendModbusPdu : Sentron3WLDeviceAction, ISendModbusPduDeviceActionInit
+    public class SendModbusPdu : Sentron3WLDeviceAction, ISendModbusPduDeviceActionInit, ISendModbusPduDeviceAction
     {
         private static readonly ILog _logger = Log.GetLogger(typeof(SendModbusPdu));
 

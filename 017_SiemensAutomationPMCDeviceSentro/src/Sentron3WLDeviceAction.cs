@@ -4,7 +4,7 @@ using System.Globalization;
 using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Com.DeviceInformation;
+using static Siemens.Automation.PMC.Core.Com.DeviceInformation;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet;
 

@@ -135,6 +135,16 @@ namespace Siemens.Automation.PMC.Core.Com
     private readonly ConcurrentDictionary<Guid, Guid> _runtimeStartIds = new ConcurrentDictionary<Guid, Guid>();
     private readonly ConcurrentDictionary<TimeSpan, Lazy<TimeSpan>> _runningPollingCycles = new ConcurrentDictionary<TimeSpan, Lazy<TimeSpan>>();
 
+    public Runtime(IDeviceActionFactory deviceActionFactory, IComputedDataPointActionFactory computedDataPointActionFactory, Lazy<ITaskQueue> taskQueue)
+    {
+      _deviceActionFactory = deviceActionFactory;
+      _computedDataPointActionFactory = computedDataPointActionFactory;
+      _taskQueue = taskQueue;
+      _subscriptions = new RuntimeSubscriptions(this);
+      // Not connected until the first command connects.
+      _comData = new ComData(null);
+    }
+
     #region Disposable support
 
     public void Dispose() => Dispose(true);

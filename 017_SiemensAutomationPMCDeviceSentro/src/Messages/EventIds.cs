@@ -3,7 +3,6 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL.Messages
     using Siemens.Automation.PMC.Core;
     using Siemens.Automation.PMC.Core.Com;
     using Siemens.Automation.PMC.Core.ParameterSet;
-    using Siemens.Automation.PMC.Core.ParameterSet.Content;
     using System;
     using System.Collections.Generic;
     using System.Linq;

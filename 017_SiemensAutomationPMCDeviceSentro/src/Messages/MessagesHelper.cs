@@ -4,7 +4,6 @@ using System.Linq;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
-using Siemens.Automation.PMC.Core.ParameterSet.Content;
 
 namespace Siemens.Automation.PMC.Device.Sentron3WL.Messages
 {
@@ -41,7 +40,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL.Messages
             return entries.LastOrDefault();
         }
 
-        public static string GetText(ParameterSet parameterSet, IMessageLogEntry entry, CultureInfo culture)
+        public static string GetText(Core.ParameterSet.ParameterSet parameterSet, IMessageLogEntry entry, CultureInfo culture)
         {
             // A null entry falls back to the invalid id, whose high byte selects the trip list.
             var eventId = entry?.EventId ?? EventId.Invalid;

@@ -25,7 +25,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet
             if (breakerProfileStatus == null)
             {
                 var dropDownList = parameterSet.DropDownCollectionTree.Get<DropDownList>("TextsStatusDisplay");
-                statusStateText = new CultureInfoString(c => dropDownList.GetTextByValue(TextsStatusDisplay._0x1_NotAvailable.ToString(), c), false);
+                statusStateText = new CultureInfoString(c => dropDownList.GetTextByValue(TextsStatusDisplay._0x1_NotAvailable.ToString("D"), c), false);
             }
             else
             {

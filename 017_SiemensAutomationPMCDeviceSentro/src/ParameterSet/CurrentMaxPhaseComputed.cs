@@ -3,7 +3,7 @@ using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
-using static Siemens.Automation.PMC.Core.ParameterSet.UniformEnums;
+using Siemens.Automation.PMC.Core.ParameterSet.UniformEnums;
 
 namespace Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet
 {

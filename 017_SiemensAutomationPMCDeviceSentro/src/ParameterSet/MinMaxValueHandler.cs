@@ -14,7 +14,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet
     /// </summary>
     public class MinMaxValueHandler : IMinMaxValueHandler
     {
-        Task<(ExtremeValue? min, ExtremeValue? max)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
+        Task<(ExtremeValue minValue, ExtremeValue maxValue)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
         {
             // The channel's own limits are returned unchanged.
             return Task.FromResult((item.MinValue, item.MaxValue));

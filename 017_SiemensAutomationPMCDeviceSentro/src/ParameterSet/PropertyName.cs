@@ -10,7 +10,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet
     /// Property keys. Several contain spaces, dots or "#", and lookups must use these strings
     /// exactly.
     /// </summary>
-    public static class PropertyName
+    public static class DataPoints
     {
         public const string COM = "COM";
         public const string COM35_firmware_version = "COM35 firmware version";
