@@ -1,5 +1,6 @@
 using System.Reflection;
 using Siemens.Automation.PMC.Core;
+using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Com.Bluetooth;
 using Siemens.Automation.PMC.Com.Modbus;

@@ -101,7 +101,7 @@ namespace Siemens.Automation.PMC.Device.TD400
                     {
                         // Declining to change the passkey disconnects before throwing, so no
                         // session stays open.
-                        context.Communication.Disconnect();
+                        context.Communication.Disconnect(false);
                         throw new PasswordExpiredException("Password should be changed!");
                     }
 
