@@ -3,16 +3,6 @@ using System;
 
 namespace Siemens.Automation.PMC.Device.COMx00
 {
-    /// <summary>
-    /// Setters only; values must be assigned before the action executes.
-    /// </summary>
-    public interface IBlinkBreakerDeviceActionInit : IDeviceActionInit
-    {
-        string OrderNumberComModule { set; }
-
-        string SerialNumberComModule { set; }
-    }
-
     public interface IReadBreakerDeviceActionInit : IDeviceActionInit
     {
         IObservable<BreakerEntry> WhenBreakerRead { get; }

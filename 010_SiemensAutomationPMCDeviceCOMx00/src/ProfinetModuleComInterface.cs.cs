@@ -1,4 +1,5 @@
 using Siemens.Automation.PMC.Com.Modbus;
+using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Project;
 using System.Net;

@@ -13,7 +13,7 @@ namespace Siemens.Automation.PMC.Device.COMx00.ParameterSet
 {
     public class MinMaxValueHandler : IMinMaxValueHandler
     {
-        Task<(ExtremeValue MinValue, ExtremeValue MaxValue)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
+        Task<(ExtremeValue minValue, ExtremeValue maxValue)> IMinMaxValueHandler.GetMinMaxValueAsync(IChannel item)
         {
             return Task.FromResult((item.MinValue, item.MaxValue));
         }
