@@ -1119,6 +1119,516 @@ namespace SentronA {
 
 			public const int wrap_content = 2131362347;
 			
+			public const int about_layout = 2131362348;
+			
+			public const int absolutOffPeakActiveEnergy = 2131362349;
+			
+			public const int absolutOnPeakActiveEnergy = 2131362350;
+			
+			public const int action_save = 2131362351;
+			
+			public const int action_search = 2131362352;
+			
+			public const int action_share_project_main = 2131362353;
+			
+			public const int active_power = 2131362354;
+			
+			public const int AddToProject = 2131362355;
+			
+			public const int apparent_power = 2131362356;
+			
+			public const int arrow = 2131362357;
+			
+			public const int back_max_current_phase_circle = 2131362358;
+			
+			public const int back_max_current_phase_ir_textview = 2131362359;
+			
+			public const int back_max_current_phase_name_textview = 2131362360;
+			
+			public const int back_max_current_textview = 2131362361;
+			
+			public const int back_max_current_value_textview = 2131362362;
+			
+			public const int back_separator_layout = 2131362363;
+			
+			public const int back_state_header_textview = 2131362364;
+			
+			public const int back_state_textview = 2131362365;
+			
+			public const int back_trip_reason_header_textview = 2131362366;
+			
+			public const int back_trip_reason_image_view = 2131362367;
+			
+			public const int back_trip_reason_textview = 2131362368;
+			
+			public const int back_type_textView = 2131362369;
+			
+			public const int BluetoothItem_Address = 2131362370;
+			
+			public const int BluetoothItem_Name = 2131362371;
+			
+			public const int bluetoothsearch_layout_toolbar = 2131362372;
+			
+			public const int bluetoothsearchlayout_fragmentContainer = 2131362373;
+			
+			public const int brakerAddress_EditText = 2131362374;
+			
+			public const int breadcrumbText = 2131362375;
+			
+			public const int breaker_address = 2131362376;
+			
+			public const int breaker_address_layout = 2131362377;
+			
+			public const int breaker_address_value = 2131362378;
+			
+			public const int breaker_current_txtview = 2131362379;
+			
+			public const int breaker_load_circle = 2131362380;
+			
+			public const int breaker_state = 2131362381;
+			
+			public const int breaker_state_image = 2131362382;
+			
+			public const int breaker_state_imageview = 2131362383;
+			
+			public const int breaker_state_maxcurr_value = 2131362384;
+			
+			public const int breaker_status = 2131362385;
+			
+			public const int breaker_status_and_icon = 2131362386;
+			
+			public const int button_cancel_cockpit = 2131362387;
+			
+			public const int card_BottomBar = 2131362388;
+			
+			public const int category = 2131362389;
+			
+			public const int category_progress = 2131362390;
+			
+			public const int categoryValue = 2131362391;
+			
+			public const int changeName = 2131362392;
+			
+			public const int changePin = 2131362393;
+			
+			public const int checkBox11 = 2131362394;
+			
+			public const int cockpit_frame_progress = 2131362395;
+			
+			public const int cockpit_progress_bar = 2131362396;
+			
+			public const int cockpitHeader = 2131362397;
+			
+			public const int cockpitIndicatorView = 2131362398;
+			
+			public const int connectedViaFrameLayout = 2131362399;
+			
+			public const int connectedViaImage = 2131362400;
+			
+			public const int connectedViaTextview = 2131362401;
+			
+			public const int ConnectTD400 = 2131362402;
+			
+			public const int contact_health_data = 2131362403;
+			
+			public const int contact_health_progress = 2131362404;
+			
+			public const int contact_health_txt = 2131362405;
+			
+			public const int contactHealthCard = 2131362406;
+			
+			public const int contactHealthLayout = 2131362407;
+			
+			public const int ContentFrameId = 2131362408;
+			
+			public const int details = 2131362409;
+			
+			public const int device_type_image = 2131362410;
+			
+			public const int deviceAid = 2131362411;
+			
+			public const int deviceAndBreakerType = 2131362412;
+			
+			public const int deviceAvailability = 2131362413;
+			
+			public const int deviceDetailsListView = 2131362414;
+			
+			public const int deviceDetailsRefresher = 2131362415;
+			
+			public const int DeviceImage = 2131362416;
+			
+			public const int deviceInfoList = 2131362417;
+			
+			public const int deviceInfoTypeImage = 2131362418;
+			
+			public const int deviceInfoTypeName = 2131362419;
+			
+			public const int DeviceText = 2131362420;
+			
+			public const int deviceTypeImage = 2131362421;
+			
+			public const int disposable = 2131362422;
+			
+			public const int div_AVE = 2131362423;
+			
+			public const int div_AVES = 2131362424;
+			
+			public const int dynamicLink = 2131362425;
+			
+			public const int editText = 2131362426;
+			
+			public const int expandableListView = 2131362427;
+			
+			public const int explvDetails = 2131362428;
+			
+			public const int fab_add_container = 2131362429;
+			
+			public const int fab_add_end_device = 2131362430;
+			
+			public const int fb_menu_device_cockpit = 2131362431;
+			
+			public const int feature_layout = 2131362432;
+			
+			public const int feature_toggle_list_view = 2131362433;
+			
+			public const int files = 2131362434;
+			
+			public const int fonBluetooth = 2131362435;
+			
+			public const int fonImport = 2131362436;
+			
+			public const int fonOnline = 2131362437;
+			
+			public const int fonScan = 2131362438;
+			
+			public const int fragment_back_status_linearLayout = 2131362439;
+			
+			public const int fragment_center_linearLayout = 2131362440;
+			
+			public const int gettingstarted_skip = 2131362441;
+			
+			public const int groupTitle = 2131362442;
+			
+			public const int HeaderText = 2131362443;
+			
+			public const int health_indicator_layout = 2131362444;
+			
+			public const int il_max_text = 2131362445;
+			
+			public const int image_indicator = 2131362446;
+			
+			public const int image_type = 2131362447;
+			
+			public const int imageView_deviceType = 2131362448;
+			
+			public const int input_text = 2131362449;
+			
+			public const int inputDialogEditText = 2131362450;
+			
+			public const int inputLayout = 2131362451;
+			
+			public const int inputSpinner = 2131362452;
+			
+			public const int inputTextLayout = 2131362453;
+			
+			public const int ip_address = 2131362454;
+			
+			public const int ip_address_layout = 2131362455;
+			
+			public const int ip_paired_layout = 2131362456;
+			
+			public const int item_progress = 2131362457;
+			
+			public const int itemAlarmView = 2131362458;
+			
+			public const int itemClick = 2131362459;
+			
+			public const int itemDvHasAlarm = 2131362460;
+			
+			public const int itemEdit = 2131362461;
+			
+			public const int itemName = 2131362462;
+			
+			public const int itemValue = 2131362463;
+			
+			public const int label = 2131362464;
+			
+			public const int layout_conn_type = 2131362465;
+			
+			public const int linearLicence = 2131362466;
+			
+			public const int linearNewFeatures = 2131362467;
+			
+			public const int linearPrivacy = 2131362468;
+			
+			public const int link_dataprotection = 2131362469;
+			
+			public const int link_legal = 2131362470;
+			
+			public const int link_suggestion = 2131362471;
+			
+			public const int list_view = 2131362472;
+			
+			public const int listDeviceSearch = 2131362473;
+			
+			public const int listGroup = 2131362474;
+			
+			public const int listPaired = 2131362475;
+			
+			public const int ListView = 2131362476;
+			
+			public const int mainLLOutput = 2131362477;
+			
+			public const int max_current = 2131362478;
+			
+			public const int max_phase = 2131362479;
+			
+			public const int max_phase_circle = 2131362480;
+			
+			public const int max_phase_ir = 2131362481;
+			
+			public const int maxcur = 2131362482;
+			
+			public const int menu = 2131362483;
+			
+			public const int menu_delete = 2131362484;
+			
+			public const int menu_share = 2131362485;
+			
+			public const int more_details_Text_View = 2131362486;
+			
+			public const int name_layout = 2131362487;
+			
+			public const int nameEdit = 2131362488;
+			
+			public const int nav_item_projects = 2131362489;
+			
+			public const int needleImageView = 2131362490;
+			
+			public const int onboarding_pager = 2131362491;
+			
+			public const int onlineValueLayout = 2131362492;
+			
+			public const int overload_info = 2131362493;
+			
+			public const int overviewParameterName = 2131362494;
+			
+			public const int overwriteDeviceButton = 2131362495;
+			
+			public const int overwriteProjectButton = 2131362496;
+			
+			public const int parameter_description = 2131362497;
+			
+			public const int parameter_title = 2131362498;
+			
+			public const int parameter_value = 2131362499;
+			
+			public const int parameterProgressText = 2131362500;
+			
+			public const int plant_identifier = 2131362501;
+			
+			public const int plant_identifier_value = 2131362502;
+			
+			public const int pollable = 2131362503;
+			
+			public const int port = 2131362504;
+			
+			public const int port_layout = 2131362505;
+			
+			public const int power_factor = 2131362506;
+			
+			public const int profinet_shared_searchdevfrag_layout = 2131362507;
+			
+			public const int progressBarFrameLayout = 2131362508;
+			
+			public const int project_breadcrumb = 2131362509;
+			
+			public const int project_breadcrumb_layout = 2131362510;
+			
+			public const int project_breadcrumb_root = 2131362511;
+			
+			public const int project_breadcrumb_scroll = 2131362512;
+			
+			public const int project_listview = 2131362513;
+			
+			public const int project_refresher = 2131362514;
+			
+			public const int projectitem_layout_deviceimage = 2131362515;
+			
+			public const int projectitem_layout_deviceinfo1 = 2131362516;
+			
+			public const int projectitem_layout_deviceinfo2 = 2131362517;
+			
+			public const int projectitem_layout_deviceinfo3 = 2131362518;
+			
+			public const int projectitem_layout_ip_connection_image = 2131362519;
+			
+			public const int projectitem_layout_nav_to_child = 2131362520;
+			
+			public const int projectitem_layout_nav_to_child_layout = 2131362521;
+			
+			public const int projectValueLayout = 2131362522;
+			
+			public const int pwdEdit = 2131362523;
+			
+			public const int pwdEditOuter = 2131362524;
+			
+			public const int quickinstallationitem_layout_detailnavimage = 2131362525;
+			
+			public const int quickinstallationitem_layout_deviceimage = 2131362526;
+			
+			public const int quickinstallationitem_layout_devicetype = 2131362527;
+			
+			public const int quickinstallationitem_layout_ipaddress = 2131362528;
+			
+			public const int quickinstallationitem_layout_loading_image = 2131362529;
+			
+			public const int quickinstallationitem_layout_nav_to_child = 2131362530;
+			
+			public const int quickinstallationitem_layout_nav_to_child_image = 2131362531;
+			
+			public const int quickinstallationitem_layout_nav_to_child_layout = 2131362532;
+			
+			public const int quickinstallationitem_layout_nodetaillayout = 2131362533;
+			
+			public const int quickinstallationitem_layout_plantidentifier = 2131362534;
+			
+			public const int readonly_note = 2131362535;
+			
+			public const int refreshButton = 2131362536;
+			
+			public const int RefreshLayout = 2131362537;
+			
+			public const int refreshView = 2131362538;
+			
+			public const int remaining_lifetime = 2131362539;
+			
+			public const int remaining_lifetime_indicator = 2131362540;
+			
+			public const int reset_button = 2131362541;
+			
+			public const int service_btn = 2131362542;
+			
+			public const int severity = 2131362543;
+			
+			public const int spinner_conn_label = 2131362544;
+			
+			public const int spinner_conn_type = 2131362545;
+			
+			public const int spinner_devicetypes = 2131362546;
+			
+			public const int spinner_paired_devices = 2131362547;
+			
+			public const int splash_layout = 2131362548;
+			
+			public const int swipe_refresher = 2131362549;
+			
+			public const int swipeRefreshDeviceInfo = 2131362550;
+			
+			public const int tabLayout = 2131362551;
+			
+			public const int tabPagerIndicator = 2131362552;
+			
+			public const int tag_parameterViewHolder = 2131362553;
+			
+			public const int TD400_Layout = 2131362554;
+			
+			public const int TD400BatteryStateText = 2131362555;
+			
+			public const int TD400BatteryStateView = 2131362556;
+			
+			public const int td400MacAddr = 2131362557;
+			
+			public const int TD400NameView = 2131362558;
+			
+			public const int text_day_of_week = 2131362559;
+			
+			public const int text_number_of_messages = 2131362560;
+			
+			public const int text_sort_date = 2131362561;
+			
+			public const int text_week = 2131362562;
+			
+			public const int textView = 2131362563;
+			
+			public const int textView1 = 2131362564;
+			
+			public const int textView12 = 2131362565;
+			
+			public const int textView2 = 2131362566;
+			
+			public const int textView_deviceTypeName = 2131362567;
+			
+			public const int textView_identification_label = 2131362568;
+			
+			public const int textViewCopyright = 2131362569;
+			
+			public const int textViewName = 2131362570;
+			
+			public const int textViewOnline = 2131362571;
+			
+			public const int textViewProject = 2131362572;
+			
+			public const int textViewVersion = 2131362573;
+			
+			public const int Toggle = 2131362574;
+			
+			public const int ToolbarId = 2131362575;
+			
+			public const int tripreason_imgview = 2131362576;
+			
+			public const int tripreason_phase_label = 2131362577;
+			
+			public const int tripreason_txtview = 2131362578;
+			
+			public const int type_value = 2131362579;
+			
+			public const int userNameDialog_Txtview = 2131362580;
+			
+			public const int value_in_device = 2131362581;
+			
+			public const int value_in_device_label = 2131362582;
+			
+			public const int voltageLLView = 2131362583;
+			
+			public const int voltageLNView = 2131362584;
+			
+			public const int webview = 2131362585;
+			
+			public const int webView3 = 2131362586;
+			
+			public const int widgetPhase1 = 2131362587;
+			
+			public const int widgetPhase1Bottom = 2131362588;
+			
+			public const int widgetPhase1Top = 2131362589;
+			
+			public const int widgetPhase2 = 2131362590;
+			
+			public const int widgetPhase2Bottom = 2131362591;
+			
+			public const int widgetPhase2Top = 2131362592;
+			
+			public const int widgetPhase3 = 2131362593;
+			
+			public const int widgetPhase3Bottom = 2131362594;
+			
+			public const int widgetPhase3Top = 2131362595;
+			
+			public const int widgetPhaseSum = 2131362596;
+			
+			public const int widgetPhaseSumnBottom = 2131362597;
+			
+			public const int widgetPhaseSumTop = 2131362598;
+			
+			public const int widgetTitle1 = 2131362599;
+			
+			public const int widgetTitle2 = 2131362600;
+			
+			public const int widgetTitle3 = 2131362601;
+			
+			public const int widgetTitleSum = 2131362602;
+			
 			static Id() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

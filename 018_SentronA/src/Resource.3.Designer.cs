@@ -240,6 +240,106 @@ namespace SentronA {
 			
 			public const int toolbar_fragment_activity = 2131558514;
 			
+			public const int about = 2131558515;
+			
+			public const int about_details = 2131558516;
+			
+			public const int activity_cockpit = 2131558517;
+			
+			public const int activity_main = 2131558518;
+			
+			public const int activity_search = 2131558519;
+			
+			public const int addnewdevice_activity = 2131558520;
+			
+			public const int BluetoothItemOptionRow = 2131558521;
+			
+			public const int BluetoothItemRow = 2131558522;
+			
+			public const int bluetoothsearch_layout = 2131558523;
+			
+			public const int BreakerParameterFragment = 2131558524;
+			
+			public const int Cockpit_Messages = 2131558525;
+			
+			public const int cockpit_messages_child = 2131558526;
+			
+			public const int cockpit_messages_group = 2131558527;
+			
+			public const int CockpitDetailsItem = 2131558528;
+			
+			public const int COMx00OverviewOverviewItem = 2131558529;
+			
+			public const int ContainerActivity = 2131558530;
+			
+			public const int ContentSwipeRefreshHeaderListView = 2131558531;
+			
+			public const int ContentSwipeRefreshListView = 2131558532;
+			
+			public const int DeviceTypeSelectionItem = 2131558533;
+			
+			public const int dialog_edit_device_name = 2131558534;
+			
+			public const int dialog_edit_device_pin = 2131558535;
+			
+			public const int Dialog_IpLess_Configure = 2131558536;
+			
+			public const int feature_toggle_activity = 2131558537;
+			
+			public const int fragment_3VA_parameter = 2131558538;
+			
+			public const int fragment_breaker_overview_cockpit = 2131558539;
+			
+			public const int fragment_breakeraddress_configure = 2131558540;
+			
+			public const int fragment_cockpit_device_info = 2131558541;
+			
+			public const int fragment_COMx00_overview_cockpit = 2131558542;
+			
+			public const int fragment_messages_cockpit_details = 2131558543;
+			
+			public const int fragment_pc1000_devices_cockpit = 2131558544;
+			
+			public const int fragment_project = 2131558545;
+			
+			public const int fragment_quickInstallation = 2131558546;
+			
+			public const int fragment_td400_overview = 2131558547;
+			
+			public const int gettingstruct_layout = 2131558548;
+			
+			public const int IpLess_DeviceDetails = 2131558549;
+			
+			public const int ipless_search_pattern = 2131558550;
+			
+			public const int list_group = 2131558551;
+			
+			public const int list_item = 2131558552;
+			
+			public const int offline_cockpit = 2131558553;
+			
+			public const int PageSearch = 2131558554;
+			
+			public const int ParameterListGroup = 2131558555;
+			
+			public const int ParameterListItem = 2131558556;
+			
+			public const int ParametersFooterView = 2131558557;
+			
+			public const int PasswordInputDialog = 2131558558;
+			
+			public const int projectitem_layout = 2131558559;
+			
+			public const int QuickInstallationBreakerItemInsert = 2131558560;
+			
+			public const int quickinstallationitem_layout = 2131558561;
+			
+			public const int RowFeature = 2131558562;
+			
+			public const int spinner_breaker_parameter_item = 2131558563;
+			
+			public const int SplashScreen = 2131558564;
+			
 			static Layout() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -266,6 +366,18 @@ namespace SentronA {
 			
 			public const int quick_installation_refresh = 2131623943;
 			
+			public const int ConfigInterface = 2131623944;
+			
+			public const int options = 2131623945;
+			
+			public const int project_contextual = 2131623946;
+			
+			public const int qi_action_bar = 2131623947;
+			
+			public const int save_layout_menu = 2131623948;
+			
+			public const int search = 2131623949;
+			
 			static Menu() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
@@ -281,6 +393,12 @@ namespace SentronA {
 			public const int plural_lifetime_inweeks = 2131689473;
 			
 			public const int plural_lifetime_inyears = 2131689474;
+			
+			public const int overview_months_plurals = 2131689475;
+			
+			public const int overview_weeks_plurals = 2131689476;
+			
+			public const int overview_years_plurals = 2131689477;
 			
 			static Plurals() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
@@ -809,6 +927,354 @@ namespace SentronA {
 			public const int whatsnew = 2131755265;
 			
 			public const int wifi = 2131755266;
+			
+			public const int action_counter_headline_configuration_added = 2131755267;
+			
+			public const int action_counter_headline_configuration_deleted = 2131755268;
+			
+			public const int action_search_title_hint = 2131755269;
+			
+			public const int alert_engineer_notpresent = 2131755270;
+			
+			public const int AlertDialogTitle = 2131755271;
+			
+			public const int AppName = 2131755272;
+			
+			public const int AppNeedsBle = 2131755273;
+			
+			public const int back_button_press_message = 2131755274;
+			
+			public const int batterystate_empty = 2131755275;
+			
+			public const int batterystate_half = 2131755276;
+			
+			public const int batterystate_unknown = 2131755277;
+			
+			public const int blinked = 2131755278;
+			
+			public const int BluetoothConnect = 2131755279;
+			
+			public const int BluetoothPasswordRule = 2131755280;
+			
+			public const int bluetoothsearchactivity_enable_not_agreed = 2131755281;
+			
+			public const int bluetoothsearchactivity_no_ble = 2131755282;
+			
+			public const int bluetoothsearchactivity_no_ble_permissions = 2131755283;
+			
+			public const int bluetoothsearchactivity_no_location_permission = 2131755284;
+			
+			public const int BootloaderVersion = 2131755285;
+			
+			public const int breaker = 2131755286;
+			
+			public const int breaker_address_failure = 2131755287;
+			
+			public const int Breaker_Contact_Health = 2131755288;
+			
+			public const int Breaker_Current = 2131755289;
+			
+			public const int breaker_details_breakerAddress_text = 2131755290;
+			
+			public const int breaker_details_settings_title = 2131755291;
+			
+			public const int breaker_details_status_notReady = 2131755292;
+			
+			public const int breaker_details_status_notSwitchedOn = 2131755293;
+			
+			public const int breaker_details_status_test = 2131755294;
+			
+			public const int breaker_details_status_trip = 2131755295;
+			
+			public const int breaker_details_status_unknown = 2131755296;
+			
+			public const int breaker_state = 2131755297;
+			
+			public const int breaker_state_closed = 2131755298;
+			
+			public const int breaker_state_multi = 2131755299;
+			
+			public const int breaker_state_open = 2131755300;
+			
+			public const int breaker_state_open_overload = 2131755301;
+			
+			public const int breaker_state_open_shortcircuit = 2131755302;
+			
+			public const int breaker_state_open_stalled = 2131755303;
+			
+			public const int breaker_state_undefined = 2131755304;
+			
+			public const int BreakerAddress = 2131755305;
+			
+			public const int BreakerBluetoothConnected = 2131755306;
+			
+			public const int BreakerConnectCockpitButton = 2131755307;
+			
+			public const int BreakerOverwriteDeviceMessageText = 2131755308;
+			
+			public const int BreakerOverwriteDeviceMessageTitle = 2131755309;
+			
+			public const int BreakerSerialConnected = 2131755310;
+			
+			public const int Cancel = 2131755311;
+			
+			public const int CancelCaption = 2131755312;
+			
+			public const int Changevalue = 2131755313;
+			
+			public const int cockpit_pwd_warn_ok = 2131755314;
+			
+			public const int cockpit_pwd_warn_title = 2131755315;
+			
+			public const int common_menu_cancel = 2131755316;
+			
+			public const int CommunicationError = 2131755317;
+			
+			public const int CommunicationErrorOccured = 2131755318;
+			
+			public const int connection_error_pms = 2131755319;
+			
+			public const int connection_error_td400 = 2131755320;
+			
+			public const int connection_mode_connecting = 2131755321;
+			
+			public const int ConnectionToFailed = 2131755322;
+			
+			public const int contextual_title = 2131755323;
+			
+			public const int create_breaker = 2131755324;
+			
+			public const int delete_devices_alert = 2131755325;
+			
+			public const int device_list = 2131755326;
+			
+			public const int device_serial_port = 2131755327;
+			
+			public const int DeviceCount = 2131755328;
+			
+			public const int DeviceIdentification = 2131755329;
+			
+			public const int deviceinfolayout_connection_bt = 2131755330;
+			
+			public const int deviceinfolayout_connection_bt_connected = 2131755331;
+			
+			public const int deviceinfolayout_default_asyncload = 2131755332;
+			
+			public const int devices_bus_address_failure = 2131755333;
+			
+			public const int DeviceSettingsChangePasswordExpert = 2131755334;
+			
+			public const int DeviceSettingsCouldNotReadParameters = 2131755335;
+			
+			public const int DeviceSettingsOkButton = 2131755336;
+			
+			public const int DeviceSettingsParametersUpToDate = 2131755337;
+			
+			public const int DialogButtonCancel = 2131755338;
+			
+			public const int digit_input_hint = 2131755339;
+			
+			public const int disconnect = 2131755340;
+			
+			public const int DiscoveryDetailsFormTitle = 2131755341;
+			
+			public const int dismiss = 2131755342;
+			
+			public const int EnterTheValidPassword = 2131755343;
+			
+			public const int FIELD_FORMAT_INVALID = 2131755344;
+			
+			public const int FIELD_HIGHER_THAN_MAX_VALUE = 2131755345;
+			
+			public const int FIELD_LOWER_THAN_MIN_VALUE = 2131755346;
+			
+			public const int FirmwareVersion = 2131755347;
+			
+			public const int FragmentHeaderMessages = 2131755348;
+			
+			public const int Gateway = 2131755349;
+			
+			public const int goto_breaker = 2131755350;
+			
+			public const int Hint_OK = 2131755351;
+			
+			public const int IfIdentificationLEDOfSentronFlash = 2131755352;
+			
+			public const int incorrectIpAddress = 2131755353;
+			
+			public const int incorrectPortNumber = 2131755354;
+			
+			public const int InformationMessage_DeviceNotFound = 2131755355;
+			
+			public const int ip_addr = 2131755356;
+			
+			public const int ip_addr_3va = 2131755357;
+			
+			public const int IPAddress = 2131755358;
+			
+			public const int IpLessDiscoveryFailed = 2131755359;
+			
+			public const int IpLessDiscoveryProgress = 2131755360;
+			
+			public const int label_hint_modbus_address = 2131755361;
+			
+			public const int Line = 2131755362;
+			
+			public const int Location = 2131755363;
+			
+			public const int MACAddress = 2131755364;
+			
+			public const int main_action_import_project_from = 2131755365;
+			
+			public const int main_default_project_name = 2131755366;
+			
+			public const int main_device_added = 2131755367;
+			
+			public const int main_dialog_question_import = 2131755368;
+			
+			public const int main_file_read_store_permission = 2131755369;
+			
+			public const int main_import_failed_otherissue = 2131755370;
+			
+			public const int main_import_project_invalid_projectfile = 2131755371;
+			
+			public const int main_import_succcess = 2131755372;
+			
+			public const int main_navigation_menu_item_bluetoothsearch = 2131755373;
+			
+			public const int main_select_application = 2131755374;
+			
+			public const int main_warning_title = 2131755375;
+			
+			public const int menu_delete_message = 2131755376;
+			
+			public const int menu_delete_title = 2131755377;
+			
+			public const int menu_main_link_about = 2131755378;
+			
+			public const int menu_main_link_dataprotection = 2131755379;
+			
+			public const int menu_main_link_legal_notice = 2131755380;
+			
+			public const int menu_main_link_suggestion = 2131755381;
+			
+			public const int Message_AddBreakersError = 2131755382;
+			
+			public const int Message_CommunicationError = 2131755383;
+			
+			public const int message_device_connection_failed_and_incompatible = 2131755384;
+			
+			public const int message_device_incompatible = 2131755385;
+			
+			public const int message_device_not_found = 2131755386;
+			
+			public const int message_same_ip_address = 2131755387;
+			
+			public const int name_failure = 2131755388;
+			
+			public const int navigation_drawer_close = 2131755389;
+			
+			public const int navigation_drawer_open = 2131755390;
+			
+			public const int negativeButton = 2131755391;
+			
+			public const int Netmask = 2131755392;
+			
+			public const int Networkerror = 2131755393;
+			
+			public const int Networkerrormessage = 2131755394;
+			
+			public const int neutralButton = 2131755395;
+			
+			public const int no_entries = 2131755396;
+			
+			public const int NoIPLessDevicesFound = 2131755397;
+			
+			public const int not_available = 2131755398;
+			
+			public const int offlinecockpit_servicebletext = 2131755399;
+			
+			public const int offlinecockpit_serviceusbtext = 2131755400;
+			
+			public const int Ok = 2131755401;
+			
+			public const int OperationStarted = 2131755402;
+			
+			public const int OrderNumber = 2131755403;
+			
+			public const int oss_licence = 2131755404;
+			
+			public const int overview_good = 2131755405;
+			
+			public const int overview_months = 2131755406;
+			
+			public const int overview_reserve = 2131755407;
+			
+			public const int ParameterProgressStartRead = 2131755408;
+			
+			public const int ParameterProgressWritingToDevice = 2131755409;
+			
+			public const int PlantIdentifierIpLess = 2131755410;
+			
+			public const int plCoreDeviceName = 2131755411;
+			
+			public const int plswait = 2131755412;
+			
+			public const int positiveButton = 2131755413;
+			
+			public const int pref_title_networkType = 2131755414;
+			
+			public const int Progress_Message = 2131755415;
+			
+			public const int quick_installation_device = 2131755416;
+			
+			public const int Retry = 2131755417;
+			
+			public const int SaveCaption = 2131755418;
+			
+			public const int SelectedBreakers = 2131755419;
+			
+			public const int SendledFeedeback = 2131755420;
+			
+			public const int sentron_a_terms_of_use = 2131755421;
+			
+			public const int SerialNumber = 2131755422;
+			
+			public const int service_message = 2131755423;
+			
+			public const int set_yes_message = 2131755424;
+			
+			public const int Settingschanged = 2131755425;
+			
+			public const int snack_bar_breaker_not_found = 2131755426;
+			
+			public const int snack_bar_connect_to_breaker = 2131755427;
+			
+			public const int Software = 2131755428;
+			
+			public const int String_BreakerBlink = 2131755429;
+			
+			public const int switchToBlinkActionText = 2131755430;
+			
+			public const int td400_different_breaker = 2131755431;
+			
+			public const int td400_not_connected = 2131755432;
+			
+			public const int Title_Error = 2131755433;
+			
+			public const int trip_reason = 2131755434;
+			
+			public const int valuesAreNotValid = 2131755435;
+			
+			public const int WarningUpperCase = 2131755436;
+			
+			public const int week_syntax = 2131755437;
+			
+			public const int whats_new = 2131755438;
+			
+			public const int WrongPassword = 2131755439;
+			
+			public const int Yes = 2131755440;
 			
 			static String() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();

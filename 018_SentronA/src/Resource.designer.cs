@@ -564,6 +564,66 @@ namespace SentronA {
 			
 			public const int wifi = 2131231005;
 			
+			public const int arrow_down = 2131231006;
+			
+			public const int arrow_up = 2131231007;
+			
+			public const int Battery_empty = 2131231008;
+			
+			public const int Battery_full = 2131231009;
+			
+			public const int Battery_middle = 2131231010;
+			
+			public const int Battery_unknown = 2131231011;
+			
+			public const int bluetooth_enabled = 2131231012;
+			
+			public const int buried_icon_0 = 2131231013;
+			
+			public const int buried_icon_1 = 2131231014;
+			
+			public const int communication_connection_failed_l = 2131231015;
+			
+			public const int device_type_71 = 2131231016;
+			
+			public const int empty_status_icon = 2131231017;
+			
+			public const int Error = 2131231018;
+			
+			public const int error_status_icon = 2131231019;
+			
+			public const int ic_alert = 2131231020;
+			
+			public const int ic_arrow_back_black_24dp = 2131231021;
+			
+			public const int ic_arrow_drop_down_18dp = 2131231022;
+			
+			public const int ic_arrow_drop_down_black_36dp = 2131231023;
+			
+			public const int ic_arrow_drop_up_black_36dp = 2131231024;
+			
+			public const int ic_arrow_right_18dp = 2131231025;
+			
+			public const int ic_dialog_alert = 2131231026;
+			
+			public const int ic_round_info_24px = 2131231027;
+			
+			public const int icon_warning = 2131231028;
+			
+			public const int info_status_icon = 2131231029;
+			
+			public const int rotate_animation = 2131231030;
+			
+			public const int serial_enabled = 2131231031;
+			
+			public const int tree_page_1 = 2131231032;
+			
+			public const int tree_page_2 = 2131231033;
+			
+			public const int warning_status_icon = 2131231034;
+			
+			public const int WarningBar = 2131231035;
+			
 			static Drawable() {
 				global::Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}

@@ -550,6 +550,57 @@ namespace SentronA {
 			// aapt resource value: 0x7f0600b5
 			public const int yellow = 2131099829;
 			
+			// aapt resource value: 0x7f0600b6
+			public const int cockpit_list_group_default = 2131099830;
+			
+			// aapt resource value: 0x7f0600b7
+			public const int cockpit_list_group_header = 2131099831;
+			
+			// aapt resource value: 0x7f0600b8
+			public const int cockpitHeader = 2131099832;
+			
+			// aapt resource value: 0x7f0600b9
+			public const int cockpitHighlight = 2131099833;
+			
+			// aapt resource value: 0x7f0600ba
+			public const int colorNavIcon = 2131099834;
+			
+			// aapt resource value: 0x7f0600bb
+			public const int cyan = 2131099835;
+			
+			// aapt resource value: 0x7f0600bc
+			public const int light_gray = 2131099836;
+			
+			// aapt resource value: 0x7f0600bd
+			public const int lightLightGray = 2131099837;
+			
+			// aapt resource value: 0x7f0600be
+			public const int progress_stroke_gray = 2131099838;
+			
+			// aapt resource value: 0x7f0600bf
+			public const int sentron_bg_dark = 2131099839;
+			
+			// aapt resource value: 0x7f0600c0
+			public const int sentron_bg_lightDark_light = 2131099840;
+			
+			// aapt resource value: 0x7f0600c1
+			public const int sentron_orange = 2131099841;
+			
+			// aapt resource value: 0x7f0600c2
+			public const int sentron_text = 2131099842;
+			
+			// aapt resource value: 0x7f0600c3
+			public const int snt_orange = 2131099843;
+			
+			// aapt resource value: 0x7f0600c4
+			public const int snt_red = 2131099844;
+			
+			// aapt resource value: 0x7f0600c5
+			public const int snt_yellow = 2131099845;
+			
+			// aapt resource value: 0x7f0600c6
+			public const int white = 2131099846;
+			
 			static Color() {
 				Android.Runtime.ResourceIdManager.UpdateIdValues();
 			}
