@@ -14,8 +14,9 @@ namespace Tests;
 
 /// <summary>
 /// IpLess through the client the container hands out, with the stand-in as the device. The tests
-/// share UDP ports 17008 and 17009, so they stay in this one class and run one after the other.
+/// share UDP ports 17008 and 17009, so they run one after the other in the IpLess collection (with AppLogicTests).
 /// </summary>
+[Collection("IpLess")]
 public sealed class IpLessTests : IDisposable
 {
     private readonly DeviceHost _host;

@@ -94,7 +94,7 @@ namespace Siemens.Automation.PMC
                     receiveData.OnMessagesDataReceived,
                     receiveData.OnErrorToReceiveMessageData,
                     receiveData.OnCompletedReceivingMessages);
-            }, cancellationToken: (cancellationTokenSource ?? new CancellationTokenSource()).Token);
+            }, token: (cancellationTokenSource ?? new CancellationTokenSource()).Token);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Siemens.Automation.PMC
                 receiveData.OnMessagesDataReceived,
                 receiveData.OnErrorToReceiveMessageData,
                 receiveData.OnCompletedReceivingMessages);
-            }, cancellationToken: (cancellationTokenSource ?? new CancellationTokenSource()).Token);
+            }, token: (cancellationTokenSource ?? new CancellationTokenSource()).Token);
         }
     }
 }

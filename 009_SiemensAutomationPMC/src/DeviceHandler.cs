@@ -228,7 +228,7 @@ namespace Siemens.Automation.PMC
                                 await breakerParameterDependencies.AdjustAsync(s3va as IDevice);
                             });
 
-                            _ = await (await createdDevice.GetLinksAsync().ConfigureAwait(false)).AddAsync(s3va.ObjectId, RelationId.GatewayChildren).ConfigureAwait(false);
+                            await (await createdDevice.GetLinksAsync().ConfigureAwait(false)).AddAsync(s3va.ObjectId, RelationId.GatewayChildren).ConfigureAwait(false);
                             counter.Added++;
 
                             createdDevices.Add(s3va);
@@ -355,7 +355,7 @@ namespace Siemens.Automation.PMC
                         await breakerParameterDependencies.AdjustAsync(s3va as IDevice);
                     });
 
-                    _ = await (await gateway.GetLinksAsync()).AddAsync(s3va.ObjectId, RelationId.GatewayChildren);
+                    await (await gateway.GetLinksAsync()).AddAsync(s3va.ObjectId, RelationId.GatewayChildren);
                     actionCounter.Added++;
                 }
                 else
@@ -387,7 +387,7 @@ namespace Siemens.Automation.PMC
         public async Task CreateGatewayLinkAsync(IProjectItem parentItem, IProjectItem childItem)
         {
             var projectItemLinks = await parentItem.GetLinksAsync().ConfigureAwait(false);
-            _ = await projectItemLinks.AddAsync(childItem.ObjectId, RelationId.GatewayChildren).ConfigureAwait(false);
+            await projectItemLinks.AddAsync(childItem.ObjectId, RelationId.GatewayChildren).ConfigureAwait(false);
         }
 
         public async Task<IDevice> GetDeviceAsync(ILifetimeScope scope, TypeId typeIdCOMx00, IPAddress ipAddress)
@@ -478,7 +478,7 @@ namespace Siemens.Automation.PMC
 
                 IProjectItem breakerDevice = await project.Items.AddAsync(typeId, storage, bleGateway).ConfigureAwait(false);
 
-                _ = await (await bleGateway.GetLinksAsync().ConfigureAwait(false)).AddAsync(breakerDevice.ObjectId, RelationId.GatewayChildren).ConfigureAwait(false);
+                await (await bleGateway.GetLinksAsync().ConfigureAwait(false)).AddAsync(breakerDevice.ObjectId, RelationId.GatewayChildren).ConfigureAwait(false);
 
                 IParameterDependencies parameterDependencies = await breakerDevice.TypeId.GetParameterDependenciesAsync();
 
@@ -536,7 +536,7 @@ namespace Siemens.Automation.PMC
             // Over Bluetooth, blinking is never offered. Otherwise a 3WL always counts as
             // supporting it, and any other type only when its SetBlinkingMode command is
             // supported.
-            if (comInterface is BluetoothComInterface || (device.TypeId != Sentron3WL.TypeId && !isBlinkingModeSupported))
+            if (comInterface is Device.TD400.BluetoothComInterface || (device.TypeId != Sentron3WL.TypeId && !isBlinkingModeSupported))
             {
                 return false;
             }
@@ -551,14 +551,14 @@ namespace Siemens.Automation.PMC
                 BluetoothName = bluetoothDevice.Name,
             })).ConfigureAwait(false);
 
-            _ = await breakerDevice.AdjustDependenciesAsync().ConfigureAwait(false);
+            await breakerDevice.AdjustDependenciesAsync().ConfigureAwait(false);
         }
 
         private async Task AddBreakerToProjectAsync(IDevice breakerDevice, IDevice td400Device)
         {
             IProject project = await ProjectHandler.GetProjectAsync().ConfigureAwait(false);
             _ = await project.Items.AddAsync(breakerDevice, project.MasterData).ConfigureAwait(false);
-            _ = await (await td400Device.GetLinksAsync().ConfigureAwait(false)).AddAsync(breakerDevice.ObjectId, RelationId.GatewayChildren).ConfigureAwait(false);
+            await (await td400Device.GetLinksAsync().ConfigureAwait(false)).AddAsync(breakerDevice.ObjectId, RelationId.GatewayChildren).ConfigureAwait(false);
             await project.SaveAsync().ConfigureAwait(false);
         }
     }

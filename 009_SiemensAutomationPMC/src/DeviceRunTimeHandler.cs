@@ -1,4 +1,3 @@
-using Siemens.Automation.PMC._Extensions;
 using Siemens.Automation.PMC.App.Common;
 using Siemens.Automation.PMC.Com.IpLess;
 using Siemens.Automation.PMC.Core;
@@ -150,7 +149,7 @@ namespace Siemens.Automation.PMC
         }
 
 
-        public static IObservable<IList<QuickInstallationItem>> FetchDevicesviaIPLess(IIpLessClient ipLessClient, CancellationToken token)
+        public static IObservable<IList<QuickInstallationItem>> FetchDevicesviaIPLess(this IIpLessClient ipLessClient, CancellationToken token)
         {
             return ipLessClient
                         .WhenDiscovered(token)
@@ -229,7 +228,7 @@ namespace Siemens.Automation.PMC
             }
             catch (DeviceValidationException) { }
         }
-        public static Task<IReadBreakerDetails> BreakerReadDetails(IDevice device, CancellationTokenSource _tokenSource)
+        public static Task<IReadBreakerDetails> BreakerReadDetails(this IDevice device, CancellationTokenSource _tokenSource)
         {
             return device.Runtime.ExecuteDeviceActionAsync<IDeviceActionInit, IReadBreakerDetails>("ReadBreakerDetails", token: _tokenSource.Token);
         }

@@ -2,13 +2,14 @@ using System;
 using System.Threading.Tasks;
 using Autofac;
 using JetBrains.Annotations;
-using Siemens.Automation.PMC._Extensions;
 using Siemens.Automation.PMC._Interfaces;
 using Siemens.Automation.PMC.App.Common;
+using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.PAC4200;
 using Siemens.Automation.PMC.Device.Sentron3WL;
+using Siemens.Automation.PMC.Helper;
 
 namespace Siemens.Automation.PMC
 {

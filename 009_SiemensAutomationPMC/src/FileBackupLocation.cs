@@ -1,5 +1,4 @@
 using Autofac;
-using Siemens.Automation.PMC._Extensions;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;

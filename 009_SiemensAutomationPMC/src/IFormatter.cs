@@ -1,6 +1,5 @@
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Project;
-using Siemens.Automation.PMC.Core.Storage;
 
 namespace Siemens.Automation.PMC
 {
@@ -12,7 +11,14 @@ namespace Siemens.Automation.PMC
         OutOfRange,
         InvalidValue,
         LengthExceeded,
-        Success
+        Success,
+        HighLimitViolation,
+
+        // The names the app's parameter screen uses; a value out of range gets the message that
+        // names both limits.
+        Ok = Success,
+        FormatInvalid = InvalidValue,
+        LowLimitViolation = OutOfRange
     }
 
     /// <summary>

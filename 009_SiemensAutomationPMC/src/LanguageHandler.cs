@@ -12,7 +12,7 @@ namespace Siemens.Automation.PMC
         /// </summary>
         public static CultureInfo CurrentUiCulture { get; set; } = CultureInfo.CurrentUICulture; // this value needs to be set when new language was selected at the language page
 
-        public static string GetConvertedString(string value)
+        public static string GetConvertedString(this string value)
         {
             // The '.' check runs first, so only one direction is applied per call. For example,
             // "1.5" becomes "1,5" when the separator is ",".

@@ -12,7 +12,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
     /// use.
     /// </summary>
     [DeviceAction("ReadAllParameters")]
-    public class ReadAllParameters : Sentron3WLDeviceAction, IReadAllParametersDeviceActionInit
+    public class ReadAllParameters : Sentron3WLDeviceAction, IReadAllParametersDeviceActionInit, IReadParameterAction
     {
         private DeviceActionParameterReader _reader;
         private IReadOnlyCollection<IPollable> _dataPoints;

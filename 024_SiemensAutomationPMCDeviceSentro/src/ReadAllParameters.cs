@@ -8,7 +8,7 @@ using Siemens.Automation.PMC.Core.Project;
 namespace Siemens.Automation.PMC.Device.Sentron3VA
 {
 	[DeviceAction("ReadAllParameters")]
-	public class ReadAllParameters : Sentron3VADeviceAction, IReadAllParametersDeviceActionInit
+	public class ReadAllParameters : Sentron3VADeviceAction, IReadAllParametersDeviceActionInit, IReadParameterAction
 	{
 		private DeviceActionParameterReader _reader;
 		private IReadOnlyCollection<IPollable> _dataPoints;

@@ -7,7 +7,6 @@ namespace Siemens.Automation.PMC.Bluetooth
     using Siemens.Automation.PMC.Core.Project;
     using Siemens.Automation.PMC.Device.TD400;
     using Siemens.Automation.PMC.Helper;
-    using Siemens.Automation.PMC.ServiceRegistry;
     using System.Linq;
     using System.Threading.Tasks;
 
@@ -101,7 +100,7 @@ namespace Siemens.Automation.PMC.Bluetooth
         {
             // Reads the stored DeviceAddress property and converts it to the same format as the
             // Bluetooth item's address so the two can be compared.
-            return Helper.Helper.DeviceAddressFromStorageString((await ((IDevice)item).GetPropertiesAsync().ConfigureAwait(false)).Get<Core.ParameterSet.IStorageItem>("DeviceAddress").Value.ToStorageString(), true);
+            return Helper.DeviceAddressFromStorageString((await ((IDevice)item).GetPropertiesAsync().ConfigureAwait(false)).Get<Core.ParameterSet.IStorageItem>("DeviceAddress").Value.ToStorageString(), true);
         }
 
 #pragma warning disable AsyncFixer03 // Avoid fire & forget async void methods.

@@ -12,6 +12,7 @@ using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Logging;
 using Siemens.Automation.PMC.Com.Bluetooth;
 using Siemens.Automation.PMC.Com.IpLess;
+using ConnectionState = Siemens.Automation.PMC.Com.Bluetooth.ConnectionState;
 
 namespace Siemens.Automation.PMC.Bluetooth
 {

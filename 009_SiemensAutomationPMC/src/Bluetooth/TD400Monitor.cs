@@ -37,7 +37,11 @@ namespace Siemens.Automation.PMC.Bluetooth
             Unknown,
             Ok,
             Low,
-            Empty
+            Mid,
+
+            // The app's TD400 screen shows an empty battery as Low and a good one as Full.
+            Empty = Low,
+            Full = Ok
         }
 
         public event Action<EventArgs<ConnectedBreakerEventArg>> BreakerChangedEvent;
@@ -90,7 +94,7 @@ namespace Siemens.Automation.PMC.Bluetooth
             {
                 if (_td400Connection != null)
                 {
-                    await ((IAsyncDisposable)_td400Connection).DisposeAsync().ConfigureAwait(false);
+                    await ((Core.IAsyncDisposable)_td400Connection).DisposeAsync().ConfigureAwait(false);
                     _td400Connection = null;
                 }
 
@@ -149,7 +153,7 @@ namespace Siemens.Automation.PMC.Bluetooth
                 {
                     // Connection failures are logged, not rethrown; IsConnected then stays false
                     // and the connection-changed event still fires below.
-                    _td400Connection = await TD400Device.Runtime.StartAsync(init: null, validatingErrorHandler: null, progress: null, token).ConfigureAwait(false);
+                    _td400Connection = await TD400Device.Runtime.StartAsync(init: null, onErrorAsync: null, progress: null, token).ConfigureAwait(false);
                     WatchForConnectedBreakers();
                 }
                 catch (DeviceValidationException)

@@ -22,7 +22,7 @@ namespace Siemens.Automation.PMC.Commands
         {
             // The string is parsed when the attribute is read, so a malformed type id fails during
             // command registration.
-            SupportedDeviceType = TypeId.Parse(typeId);
+            SupportedDeviceType = Core.Project.TypeId.Parse(typeId);
         }
     }
 

@@ -4,7 +4,6 @@ using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
-using Siemens.Automation.PMC.Core.Project.Serialization;
 using Siemens.Automation.PMC.Device.COMx00;
 using Siemens.Automation.PMC.Device.PAC3100;
 using Siemens.Automation.PMC.Device.Sentron3VA;

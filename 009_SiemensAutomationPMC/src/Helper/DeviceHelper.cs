@@ -3,12 +3,14 @@ using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.COMx00;
+using Siemens.Automation.PMC.Device.PAC2200;
+using Siemens.Automation.PMC.Device.PAC3100;
 using Siemens.Automation.PMC.Device.PAC3200;
+using Siemens.Automation.PMC.Device.PAC3200T;
 using Siemens.Automation.PMC.Device.PAC4200;
 using Siemens.Automation.PMC.Com.IpLess;
 using Siemens.Automation.PMC.Com.Modbus;
 using Siemens.Automation.PMC.Device.Sentron3VA;
-using Siemens.Automation.PMC._Extensions;
 
 namespace Siemens.Automation.PMC.Helper
 {
@@ -21,7 +23,7 @@ namespace Siemens.Automation.PMC.Helper
         /// Gets the in memory device storage.
         /// </summary>
         /// <param name="deviceInfo">The device information.</param>
-        public static InMemoryDeviceStorage GetInMemoryDeviceStorage(DeviceInfoAdvanced deviceInfo)
+        public static InMemoryDeviceStorage GetInMemoryDeviceStorage(this DeviceInfoAdvanced deviceInfo)
         {
             var deviceStorage = new InMemoryDeviceStorage();
             // A PAC4200 gets a TCP provider with protocol id left at its default and the Modbus
@@ -51,7 +53,7 @@ namespace Siemens.Automation.PMC.Helper
         /// Gets the in memory device storage for serial port device.
         /// </summary>
         /// <param name="deviceInfo">The device information.</param>
-        public static InMemoryDeviceStorage GetInMemoryDeviceStorageForSerialPACDevice(DeviceInfoAdvanced deviceInfo)
+        public static InMemoryDeviceStorage GetInMemoryDeviceStorageForSerialPACDevice(this DeviceInfoAdvanced deviceInfo)
         {
             // Serial devices are addressed only by their Modbus address over RS485, with no IP
             // address.
@@ -78,6 +80,16 @@ namespace Siemens.Automation.PMC.Helper
             // 3VA to a COMx00 parent.
             return (typeId.IsSerialSupportedDevice() && parentTypeId == PAC4200.TypeId) || 
                     (typeId == Sentron3VA.TypeId && parentTypeId.IsCOMx00());
+        }
+
+        /// <summary>
+        /// The meters that can sit on the RS485 bus behind a PAC4200 gateway: the types that have
+        /// an Rs485 com interface.
+        /// </summary>
+        public static bool IsSerialSupportedDevice(this TypeId typeId)
+        {
+            return typeId == PAC2200.TypeId || typeId == PAC3100.TypeId || typeId == PAC3200.TypeId ||
+                   typeId == PAC3200T.TypeId || typeId == PAC4200.TypeId;
         }
     }
 }

@@ -3,6 +3,8 @@ using System.ComponentModel;
 using System.Reactive.Disposables;
 using System.Threading.Tasks;
 using Autofac;
+using JetBrains.Annotations;
+using IContainer = Autofac.IContainer;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.COMx00;

@@ -8,6 +8,11 @@ namespace Siemens.Automation.PMC.Models
         MoreThan3Years,
         LessThan3MoreThan1Year,
         LessThan1Year,
-        DataNotAvailable
+        DataNotAvailable,
+
+        // The names the app's 3VA overview uses.
+        Reserve = MoreThan3Years,
+        Months = LessThan3MoreThan1Year,
+        Weeks = LessThan1Year
     }
 }

@@ -1,6 +1,7 @@
 namespace Siemens.Automation.PMC.Models
 {
     using System;
+    using JetBrains.Annotations;
 
     /// <summary>
     /// Assembly-level marker that may appear several times, each instance carrying one directive

@@ -18,7 +18,17 @@ namespace Siemens.Automation.PMC._Interfaces
         IPAddressMismatch,
         ParentDeviceTypeMismatch,
         ChildDeviceTypeMismatch,
-        IPAddressNotFound
+        IPAddressNotFound,
+
+        // The names the creators here and the app's device screen use for the same outcomes.
+        AlreadyExist = IPAddressMismatch,
+        NotAllowed = ParentDeviceTypeMismatch,
+        MismatchingParent = ParentDeviceTypeMismatch,
+        AlreadyExistMaybeMeter = ParentDeviceTypeMismatch,
+        AlreadyExistMaybeBreaker = ChildDeviceTypeMismatch,
+        NoConnection = IPAddressNotFound,
+        Error = IPAddressNotFound,
+        NotFound = IPAddressNotFound
     }
 
     /// <summary>

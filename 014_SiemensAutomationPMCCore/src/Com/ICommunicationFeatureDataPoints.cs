@@ -8,7 +8,7 @@ namespace Siemens.Automation.PMC.Core.Com {
   /// Reads and writes data points. Every call names the communication to use explicitly.
   /// </summary>
   public interface ICommunicationFeatureDataPoints : ICommunicationFeature {
-    Task<IDataPointValues> ReadDataPointsAsync(ICommunication communication, IEnumerable<IDataPointAddress> dataPointAddresses, CancellationToken token);
+    Task<IDataPointValues> ReadDataPointsAsync(ICommunication communication, IEnumerable<IDataPointAddress> dataPointAddresses, CancellationToken token = default);
 
     /// <summary>
     /// Emits one pair per address, with the value typed as T. T must be a reference type.

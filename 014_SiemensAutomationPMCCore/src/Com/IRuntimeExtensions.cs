@@ -91,7 +91,7 @@ namespace Siemens.Automation.PMC.Core.Com
         }
 
         public static IObservable<ChangedValues> WhenDataAvailable(this IRuntime runtime,
-            IPollable channel, TimeSpan cycleTime)
+            IPollable channel, TimeSpan cycleTime = default)
         {
             // A null channel gives a sequence that completes at once without any values.
             return channel == null
@@ -101,7 +101,7 @@ namespace Siemens.Automation.PMC.Core.Com
 
         public static IObservable<ChangedValues> WhenDataAvailable(this IRuntime runtime,
             System.Collections.Generic.IEnumerable<IPollable> channels,
-            TimeSpan cycleTime)
+            TimeSpan cycleTime = default)
         {
             // Passes a fixed 200 ms as the third argument.
             return runtime.WhenDataAvailable(channels, cycleTime, TimeSpan.FromMilliseconds(200));

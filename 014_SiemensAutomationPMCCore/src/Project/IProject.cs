@@ -18,7 +18,7 @@ namespace Siemens.Automation.PMC.Core.Project
         /// <summary>
         /// Opens from a storage id, a storage-specific parameter and an open type.
         /// </summary>
-        Task OpenAsync(ProjectStorageId storageId, object storageParameter, Project.OpenType openType);
+        Task OpenAsync(ProjectStorageId storageId, object storageParameter, Project.OpenType openType = Project.OpenType.ReadWriteLocked);
         /// <summary>
         /// Options are optional for Save but required for SaveAs.
         /// </summary>

@@ -1,15 +1,12 @@
 using System;
 using System.Threading.Tasks;
 using Siemens.Automation.PMC.Core.Project;
-using Siemens.Automation.PMC.Core.Project.Storage;
 using System.IO;
-using Siemens.Automation.PMC.Core.Com.Sentron;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Com.Modbus;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Device.Sentron3VA;
 using Siemens.Automation.PMC.Device.COMx00;
-using Siemens.Automation.PMC.Core.MasterData.Storage;
 
 namespace Siemens.Automation.PMC.App.Common
 {

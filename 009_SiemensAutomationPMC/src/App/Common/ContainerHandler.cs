@@ -48,11 +48,5 @@ namespace Siemens.Automation.PMC.App.Common
             platformSupport?.Invoke(containerBuilder);
             return containerBuilder.Build();
         }
-
-        /// <summary>
-        /// Callback that lets the platform add its own registrations to the builder before it is
-        /// built.
-        /// </summary>
-        public delegate void ContainerSupportDelegate(ContainerBuilder builder = null);
     }
 }

@@ -10,7 +10,7 @@ namespace Siemens.Automation.PMC.App.Common
         public static ContainerBuilder AddSentronSupport(this ContainerBuilder builder)
         {
             // Registers core services, the listed device types, the two project storage formats,
-            // the storage conversion type and the two protocols on one builder; every call is
+            // the storage conversion type and the three protocols on one builder; every call is
             // chained on the same builder, so the order only decides registration order.
             builder
                     .AddCoreSupport()
@@ -24,12 +24,14 @@ namespace Siemens.Automation.PMC.App.Common
                                       Device.PAC3220.PAC3220.TypeId,
                                       Device.PAC4200.PAC4200.TypeId,
                                       Device.Sentron3VA.Sentron3VA.TypeId,
-                                      Siemens.Automation.PMC.Device.Sentron3WL.Sentron3WL.TypeId)
+                                      Siemens.Automation.PMC.Device.Sentron3WL.Sentron3WL.TypeId,
+                                      Device.Sentron3WA.Sentron3WA.TypeId)
                     .AddProjectStorageSupport(Siemens.Automation.PMC.Storage.Splx.Splx.ProjectStorageId,
                                               Siemens.Automation.PMC.Com.IpLess.IpLess.ProjectStorageId)
                     .AddSplxConversion(typeof(Conversion))
                     .AddProtocolSupport(Siemens.Automation.PMC.Com.IpLess.IpLess.ProtocolId,
-                                        Siemens.Automation.PMC.Com.Modbus.ModbusTcp.ProtocolId);
+                                        Siemens.Automation.PMC.Com.Modbus.ModbusTcp.ProtocolId,
+                                        Siemens.Automation.PMC.Com.Modbus.ModbusTcpRtu.ProtocolId);
             // The same builder is returned so further registrations can be chained after this
             // call.
             return builder;

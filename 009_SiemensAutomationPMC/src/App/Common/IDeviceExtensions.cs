@@ -2,6 +2,7 @@ namespace Siemens.Automation.PMC.App.Common
 {
     using Siemens.Automation.PMC.Core.Project;
     using System.Threading.Tasks;
+    using Device = Siemens.Automation.PMC.Device;
 
     public static class IDeviceExtensions
     {

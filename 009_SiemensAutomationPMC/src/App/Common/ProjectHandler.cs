@@ -5,7 +5,6 @@ using System.Threading.Tasks;
 using Autofac;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Project;
-using Siemens.Automation.PMC.Core.Project.Changes;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Storage.Splx;
 
@@ -105,7 +104,7 @@ namespace Siemens.Automation.PMC.App.Common
 
                     // Name, version and description are set in one change block and overwrite any
                     // values read from the file.
-                    await Using.Async(project.Changes.Begin(), delegate
+                    await Using.Async(project.Changes.Begin(), () =>
                     {
                         project.MasterData.Name = projectName;
                         properties.Get<IProperty>("Version").Value.SetValue("V1.3.7");

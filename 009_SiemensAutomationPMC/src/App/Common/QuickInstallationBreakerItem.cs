@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
 using Autofac;
-using Siemens.Automation.PMC.Core.Com.Sentron.Decivces;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Device.Sentron3VA;

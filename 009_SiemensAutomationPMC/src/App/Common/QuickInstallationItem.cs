@@ -8,7 +8,6 @@ using Autofac;
 using Siemens.Automation.PMC.Com.IpLess;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Project;
-using Siemens.Automation.PMC.Core.Project.Storage;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Device.COMx00;
 
