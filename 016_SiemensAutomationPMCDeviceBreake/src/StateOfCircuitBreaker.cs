@@ -13,6 +13,15 @@ namespace Siemens.Automation.PMC.Device.Breaker
 		Unknown = Init,
 		CharginDisCharging = Off,
 		ChargingCharged = On,
-		TrippingIntentional = Tripped
+		TrippingIntentional = Tripped,
+		NotReady = Init,
+		ReadyToSwitchOn = Off,
+
+		// States the app's status texts and images name that no two-bit state decodes to.
+		Transitional = 0b100,
+		DevelopingFault,
+		CloseAfterError,
+		TrippedOverloadLongtime,
+		TrippedShortCircuitShorttime
 	}
 }

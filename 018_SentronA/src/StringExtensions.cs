@@ -1,3 +1,4 @@
+using System;
 using Android.OS;
 using Android.Text;
 
@@ -20,5 +21,7 @@ namespace SentronA
             }
             return spanned.SubSequenceFormatted(0, spanned.Length());
         }
+
+        internal static bool EqualsNoCase(this string s, string other) => string.Equals(s, other, StringComparison.OrdinalIgnoreCase);
     }
 }

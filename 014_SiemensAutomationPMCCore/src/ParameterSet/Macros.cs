@@ -9,7 +9,7 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
         /// Any brace-enclosed token is tried as a macro; unknown tokens come back unchanged, braces
         /// included. The default market is IEC.
         /// </summary>
-        public static string Expand(string s, Market market=Market.IEC)
+        public static string Expand(this string s, Market market=Market.IEC)
         {
             // Lazy match stops at the first closing brace, so "{L1}{L2}" yields two macros rather
             // than one.
@@ -23,7 +23,7 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
         /// becomes "t&lt;sub&gt;&lt;small&gt;r&lt;/small&gt;&lt;/sub&gt;". Null or empty input is
         /// returned as is.
         /// </summary>
-        public static string AddSmallToSubTag(string s)
+        public static string AddSmallToSubTag(this string s)
         {
             if (s.IsNotNullOrEmpty())
             {

@@ -18,7 +18,6 @@ using Autofac;
 using Google.Android.Material.Snackbar;
 using Google.Android.Material.Tabs;
 using NodaTime.Text;
-using SentronA.Activities.Base;
 using SentronA.Adapter;
 using SentronA.Bluetooth;
 using SentronA.Fragments;
@@ -42,7 +41,7 @@ using Toolbar = AndroidX.AppCompat.Widget.Toolbar;
 
 namespace SentronA.Activities
 {
-    [Activity(Label = "", MainLauncher = false, LaunchMode = LaunchMode.Standard, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
+    [Activity(Label = "", MainLauncher = false, ConfigurationChanges = Android.Content.PM.ConfigChanges.Orientation | Android.Content.PM.ConfigChanges.ScreenSize)]
 
     public class CockpitsActivity : AppCompatActivity, CockpitFragment.ICallback,
         MessagesCockpitItemAdapter.ICallback, COMx00OverviewItemAdapter.ICallback, IBreakerStatusProvider, IFeedbackView

@@ -18,7 +18,6 @@ using Autofac;
 using Google.Android.Material.TextField;
 using Java.Lang;
 using Siemens.Automation.PMC;
-using Siemens.Automation.PMC._Extensions;
 using Siemens.Automation.PMC._Interfaces;
 using Siemens.Automation.PMC.App.Common;
 using Siemens.Automation.PMC.Bluetooth;

@@ -15,7 +15,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Siemens.Automation.PMC.App.Common;
 using System;
-using SentronA.Services;
 
 namespace SentronA.Activities
 {

@@ -450,9 +450,9 @@ namespace SentronA.Activities
             (
             MacAddress mac,
             IPAddress ip,
-            IPAddress subnet,
+            IPAddress subnetMask,
             IPAddress gateway,
-            string productName,
+            string deviceName,
             TypeId typeId) ethernetInterface)
         {
             StartActivity(QuickInstallationDetailsActivity.NewIntent(this, ethernetInterface));
@@ -643,7 +643,7 @@ namespace SentronA.Activities
         {
             if (resultCode == Android.App.Result.Ok)
             {
-                var deviceName = data.GetStringExtra(nameof(DeviceHandler.DeviceName));
+                var deviceName = data.GetStringExtra("DeviceName");
                 Snackbar.Make(Fab, GetString(Resource.String.main_device_added, deviceName), Snackbar.LengthLong).Show();
             }
         }

@@ -89,7 +89,7 @@ namespace SentronA.Activities
             SupportFragmentManager.BeginTransaction().Replace(Resource.Id.profinet_shared_searchdevfrag_layout, fragment).Commit();
         }
 
-        void QuickInstallationFragment.ICallback.OnListItemClick((MacAddress macAddress,IPAddress ipAddress,IPAddress subnetmask,IPAddress gateway, string prevStationName, TypeId typeId) ethernetInterface)
+        void QuickInstallationFragment.ICallback.OnListItemClick((MacAddress mac,IPAddress ip,IPAddress subnetMask,IPAddress gateway, string deviceName, TypeId typeId) ethernetInterface)
         {
             // A tapped device opens details without expecting a result.
             StartActivity(QuickInstallationDetailsActivity.NewIntent(this, ethernetInterface));

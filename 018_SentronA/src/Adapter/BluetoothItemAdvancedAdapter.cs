@@ -1,7 +1,6 @@
 using Android.Views;
 using Android.Widget;
 using System.Linq;
-using SentronA.Bluetooth.Handlers;
 using SentronA.ViewModels;
 
 namespace SentronA.Adapter

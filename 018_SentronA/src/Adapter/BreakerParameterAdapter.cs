@@ -174,7 +174,7 @@ namespace SentronA.Adapter
             NotifyDataSetChanged();
         }
 
-        internal (string itemKeyText, string categoryKey, string subCatgoryKey, string propertyText, bool syncWithCategoryText, IParameterSetItem parameterSetItem) GetParameterDetails(int groupNr, int childNr)
+        internal (string title, string description, string valueInProject, string value, bool isReadOnly, IParameterSetItem itemParam) GetParameterDetails(int groupNr, int childNr)
         {
             return _parameterCockpitAdapter.GetParameterDetails(groupNr, childNr);
         }

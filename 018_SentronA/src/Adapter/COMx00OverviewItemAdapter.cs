@@ -20,7 +20,6 @@ using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Logging;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
-using Siemens.Automation.PMC.Core.Storage;
 using Siemens.Automation.PMC.Device.Breaker;
 using Siemens.Automation.PMC.Device.COMx00;
 using Siemens.Automation.PMC.Models;
@@ -223,7 +222,7 @@ namespace SentronA.Adapter
                                                                                                   },
                                                                                                   _cancellationTokenSource.Token );
                                                                                            },
-                                                                                           cancellationToken:_cancellationTokenSource.Token);
+                                                                                           token:_cancellationTokenSource.Token);
             } );
          }
          catch( DeviceValidationException e )

@@ -16,6 +16,7 @@ namespace SentronA.Adapter
     using System.Linq;
     using System.Reactive.Disposables;
     using System.Reactive.Linq;
+    using Resource = SentronA.Resource;
 
     /// <summary>
     /// Expandable list of live device values grouped by category; each visible row holds one data
@@ -325,7 +326,7 @@ namespace SentronA.Adapter
             {
                 // Converted from HTML text on every read, so markup in the abbreviation, such as
                 // sub- or superscripts, is rendered.
-                get { return StringExtensions.ToHtmlCharSequence(_abbreviation); }
+                get { return _abbreviation.ToHtmlCharSequence(); }
             }
             internal ItemEntry(string abbreviation)
             {

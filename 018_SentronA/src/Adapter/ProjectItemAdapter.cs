@@ -291,6 +291,14 @@ namespace SentronA.Adapter {
             Refresh();
         }
 
+        /// <summary>
+        /// Also called from the monitor factory's events off the UI thread, so the change is
+        /// announced on the UI thread.
+        /// </summary>
+        public void Refresh () {
+            _context.RunOnUiThread(NotifyDataSetChanged);
+        }
+
         public void Release () {
             _td400MonitorFactory.TD400ConnectionStateChanged -= OnBluetoothStateChanged;
             _td400MonitorFactory.BreakerStateChanged -= OnBluetoothStateChanged;

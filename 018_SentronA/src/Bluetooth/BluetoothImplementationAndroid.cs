@@ -16,6 +16,7 @@ using Siemens.Automation.PMC.Device.TD400;
 using SentronA.ViewModels;
 using Xamarin.Android.Net;
 using BluetoothAdapter = Android.Bluetooth.BluetoothAdapter;
+using ConnectionState = Siemens.Automation.PMC.Com.Bluetooth.ConnectionState;
 
 namespace SentronA.Bluetooth
 {

@@ -29,7 +29,7 @@ namespace SentronA.Bluetooth
             _activity = null;
         }
 
-        public Task<(bool abort, uint pwd)> UserFeedback()
+        public Task<(bool, uint)> UserFeedback()
         {
             if (_activity == null)
                 return Task.FromResult((false, 0u));

@@ -2,7 +2,6 @@ using System;
 using Android.Graphics.Drawables;
 using Android.Widget;
 using Google.Android.Material.Snackbar;
-using SentronA.Common;
 using Siemens.Automation.PMC.Core.Project;
 
 namespace SentronA.Fragments

@@ -26,6 +26,7 @@ using Android.App;
 using Android.Views;
 using Android.OS;
 using Siemens.Automation.PMC.Core.Project;
+using ConnectionState = Siemens.Automation.PMC.Com.Bluetooth.ConnectionState;
 
 namespace SentronA.Fragments
 {

@@ -541,7 +541,7 @@ namespace SentronA.Fragments
 				// The handler from the previous read is replaced without being disposed.
 				await InitDataAsync().ConfigureAwait(false);
 
-				ListViewHeight.SetListViewHeight(_listView, toExpand, isOverview: false, expand: false);
+				ListViewHeight.SetListViewHeight(_listView, toExpand, isOverview: false, listener: false);
 
 				_listView.ExpandGroup(toExpand);
 

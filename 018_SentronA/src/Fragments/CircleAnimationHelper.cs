@@ -1,7 +1,6 @@
 using Android.Widget;
 using Java.Lang;
 using SentronA.Activities;
-using SentronA.Common;
 using SentronA.Views;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Device.Breaker;

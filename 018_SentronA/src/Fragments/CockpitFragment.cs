@@ -61,14 +61,14 @@ namespace SentronA.Fragments
 		/// Requires the fragment to be attached to a CockpitsActivity; with no activity it throws
 		/// OperationCanceledException instead of a null reference error.
 		/// </summary>
-		protected async Task<IDevice> GetDeviceAsync(bool isOriginalDevice = false)
+		protected async Task<IDevice> GetDeviceAsync(bool actualCommunication = false)
 		{
 			if (Activity == null)
 			{
 				throw new OperationCanceledException("Activity is null");
 			}
 
-			return await ((CockpitsActivity)Activity).GetDeviceAsync(isOriginalDevice);
+			return await ((CockpitsActivity)Activity).GetDeviceAsync(actualCommunication);
 		}
 	}
 }

@@ -1,6 +1,5 @@
 using Android.OS;
 using Android.Views;
-using Siemens.Automation.PMC.App.Common.BaseAutomation;
 using Siemens.Automation.PMC.Core.Project;
 using SentronA.Activities;
 using SentronA.Adapter;

@@ -105,7 +105,7 @@ namespace SentronA.Fragments
                 {
                     await device.Runtime.ExecuteDeviceActionAsync<ISetBlinkingModeDeviceActionInit>("SetBlinkingMode",
                         init => { init.StopBlinkingToken = _ctsBlinking.Token; },
-                        cancellationToken: _ctsBlinking.Token);
+                        token: _ctsBlinking.Token);
                 }
                 catch (Exception e2)
                 {
@@ -185,7 +185,7 @@ namespace SentronA.Fragments
                 _td400layout.Visibility = ViewStates.Visible;
                 var td400Monitor = await MainActivity.Container.Resolve<TD400MonitorFactory>().GetAsync(device);
                 ipAddress = cockpitDeviceProperties.GetTD400DeviceValues(td400Monitor.TD400Device, projectProperies,
-                    ref td400Addr);
+                    out td400Addr);
                 var td400Device = await ProjectHandler.GetProjectAsync().ConfigureAwait(false);
                 var td400 = await td400Device.Items.GetAsync<IDevice>(_objectId).ConfigureAwait(false);
                 var comInterface = await td400.GetComInterfaceAsync().ConfigureAwait(false) as IBluetoothComInterface;

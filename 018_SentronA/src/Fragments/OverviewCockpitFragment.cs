@@ -3,7 +3,6 @@ using Android.OS;
 using Android.Views;
 using Android.Views.Animations;
 using Android.Widget;
-using Siemens.Automation.PMC.App.Common.BaseAutomation;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Logging;

@@ -130,7 +130,7 @@ namespace SentronA.Fragments
             _listView.Scroll += OnListViewScroll;
             _listView.NestedScrollingEnabled = true;
 
-            _refresher.Connect(_listView, _adapter, this, Activity, allowPaging: false);
+            _refresher.Connect(_listView, _adapter, this, Activity, start: false);
 
             // this is the one and only place that we should call project handler to avoid big project inti time
             InitAsync();

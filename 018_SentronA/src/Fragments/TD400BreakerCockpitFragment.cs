@@ -10,7 +10,6 @@ using Android.Widget;
 using Autofac;
 using Google.Android.Material.Snackbar;
 using SentronA.Activities;
-using SentronA.Infrastructure;
 using SentronA.ViewModels;
 using SentronA.Views;
 using Siemens.Automation.PMC;

@@ -101,7 +101,7 @@ namespace SentronA.Views
             canvas.DrawArc(_rectOuterRing, _startAnglePoint, 360, false, _paintOuterRing);
             canvas.DrawArc(_rectArc, _startAnglePoint, Angle, false, _paintArc);
 
-            if (StringExtensions.IsNotNullOrEmpty(ValueLabel))
+            if (ValueLabel.IsNotNullOrEmpty())
             {
                 var label = new Paint(PaintFlags.AntiAlias)
                 {

@@ -8,7 +8,7 @@ namespace Siemens.Automation.PMC.App.Common
         /// Builds a three-character code: drawout flag, position number, then state number or "_".
         /// Example: drawout present, position 1, state 2 gives "112".
         /// </summary>
-        public static string GetPositionStateIdentifier(BreakerProfileStatus breakerProfileStatus, bool isDrawOutPresent)
+        public static string GetPositionStateIdentifier(this BreakerProfileStatus breakerProfileStatus, bool isDrawOutPresent)
         {
             // "__" stands for an unknown status, as when no status is given.
             if (breakerProfileStatus == null) return "__";
