@@ -19,6 +19,7 @@
 //   dialog <button>     in the top dialog: positive, negative, neutral, or the text of a button or choice
 //   pick [<file>]       answer the open file chooser (no file: back out of it)
 //   wait <ms>           let time pass
+//   waitfor <text>      let time pass until the screen shows <text> (20 s at most)
 //   quit                end
 //
 // The screen: the activity (class, title, subtitle), its options menu, its views as an indented tree
@@ -151,6 +152,9 @@ public sealed class HostSession
                 case "quit": Ended = true; return "";
                 case "back": AndroidRuntime.Back(); break;
                 case "wait": Thread.Sleep(int.TryParse(rest, out var ms) ? ms : throw new UserError("wait <ms>")); break;
+                case "waitfor":
+                    try { return WaitFor(rest, 20000); }
+                    catch (TimeoutException e) { return "error: " + e.Message; }
                 case "click": Ui(() => Find(first, Index(second)).PerformClick() || Refuse(first + " took no tap")); break;
                 case "longclick": Ui(() => Find(first, Index(second)).PerformLongClick() || Refuse(first + " took no long press")); break;
                 case "type": Ui(() => TypeInto(Find(first), second)); break;
@@ -159,7 +163,7 @@ public sealed class HostSession
                 case "menu": SelectMenu(first); break;
                 case "dialog": Ui(() => PressDialog(rest)); break;
                 case "pick": Pick(rest); break;
-                default: throw new UserError($"unknown action {verb} (screen, click, longclick, type, item, refresh, menu, back, dialog, pick, wait, quit)");
+                default: throw new UserError($"unknown action {verb} (screen, click, longclick, type, item, refresh, menu, back, dialog, pick, wait, waitfor, quit)");
             }
         }
         catch (Exception e) when (e is UserError || e.InnerException is UserError) { error = "error: " + (e as UserError ?? e.InnerException).Message + "\n"; }
