@@ -5,11 +5,34 @@ namespace Tests;
 public sealed class JobsStartTests
 {
     [Fact]
+    public void J46_Onboarding_on_first_start_only()
+    {
+        var first = AppRun.Start(null);
+        var second = AppRun.Script(first.DataFolder, null, "waitfor MainActivity");
+
+        Assert.Contains("GettingStartedActivity", first.Output);
+        Assert.DoesNotContain("GettingStartedActivity", second.Output);
+    }
+
+    [Fact]
     public void J43_About_shows_the_version_and_opens_its_pages()
     {
         var run = AppRun.Start(null, "menu home", "click about_layout", "waitfor AboutActivity", "click linearNewFeatures", "waitfor AboutDetailsActivity");
 
-        Assert.Contains("#textViewVersion", run.After("waitfor AboutActivity"));
+        Assert.Contains("#textViewVersion \"V 1.0\"", run.After("waitfor AboutActivity"));
         Assert.Contains("what_is_new_en.htm", run.After("waitfor AboutDetailsActivity"));
+    }
+
+    [Fact]
+    public void J44_Drawer_links_open_their_pages()
+    {
+        var run = AppRun.Start(null,
+            "menu home", "click link_suggestion", "waitfor terms_of_use", "back",
+            "menu home", "click link_legal", "waitfor imprint", "back",
+            "menu home", "click link_dataprotection", "waitfor privacy_policy");
+
+        Assert.Contains("url file:///android_asset/terms_of_use_en.htm", run.After("waitfor terms_of_use"));
+        Assert.Contains("url file:///android_asset/imprint_en.htm", run.After("waitfor imprint"));
+        Assert.Contains("url file:///android_asset/privacy_policy_en.htm", run.After("waitfor privacy_policy"));
     }
 }

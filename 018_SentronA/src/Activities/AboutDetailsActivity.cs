@@ -57,15 +57,15 @@ namespace SentronA.Activities
         language = "en";
       }
 
-      if (titleId == Resource.String.privacy_policy)
+      if (titleId == Resource.String.privacy_policy || titleId == Resource.String.menu_main_link_dataprotection)
       {
             return "privacy_policy_" + language + ".htm";
       }
-      if (titleId == Resource.String.sentron_a_terms_of_use)
+      if (titleId == Resource.String.sentron_a_terms_of_use || titleId == Resource.String.menu_main_link_suggestion)
       {
         return "terms_of_use_" + language +".htm";
       }
-      if (titleId == Resource.String.imprint)
+      if (titleId == Resource.String.imprint || titleId == Resource.String.menu_main_link_legal_notice)
       {
         return "imprint_" +language + ".htm";
       }
