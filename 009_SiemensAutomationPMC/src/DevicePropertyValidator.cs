@@ -13,7 +13,7 @@ namespace Siemens.Automation.PMC
             // somewhere; IPv6 input therefore fails.
             var match = Regex.Match(inputIp, @"\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}");
 
-            if (IPAddress.TryParse(inputIp, out ipAddress) && ipAddress.IsValid() && !IPAddress.IsLoopback(ipAddress) && match.Success)
+            if (IPAddress.TryParse(inputIp, out ipAddress) && ipAddress.IsValid() && match.Success)
             {
                 return true;
             }
