@@ -43,7 +43,21 @@ namespace Android.Views
         public Resources Resources => Resources.Instance;
         public IViewParent Parent { get; internal set; }
         public ViewGroup.LayoutParams LayoutParameters { get; set; } = new(ViewGroup.LayoutParams.WrapContent, ViewGroup.LayoutParams.WrapContent);
-        public ViewStates Visibility { get; set; }
+        /// <summary>A view leaving Gone gets its layout pass: a spinner in it reports its selection then.</summary>
+        public ViewStates Visibility
+        {
+            get => _visibility;
+            set
+            {
+                var wasGone = _visibility == ViewStates.Gone;
+                _visibility = value;
+                if (wasGone && value != ViewStates.Gone)
+                    foreach (var spinner in Descendants().OfType<AbsSpinner>()) spinner.RequestLayoutPass();
+            }
+        }
+        ViewStates _visibility;
+        /// <summary>Neither it nor a parent is Gone (Android lays out only such views).</summary>
+        internal bool IsLaidOut { get { for (var v = this; v != null; v = v.Parent as View) if (v.Visibility == ViewStates.Gone) return false; return true; } }
         public bool Enabled { get; set; } = true;
         public bool Clickable { get; set; }
         public float Alpha { get; set; } = 1;

@@ -454,7 +454,7 @@ namespace Android.Widget
             RemoveAllViews();
             if (Selected < 0) return;
             AddView(RawAdapter.GetView(Selected, old, this));
-            if (Selected != _reported) { _reported = Selected; RaiseItemSelected(Selected); }
+            if (Selected != _reported && IsLaidOut) { _reported = Selected; RaiseItemSelected(Selected); }
         }
 
         /// <summary>The user picks entry <paramref name="position"/> from the drop-down.</summary>
