@@ -8,7 +8,9 @@ using System.Threading.Tasks;
 using Android.App;
 using Android.Views;
 using Android.Widget;
+using SentronA.Activities;
 using SentronA.Fragments;
+using Siemens.Automation.PMC;
 using Siemens.Automation.PMC.App.Common;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Project;
@@ -112,10 +114,10 @@ namespace SentronA.Adapter {
         }
 
         public async Task RefreshChildrenAsync(CancellationToken token) {
-            // Refreshes connected devices one COMx00 at a time, stopping at the first cancellation
-            // or failure.
-            foreach (var item in _items.Values.Select(item => item.Device).Where(d => d != null && d.TypeId.IsCOMx00()))
-                await item.RefreshCOMx00ConnectedDevices(token).ConfigureAwait(false);
+            // Reads the breakers behind each COMx00 row into its item, one COMx00 at a time, then
+            // shows their counts.
+            await DeviceRunTimeHandler.AddChildBreakerAsync(MainActivity.Container, _items, token);
+            NotifyDataSetChanged();
         }
         
         // ReSharper disable once UnusedParameter.Local

@@ -235,19 +235,21 @@ namespace SentronA.Fragments
                 var numberOfItemSelected = _listView.CheckedItemCount;
                 // Not awaited. It reads the checked positions synchronously before its first
                 // await, so it has captured the selection before Finish clears it.
-                ToggleIsInProjectAsync();
-                _actionMode?.Finish();
-                // When opened for a parent item, the activity returns the count and summary to its
-                // caller. _counterMessage is only assigned after the asynchronous add completes,
-                // so here it may still hold an earlier run's value or be null.
-                if (!_parentObjectId.IsEmpty)
+                ToggleIsInProjectAsync().ContinueWith(res =>
                 {
-                    Intent intent = new Intent();
-                    intent.PutExtra("NumberOfDevices", numberOfItemSelected);
-                    intent.PutExtra("ActionCounter", _counterMessage.GetText());
-                    Activity.SetResult(Result.Ok, intent);
-                    Activity.Finish();
-                }
+                    // When opened for a parent item, the activity returns the count and summary to
+                    // its caller once the add has completed and _counterMessage holds its result.
+                    if (!_parentObjectId.IsEmpty)
+                    {
+                        Intent intent = new Intent();
+                        intent.PutExtra("NumberOfDevices", numberOfItemSelected);
+                        if (_counterMessage != null)
+                            intent.PutExtra("ActionCounter", _counterMessage.GetText());
+                        Activity.SetResult(Result.Ok, intent);
+                        Activity.Finish();
+                    }
+                });
+                _actionMode?.Finish();
                 return true;
             }
             Console.WriteLine("Unhandled option : " + item.ItemId);

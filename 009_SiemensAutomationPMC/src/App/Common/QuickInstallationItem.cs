@@ -69,13 +69,11 @@ namespace Siemens.Automation.PMC.App.Common
 
         public async Task RefreshAsync()
         {
-            // Always the same project file and name; if a project is already cached in
-            // ProjectHandler, that one is returned instead.
+            // Always the same project file and name; the project already cached in
+            // ProjectHandler is used, and only without one is a container built to create it
+            // (default registrations, without TD400 or platform support).
             var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Project.splx");
-            // Builds a fresh container on each refresh with default registrations, without TD400
-            // or platform support.
-            var container = ContainerHandler.BuildContainer();
-            var project = await ProjectHandler.CreateOrGetProjectAsync(container, file, "Project");
+            var project = await ProjectHandler.GetProjectAsync() ?? await ProjectHandler.CreateOrGetProjectAsync(ContainerHandler.BuildContainer(), file, "Project");
             var devices = await project.Items.GetItemsAsync<IDevice>();
 
             foreach (var device in devices)
