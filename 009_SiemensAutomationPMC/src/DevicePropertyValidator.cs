@@ -13,7 +13,9 @@ namespace Siemens.Automation.PMC
             // somewhere; IPv6 input therefore fails.
             var match = Regex.Match(inputIp, @"\d{1,3}\.\d{1,3}\.\d{1,3}\.\d{1,3}");
 
-            if (IPAddress.TryParse(inputIp, out ipAddress) && ipAddress.IsValid() && match.Success)
+            // Loopback addresses are refused unless the setting DEVICES_ON_LOOPBACK=1 allows them
+            // (runs here reach their devices only on 127.0.0.0/8).
+            if (IPAddress.TryParse(inputIp, out ipAddress) && ipAddress.IsValid() && (!IPAddress.IsLoopback(ipAddress) || Environment.GetEnvironmentVariable("DEVICES_ON_LOOPBACK") == "1") && match.Success)
             {
                 return true;
             }

@@ -117,6 +117,8 @@ public sealed class HostSession
         _started = true;
         if (Environment.GetEnvironmentVariable("IPLESS_BROADCAST_ADDRESS") == null)
             Environment.SetEnvironmentVariable("IPLESS_BROADCAST_ADDRESS", "127.0.0.1");
+        if (Environment.GetEnvironmentVariable("DEVICES_ON_LOOPBACK") == null)
+            Environment.SetEnvironmentVariable("DEVICES_ON_LOOPBACK", "1");
         AndroidRuntime.ResourcesRoot = Path.GetFullPath(options.ResourcesRoot ?? FindResources()
             ?? throw new DirectoryNotFoundException("018_SentronA/Resources not found; give --resources"));
         if (options.AssetsRoot != null) AndroidRuntime.AssetsRoot = Path.GetFullPath(options.AssetsRoot);
