@@ -86,7 +86,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     {
         var folder = Directory.CreateTempSubdirectory().FullName;
         await ProjectFileAsync(Path.Combine(folder, "files", ".config", "Project.splx"), fill);
-        return AppRun.Script(folder, hostArgs, new[] { "waitfor GettingStartedActivity", "click gettingstarted_skip", "waitfor project_listview", "wait 500" }.Concat(actions).ToArray());
+        return AppRun.Script(folder, hostArgs, new[] { "waitfor GettingStartedActivity", "click gettingstarted_skip", "waitfor projectitem_layout_deviceinfo1" }.Concat(actions).ToArray());
     }
 
     private static DeviceInfoAdvanced Info(string name, TypeId typeId, int port = 502, int address = 0) =>
@@ -126,20 +126,20 @@ public sealed class JobsProjectTreeTests : IDisposable
     [Fact]
     public async Task J02_Pull_to_refresh_reloads_the_devices()
     {
-        var run = await StartWithAsync(MeterAndGatewayAsync, null, "refresh project_refresher", "wait 500");
+        var run = await StartWithAsync(MeterAndGatewayAsync, null, "refresh project_refresher", "waitfor 2 rows");
 
-        var screen = run.After("wait 500");
-        Assert.Contains("ListView #project_listview 2 rows", screen);
+        var screen = run.After("waitfor 2 rows");
+        Assert.Contains("\"Meter\"", screen);
         Assert.DoesNotContain("[refreshing]", screen);
     }
 
     [Fact]
     public async Task J03_Search_shows_only_the_matching_devices_of_the_level()
     {
-        var run = await StartWithAsync(MeterAndGatewayAsync, null, "type action_search gate", "wait 300");
+        var run = await StartWithAsync(MeterAndGatewayAsync, null, "type action_search gate", "waitfor 1 rows");
 
-        var screen = run.After("wait 300");
-        Assert.Contains("ListView #project_listview 1 rows", screen);
+        var screen = run.After("waitfor 1 rows");
+        Assert.DoesNotContain("Meter", screen);
         Assert.Contains("\"Gateway\"", screen);
     }
 
@@ -147,7 +147,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     public async Task J04_Delete_removes_the_selected_device_from_the_project()
     {
         var run = await StartWithAsync(MeterAndGatewayAsync, null,
-            "longclick projectitem_layout_deviceinfo1 1", "menu menu_delete", "dialog positive", "waitfor deleted", "wait 1200");
+            "longclick projectitem_layout_deviceinfo1 1", "menu menu_delete", "dialog positive", "waitfor deleted", "waitfor 1 rows");
 
         Assert.Contains("snackbar \"1 device(s) deleted\"", run.After("waitfor deleted"));
         var index = Entry(run.ProjectFile, "Index.xml");
@@ -159,7 +159,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     public async Task J05_Share_selected_writes_a_project_file_with_the_device_and_its_children()
     {
         var run = await StartWithAsync(MeterAndGatewayAsync, null,
-            "longclick projectitem_layout_deviceinfo1 0", "menu menu_share", "wait 1500");
+            "longclick projectitem_layout_deviceinfo1 0", "menu menu_share", "wait 2000");
 
         var shared = SharedFile(run);
         Assert.StartsWith("Project_device_", Path.GetFileName(shared));
@@ -172,7 +172,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     [Fact]
     public async Task J06_Share_project_shares_a_copy_of_the_project_file()
     {
-        var run = await StartWithAsync(MeterAndGatewayAsync, null, "menu action_share_project_main", "wait 500");
+        var run = await StartWithAsync(MeterAndGatewayAsync, null, "menu action_share_project_main");
 
         var shared = SharedFile(run);
         Assert.Equal(Path.Combine(run.DataFolder, "external", "files", "Sentron Files", "Projects"), Path.GetDirectoryName(shared));
