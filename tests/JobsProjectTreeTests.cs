@@ -28,7 +28,7 @@ namespace Tests;
 public sealed class JobsProjectTreeTests : IDisposable
 {
     // PAC3200 (unit 247): product name, IM0 at 301, identifiers at 201.
-    internal const string Pac3200 = """
+    private const string Pac3200 = """
         { "deviceIdentification": { "1": "PAC3200" }, "registers": { "1": { "float": 230.5 },
           "201": [ 0, 0, "Plant A                         ", "Room 1                ", 1 ],
           "301": [ 42, "7KM2111-1BA00-3AA0  ", "SN0001          ", 1, { "hex": "56020400" }, 0, 0, 0, { "hex": "0101" }, 0 ] } }
@@ -70,7 +70,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     }
 
     /// <summary>A project file made with the project code (the app's container and DeviceHandler).</summary>
-    internal static async Task<string> ProjectFileAsync(string path, Func<IProject, DeviceHandler, Task> fill)
+    private static async Task<string> ProjectFileAsync(string path, Func<IProject, DeviceHandler, Task> fill)
     {
         Directory.CreateDirectory(Path.GetDirectoryName(path));
         using var container = ContainerHandler.BuildContainer(new ContainerBuilder(), addTD400: true);
