@@ -32,6 +32,25 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
             base.Dispose(disposing);
         }
 
+        protected override async Task ExecuteAsync(DeviceActionContext context)
+        {
+            var messagesFeature = await context.GetFeatureAsync<ICommunicationFeatureMessages>().ConfigureAwait(false);
+            var port = await context.Device.GetComInterfaceAsync().ConfigureAwait(false);
+
+            // The breaker keeps no numbered data log; its trip and warning log channels are read.
+            _subscription = messagesFeature
+                .WhenMessageRead(context.Communication, port.DeviceAddress, DataLogId.Empty, _range, new MessageLogEntriesParameter(context.Device))
+                .Subscribe(x => _messageLogEntries.OnNext(x), ex =>
+                {
+                    _messageLogEntries.OnError(ex);
+                    context.Queue.SetException(ex);
+                }, () =>
+                {
+                    _messageLogEntries.OnCompleted();
+                    context.Queue.Continue();
+                });
+        }
+
         protected override Task FinalizeAsync(DeviceActionContext context)
         {
             // The subscription is released when the action finalizes, ahead of disposal.
