@@ -36,6 +36,7 @@ namespace SentronA.Adapter
         /// page, so only a change of position acts.
         /// </summary>
         private int _oldPosition = -1;
+        private Timer _showTimer;
         public override void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object)
         {
             // In Xamarin Android SetUserVisibleHint is never called hence we will use the SetPrimaryItem & handle the old position
@@ -51,7 +52,8 @@ namespace SentronA.Adapter
                 // Showing the new tab is delayed 100 ms and posted to the UI thread, so the
                 // previous tab's hide starts first; the timer fires once because its period is
                 // zero.
-                new Timer((state) =>
+                // Kept in a field: a timer nothing references may be collected before it fires.
+                _showTimer = new Timer((state) =>
                 {
                     Application.SynchronizationContext.Post((s) =>
                     {
