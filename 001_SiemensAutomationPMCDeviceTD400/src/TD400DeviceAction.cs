@@ -83,12 +83,12 @@ namespace Siemens.Automation.PMC.Device.TD400
         }
 
         /// <summary>
-        /// The read runs on a separate task and the method returns at once; the queue advances only
-        /// when that task calls Continue.
+        /// The read runs on a separate task, which the part returns so a refused change fails the
+        /// action; the queue advances only when that task calls Continue.
         /// </summary>
         private Task ValidateDefaultPassword(DeviceActionContext context)
         {
-            Task.Run(async () =>
+            return Task.Run(async () =>
             {
                 var dpValues = await context.ReadDataPointsAsync(new[] { "PasskeyStatus" }).ConfigureAwait(false);
                 var passKeyStatus = dpValues.GetUShortValue("PasskeyStatus");
@@ -115,7 +115,6 @@ namespace Siemens.Automation.PMC.Device.TD400
 
                 context.Queue.Continue();
             });
-            return Task.CompletedTask;
         }
     }
 }

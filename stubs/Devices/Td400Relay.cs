@@ -15,6 +15,9 @@
 //   A length over 256 (longer than an RTU frame) closes the connection.
 // A unit id the endpoint does not hold gets the exception "unknownUnit" (default 0x0B, gateway
 // target failed to respond) in an RTU reply with status Ready.
+// The TD400 itself (unit 1) keeps its passkey rule: a new PassKey written (register 12, as the
+// app's TD400.xml numbers them) replaces the factory passkey, so PasskeyStatus (register 11)
+// reads 0 from then on.
 using System;
 using System.Net.Sockets;
 using System.Threading;
@@ -60,6 +63,7 @@ public sealed class Td400Relay(EndpointSpec spec) : TcpEndpoint("td400", spec)
             byte[] reply = Units.TryGetValue(unitId, out var unit) ? unit.Handle(pdu)
                 : UnknownUnit != 0 ? ModbusUnit.Exception(pdu[0], UnknownUnit) : null;
             Log.Request(Name, unitId, pdu, reply);
+            if (unitId == 1 && reply is [0x06 or 0x10, 0, 11, ..]) { unit.Handle(new byte[] { 0x06, 0, 10, 0, 0 }); }
             if (reply == null)
             {
                 status = StatusErrorTimeout;

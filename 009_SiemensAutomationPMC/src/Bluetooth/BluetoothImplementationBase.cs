@@ -99,13 +99,14 @@ namespace Siemens.Automation.PMC.Bluetooth
             var bluetoothItem = (BluetoothItemBase)device;
             var inProgress = false;
             Task<ConnectionState> initTask = null;
-            // Connect joins an operation already running (connecting, pairing or disconnecting)
-            // and returns its task. From any other state it starts a fresh completion source and
-            // calls ConnectImpl.
+            // Connect joins an operation already running (connecting, pairing or disconnecting),
+            // or a connection already made, and returns its task. From any other state it starts
+            // a fresh completion source and calls ConnectImpl.
             var connectTask = ConnectionRecords.AddOrUpdate(device.Address, k => ConnectionRecord.Create(bluetoothItem, ConnectionState.Connecting),
                 (k, v) =>
                 {
                     if (v.ConnectionState == ConnectionState.Disconnecting ||
+                        v.ConnectionState == ConnectionState.Connected ||
                         v.ConnectionState == ConnectionState.Connecting ||
                         v.ConnectionState == ConnectionState.Pairing)
                     {

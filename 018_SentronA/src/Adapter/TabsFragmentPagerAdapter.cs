@@ -36,6 +36,8 @@ namespace SentronA.Adapter
         /// page, so only a change of position acts.
         /// </summary>
         private int _oldPosition = -1;
+        // Held so the show timer is not collected before it fires.
+        private Timer _showTimer;
         public override void SetPrimaryItem(ViewGroup container, int position, Java.Lang.Object @object)
         {
             // In Xamarin Android SetUserVisibleHint is never called hence we will use the SetPrimaryItem & handle the old position
@@ -51,7 +53,7 @@ namespace SentronA.Adapter
                 // Showing the new tab is delayed 100 ms and posted to the UI thread, so the
                 // previous tab's hide starts first; the timer fires once because its period is
                 // zero.
-                new Timer((state) =>
+                _showTimer = new Timer((state) =>
                 {
                     Application.SynchronizationContext.Post((s) =>
                     {
