@@ -28,6 +28,7 @@ public sealed class JobsBluetoothTests : IDisposable
 {
     private const string Address = "AA:BB:CC:DD:EE:FF";
 
+    // A user looks at the list a moment before picking the paired unit (its search result comes in).
     private static readonly string[] AddTd400 =
     {
         "waitfor fonBluetooth", "click fonBluetooth", "waitfor BluetoothItem_Name", "wait 1000", "item listPaired 0",

@@ -123,12 +123,16 @@ namespace Siemens.Automation.PMC.Bluetooth
         /// </summary>
         public async Task StartAsync()
         {
-            if (IsConnecting)
+            // Callers on other threads (the factory's connection event) start it at the same time.
+            lock (this)
             {
-                return;
-            }
+                if (IsConnecting)
+                {
+                    return;
+                }
 
-            IsConnecting = true;
+                IsConnecting = true;
+            }
 
             // Without a valid Bluetooth address nothing is started, and the flag is reset so a
             // later call can retry.
