@@ -17,7 +17,7 @@ using Xunit;
 namespace Tests;
 
 /// <summary>
-/// Bluetooth and the TD400 (J19–J21, J29, J30, J36, J39, J40), driven through the host with the
+/// Bluetooth and the TD400 (J19–J21, J29, J30, J35, J36, J39, J40), driven through the host with the
 /// stand-in's TD400 in Bluetooth range: unit 1 the TD400 itself (TD400.xml: passkey status at 11,
 /// passkey at 12, name at 14, Bluetooth address at 30, breaker states and battery at 101, I&amp;M0 at
 /// 201), unit 4 the 3VA plugged into it (MCCB.xml: I&amp;M0 at 1, I&amp;M1 at 201, status and
@@ -65,12 +65,14 @@ public sealed class JobsBluetoothTests : IDisposable
     private string[] Bluetooth(bool bonded = true, int? port = null) =>
         new[] { "--bt", $"TD400;{Address};127.0.0.1:{port ?? _host.Td400[0].EndPoint.Port}{(bonded ? ";bonded" : "")}" };
 
-    /// <summary>Sends one request PDU to the TD400 unit of the stand-in, as the relay would; answers
+    private byte[] Td400(params byte[] pdu) => Unit(1, pdu);
+
+    /// <summary>Sends one request PDU to a unit of the stand-in's TD400, as the relay would; answers
     /// with the reply PDU.</summary>
-    private byte[] Td400(params byte[] pdu)
+    private byte[] Unit(byte unit, params byte[] pdu)
     {
         var request = new byte[pdu.Length + 3];
-        request[0] = 1;
+        request[0] = unit;
         pdu.CopyTo(request, 1);
         var crc = Td400Relay.Crc16Modbus(request, request.Length - 2);
         request[^2] = (byte)crc;
@@ -190,8 +192,8 @@ public sealed class JobsBluetoothTests : IDisposable
         Assert.Contains("relationships/GatewayChildren", project);
     }
 
-    [Fact]
-    public async Task J36_A_direct_3VA_cockpit_connects_through_the_TD400_and_back()
+    /// <summary>A project with the 3VA found behind a COM800 (direct connection); its data folder.</summary>
+    private static async Task<string> BreakerProject(string tcTpSelector = null)
     {
         var data = Directory.CreateTempSubdirectory().FullName;
         var path = Path.Combine(data, "files", ".config", "Project.splx");
@@ -212,20 +214,40 @@ public sealed class JobsBluetoothTests : IDisposable
                 ComInterfaceDataProvider = new TcpComInterfaceDataProvider(HostAddress.Parse("127.0.0.61"), TcpPort.Modbus, new ModbusAddress(5)),
             };
             storage.Properties.Add("IDENT_BREAKER_IM0_DATA_ORIG_SerialNumber", $"{"SN3VA0001",-16}");
+            if (tcTpSelector != null) storage.Properties.Add("MP_TcTp_SELECTOR", tcTpSelector);
             var breaker = await project.Items.AddAsync(Sentron3VA.TypeId, storage, com800);
             await (await com800.GetLinksAsync()).AddAsync(breaker.ObjectId, RelationId.GatewayChildren);
             await project.SaveAsAsync(new SaveOptions { StorageId = Splx.ProjectStorageId, Parameter = path });
             await project.DisposeAsync();
         }
+        return data;
+    }
 
-        string[] showParameters = { "waitfor *\"Overview\"", "waitfor max_phase_ir \"Ir", "item tabLayout 1" };
-        var run = AppRun.Script(data, Bluetooth(), new[]
-        {
-            "waitfor GettingStartedActivity", "click gettingstarted_skip", "waitfor projectitem_layout_deviceinfo1",
-            "click projectitem_layout_nav_to_child_layout", "waitfor Feeder 3VA", "item project_listview 0", "waitfor hardware version", "dialog OK",
-        }.Concat(showParameters).Concat(new[] { "waitfor selecttd400 \"", "click selecttd400", "waitfor BluetoothItem_Name", "wait 1000", "item listPaired 0" })
-            .Concat(showParameters).Concat(new[] { "waitfor Connected via Bluetooth", "click selecttd400" })
-            .Concat(showParameters).Concat(new[] { "waitfor selecttd400 \"Connect via Bluetooth\"" }).ToArray());
+    private static readonly string[] ShowParameters = { "waitfor *\"Overview\"", "waitfor max_phase_ir \"Ir", "item tabLayout 1" };
+
+    // The 3VA's cockpit from the project, then its Parameters tab connects it through the TD400.
+    private static readonly string[] BreakerThroughTd400 = new[]
+    {
+        "waitfor GettingStartedActivity", "click gettingstarted_skip", "waitfor projectitem_layout_deviceinfo1",
+        "click projectitem_layout_nav_to_child_layout", "waitfor Feeder 3VA", "item project_listview 0", "waitfor hardware version", "dialog OK",
+    }.Concat(ShowParameters).Concat(new[] { "waitfor selecttd400 \"", "click selecttd400", "waitfor BluetoothItem_Name", "wait 1000", "item listPaired 0" })
+        .Concat(ShowParameters).Append("waitfor Connected via Bluetooth").ToArray();
+
+    [Fact]
+    public async Task J35_the_project_parameters_are_written_to_the_3VA_through_the_TD400()
+    {
+        var run = AppRun.Script(await BreakerProject(tcTpSelector: "1"), Bluetooth(), BreakerThroughTd400.Concat(new[]
+            { "waitfor overwriteDeviceButton \"", "click overwriteDeviceButton", "dialog positive", "wait 2000" }).ToArray());
+
+        Assert.Contains("Overwrite device values", run.After("click overwriteDeviceButton"));
+        Assert.Equal(new byte[] { 0, 1 }, Unit(4, 3, 1, 0x9A, 0, 1)[2..]); // MP_TcTp_SELECTOR, register 411
+    }
+
+    [Fact]
+    public async Task J36_A_direct_3VA_cockpit_connects_through_the_TD400_and_back()
+    {
+        var run = AppRun.Script(await BreakerProject(), Bluetooth(), BreakerThroughTd400.Concat(new[] { "click selecttd400" })
+            .Concat(ShowParameters).Concat(new[] { "waitfor selecttd400 \"Connect via Bluetooth\"" }).ToArray());
 
         Assert.Contains("#connectedViaTextview \"Connected via Bluetooth\"", run.After("waitfor Connected via Bluetooth"));
         Assert.Contains("FrameLayout #connectedViaFrameLayout [gone]", run.After("waitfor selecttd400 \"Connect via Bluetooth\""));
