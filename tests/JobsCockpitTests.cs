@@ -126,6 +126,7 @@ public sealed class JobsCockpitMeterTests
         Assert.Contains("#voltageLNView", screen);
         Assert.Contains("\"230.5 V\"", screen);
         Assert.Contains("#widgetPhaseSum \"330.0 W\"", screen);
+        Assert.Contains("\"0.95\"", screen);
     }
 
     [Fact]
