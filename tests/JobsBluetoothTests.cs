@@ -116,9 +116,10 @@ public sealed class JobsBluetoothTests : IDisposable
         Td400(6, 0, 10, 0, 1); // the factory passkey is active
         var run = AppRun.Start(Bluetooth(), AddTd400.Concat(new[]
         {
-            "waitfor inputDialogEditText", "type inputDialogEditText 123456", "dialog OK", "waitfor projectitem_layout_deviceinfo1",
+            "waitfor inputDialogEditText", "type inputDialogEditText 12ab3456", "dialog OK", "waitfor projectitem_layout_deviceinfo1",
         }).ToArray());
 
+        Assert.Contains("#inputDialogEditText \"123456\"", run.After("type inputDialogEditText"));
         Assert.Contains($"#projectitem_layout_deviceinfo1 \"TD400 {Address}\"", run.After("waitfor projectitem_layout_deviceinfo1"));
         Assert.Contains("<![CDATA[FF-EE-DD-CC-BB-AA]]>", ProjectItems(run));
         Assert.Equal(new byte[] { 0, 0, 0, 1, 0xE2, 0x40 }, Td400Registers(11, 3));

@@ -51,6 +51,19 @@ namespace Android.Widget
             AfterTextChanged?.Invoke(this, new AfterTextChangedEventArgs(now));
         }
 
+        /// <summary>The user types <paramref name="text"/> in place of the text, on the keyboard of the
+        /// InputType: a number keyboard lets through digits, a leading sign if signed, one point if decimal.</summary>
+        public void Type(string text)
+        {
+            if ((InputType & (InputTypes)0xf) != InputTypes.ClassNumber) { Text = text; return; }
+            var kept = "";
+            foreach (var c in text)
+                if (char.IsAsciiDigit(c) || c is '-' or '+' && InputType.HasFlag(InputTypes.NumberFlagSigned) && kept == ""
+                    || c == '.' && InputType.HasFlag(InputTypes.NumberFlagDecimal) && !kept.Contains('.'))
+                    kept += c;
+            Text = kept;
+        }
+
         public void Append(string text) => Text = _text + text;
         public void AddTextChangedListener(ITextWatcher watcher) => _watchers.Add(watcher);
         public void SetFilters(IInputFilter[] filters) => _filters = filters;

@@ -148,7 +148,7 @@ namespace Android.Text
     }
 
     [Flags]
-    public enum InputTypes { ClassText = 1, ClassNumber = 2, TextFlagMultiLine = 0x20000, NumberFlagSigned = 0x1000, NumberFlagDecimal = 0x2000 }
+    public enum InputTypes { ClassText = 1, ClassNumber = 2, NumberVariationPassword = 0x10, TextFlagMultiLine = 0x20000, NumberFlagSigned = 0x1000, NumberFlagDecimal = 0x2000 }
 
     public enum FromHtmlOptions { ModeLegacy = 0 }
 

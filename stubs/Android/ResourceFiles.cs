@@ -9,7 +9,8 @@
 // name when two classes share that part (androidx.appcompat.widget.Toolbar,
 // com.github.clans.fab.FloatingActionMenu, SentronA.Views.CircleView, ...). An unknown name becomes
 // a FrameLayout (with children) or a View. Read attributes (any namespace): id ("@+id/x" -> the
-// app's Resource.Id.x), text, hint ("@string/x" or literal), visibility, layout_width,
+// app's Resource.Id.x), text, hint ("@string/x" or literal), inputType (number, numberSigned,
+// numberDecimal, numberPassword; others are text), visibility, layout_width,
 // layout_height, menu (NavigationView). <include layout="@layout/x"/> and a <merge> root work.
 // Menu files: <ResourcesRoot>/menu/<name>.xml, <item> with id, title, showAsAction.
 using System;
@@ -23,6 +24,7 @@ using System.Text.RegularExpressions;
 using System.Xml.Linq;
 using Android.Content;
 using Android.Graphics;
+using Android.Text;
 using Android.Views;
 using Android.Widget;
 using Google.Android.Material.Navigation;
@@ -221,6 +223,7 @@ internal static class ResourceFiles
             {
                 if (Attr(e, "text") is { } t) text.Text = Text(t);
                 if (Attr(e, "hint") is { } h) text.Hint = Text(h);
+                if (Attr(e, "inputType") is { } it) text.InputType = it.Split('|').Aggregate((InputTypes)0, (t, n) => t | InputTypeOf(n));
             }
             if (view is NavigationView nav && Attr(e, "menu") is { } menu) InflateMenu(context, menu[(menu.IndexOf('/') + 1)..], nav.Items);
             if (view is ViewGroup group && view is not AdapterView)
@@ -235,6 +238,15 @@ internal static class ResourceFiles
         if (Attr(e, "layout_height") is { } ht) view.LayoutParameters.Height = Size(ht);
         return view;
     }
+
+    static InputTypes InputTypeOf(string name) => name switch
+    {
+        "number" => InputTypes.ClassNumber,
+        "numberSigned" => InputTypes.ClassNumber | InputTypes.NumberFlagSigned,
+        "numberDecimal" => InputTypes.ClassNumber | InputTypes.NumberFlagDecimal,
+        "numberPassword" => InputTypes.ClassNumber | InputTypes.NumberVariationPassword,
+        _ => InputTypes.ClassText,
+    };
 
     static int Size(string s) => s switch
     {

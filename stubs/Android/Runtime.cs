@@ -11,7 +11,7 @@
 //   2. calls Launch(appAssembly): the UI thread starts, the [Application] class is created and its
 //      OnCreate runs, then the activity marked MainLauncher starts;
 //   3. acts as the user, on the UI thread (Invoke): View.PerformClick / PerformLongClick /
-//      RequestFocus, TextView.Text, AdapterView.PerformItemClick / SetSelection,
+//      RequestFocus, TextView.Type, AdapterView.PerformItemClick / SetSelection,
 //      AbsListView.PerformItemLongClick, SwipeRefreshLayout.PerformRefresh, ViewPager.CurrentItem,
 //      TabLayout.SelectTab, SearchView.SetQuery, and here Back, SelectMenuItem, AnswerPick;
 //   4. reads the screen: CurrentActivity, RootOf(activity) (the view tree), the activity's

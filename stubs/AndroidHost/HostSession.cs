@@ -250,7 +250,7 @@ public sealed class HostSession
         if (view is not TextView field || view is Button) throw new UserError($"{view.GetType().Name} is not a text field");
         if (!field.Enabled) throw new UserError("the field is disabled");
         field.RequestFocus();
-        field.Text = text;
+        field.Type(text);
     }
 
     static void Item(View view, int n)
