@@ -31,7 +31,7 @@ public sealed class JobsBluetoothTests : IDisposable
     // A user looks at the list a moment before picking the paired unit (its search result comes in).
     private static readonly string[] AddTd400 =
     {
-        "waitfor fonBluetooth", "click fonBluetooth", "waitfor BluetoothItem_Name", "wait 1000", "item listPaired 0",
+        "waitfor fonBluetooth", "click menu", "click fonBluetooth", "waitfor BluetoothItem_Name", "wait 1000", "item listPaired 0",
     };
 
     // Adding the TD400 leaves it connected.
@@ -92,7 +92,7 @@ public sealed class JobsBluetoothTests : IDisposable
     [Fact]
     public void J19_The_search_lists_a_TD400_in_range()
     {
-        var run = AppRun.Start(Bluetooth(bonded: false), "waitfor fonBluetooth", "click fonBluetooth", "waitfor BluetoothItem_Address");
+        var run = AppRun.Start(Bluetooth(bonded: false), "waitfor fonBluetooth", "click menu", "click fonBluetooth", "waitfor BluetoothItem_Address");
 
         var screen = run.After("waitfor BluetoothItem_Address");
         Assert.Contains("ListView #listPaired 0 rows", screen);
@@ -103,7 +103,7 @@ public sealed class JobsBluetoothTests : IDisposable
     [Fact]
     public void J20_A_paired_TD400_moves_to_the_paired_list_and_can_be_selected()
     {
-        var run = AppRun.Start(Bluetooth(bonded: false), "waitfor fonBluetooth", "click fonBluetooth", "waitfor BluetoothItem_Address",
+        var run = AppRun.Start(Bluetooth(bonded: false), "waitfor fonBluetooth", "click menu", "click fonBluetooth", "waitfor BluetoothItem_Address",
             "item listDeviceSearch 0", "waitfor listDeviceSearch 0 rows", "item listPaired 0", "waitfor projectitem_layout_deviceinfo1");
 
         Assert.Contains("ListView #listPaired 1 rows", run.After("waitfor listDeviceSearch 0 rows"));

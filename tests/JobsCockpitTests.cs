@@ -49,7 +49,7 @@ public static class Cockpit
     public static AppRun Run(string project, params string[] actions) => AppRun.Start(null, Actions(project, actions));
 
     public static string[] Actions(string project, params string[] actions) => new[]
-        { "waitfor fonImport", "click fonImport", "pick " + project, "waitfor Project imported", "item project_listview 0", "waitfor CockpitsActivity" }
+        { "waitfor fonImport", "click menu", "click fonImport", "pick " + project, "waitfor Project imported", "item project_listview 0", "waitfor CockpitsActivity" }
         .Concat(actions).ToArray();
 
     /// <summary>The device properties in a saved project file.</summary>

@@ -199,7 +199,7 @@ public sealed class JobsProjectTreeTests : IDisposable
                 writer.Write(text.Replace("typeId=\"10\"", "typeId=\"99\""));
             }
 
-        var run = AppRun.Start(null, "waitfor No devices", "click fonImport", $"pick {file}", "waitfor Import the devices", "dialog positive", "waitfor Project imported");
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonImport", $"pick {file}", "waitfor Import the devices", "dialog positive", "waitfor Project imported");
 
         Assert.Contains("\"Meter\"", run.After("waitfor Project imported"));
         var index = Entry(run.ProjectFile, "Index.xml");
@@ -210,7 +210,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     [Fact]
     public void J08_A_bad_IP_address_shows_the_code_s_message()
     {
-        var run = AppRun.Start(null, "waitfor No devices", "click fonOnline", "waitfor DeviceActivity",
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "type ip_address 127.0.0.300", "menu action_save");
 
         Assert.Contains("#ip_address_layout error \"Enter a valid IP address.\"", run.After("menu action_save"));
@@ -221,7 +221,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     {
         var port = Devices($$"""{ "modbusTcp": [ { "port": 0, "units": { "247": {{Pac3200}} } } ] }""");
 
-        var run = AppRun.Start(null, "waitfor No devices", "click fonOnline", "waitfor DeviceActivity",
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "item spinner_devicetypes 6", "type ip_address 127.0.0.1", $"type port {port}", "menu action_save",
             "waitfor Add it anyway", "dialog positive", "waitfor added");
 
@@ -235,7 +235,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     {
         var port = Devices($$"""{ "modbusTcp": [ { "port": 0, "units": {{Com800}} } ] }""");
 
-        var run = AppRun.Start(null, "waitfor No devices", "click fonOnline", "waitfor DeviceActivity",
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "item spinner_devicetypes 9", "type ip_address 127.0.0.1", $"type port {port}", "type breaker_address 5", "menu action_save",
             "waitfor Select the gateway", "dialog COM800", "dialog positive", "waitfor added");
 
@@ -251,7 +251,7 @@ public sealed class JobsProjectTreeTests : IDisposable
         var port = Devices($$"""{ "modbusTcp": [ { "port": 0, "units": {{Com800}} } ] }""");
 
         var run = await StartWithAsync((project, handler) => handler.AddDeviceAsync(project, Info("Gateway", COM800.TypeId, port)), null,
-            "click projectitem_layout_nav_to_child_layout 0", "waitfor breadcrumbText", "click fonOnline", "waitfor DeviceActivity",
+            "click projectitem_layout_nav_to_child_layout 0", "waitfor breadcrumbText", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "item spinner_devicetypes 0", "type ip_address 127.0.0.1", $"type port {port}", "type breaker_address 5", "menu action_save", "waitfor added");
 
         var screen = run.After("waitfor added");
@@ -268,7 +268,7 @@ public sealed class JobsProjectTreeTests : IDisposable
         var gatewayPort = _host.ModbusTcp[1].EndPoint.Port;
 
         var run = await StartWithAsync((project, handler) => handler.AddDeviceAsync(project, Info("Gateway", PAC4200.TypeId, port)), null,
-            "click projectitem_layout_nav_to_child_layout 0", "waitfor breadcrumbText", "click fonOnline", "waitfor DeviceActivity",
+            "click projectitem_layout_nav_to_child_layout 0", "waitfor breadcrumbText", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "item spinner_devicetypes 2", "item spinner_conn_type 1", $"type port {gatewayPort}", "type breaker_address 3", "menu action_save", "waitfor added");
 
         Assert.Contains("\"Interface 2\"", run.After("item spinner_conn_type 1"));
@@ -282,7 +282,7 @@ public sealed class JobsProjectTreeTests : IDisposable
         Devices(Td400);
         var bt = $"TD400;AA:BB:CC:DD:EE:FF;127.0.0.1:{_host.Td400[0].EndPoint.Port};bonded";
 
-        var run = AppRun.Start(new[] { "--bt", bt }, "waitfor No devices", "click fonOnline", "waitfor DeviceActivity",
+        var run = AppRun.Start(new[] { "--bt", bt }, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "item spinner_devicetypes 12", "item spinner_paired_devices 1", "menu action_save", "waitfor added");
 
         Assert.Contains("snackbar \"TD400 AA:BB:CC:DD:EE:FF added\"", run.After("waitfor added"));
@@ -292,7 +292,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     [Fact]
     public void J08d_A_TD400_without_a_paired_unit_is_added_unchecked()
     {
-        var run = AppRun.Start(null, "waitfor No devices", "click fonOnline", "waitfor DeviceActivity",
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "item spinner_devicetypes 12", "menu action_save", "waitfor added");
 
         Assert.Contains("\"Bluetooth: TD400\"", run.After("waitfor added"));
@@ -304,7 +304,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     {
         var port = Devices("""{ "modbusTcp": [ { "port": 0, "units": { "247": { "deviceIdentification": { "1": "3WA;ETU600" } } } } ] }""");
 
-        var run = AppRun.Start(null, "waitfor No devices", "click fonOnline", "waitfor DeviceActivity",
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "item spinner_devicetypes 11", "type ip_address 127.0.0.1", $"type port {port}", "menu action_save", "waitfor added");
 
         Assert.Contains("snackbar \"3WA 127.0.0.1 added\"", run.After("waitfor added"));
@@ -331,7 +331,7 @@ public sealed class JobsProjectTreeIpLessTests : IDisposable
         var closedPort = ((IPEndPoint)listener.LocalEndpoint).Port;
         listener.Stop();
 
-        var run = AppRun.Start(null, "waitfor No devices", "click fonOnline", "waitfor DeviceActivity",
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
             "item spinner_devicetypes 0", "type ip_address 127.0.0.1", $"type port {closedPort}", "menu action_save", "waitfor Add it anyway");
 
         Assert.Contains("You selected PAC2200, but the device at 127.0.0.1 is PAC3200. Add it anyway?", run.After("waitfor Add it anyway"));

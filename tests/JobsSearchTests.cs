@@ -17,7 +17,7 @@ namespace Tests;
 public sealed class JobsSearchTests
 {
     /// <summary>The search button of the main screen, once the project is loaded.</summary>
-    private static readonly string[] Search = { "waitfor fonScan", "click fonScan" };
+    private static readonly string[] Search = { "waitfor fonScan", "click menu", "click fonScan" };
 
     /// <summary>A PAC3200 that only answers IpLess.</summary>
     private static string Meter(string ip) => $$"""

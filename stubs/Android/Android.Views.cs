@@ -155,7 +155,7 @@ namespace Android.Views
         public View GetChildAt(int index) => index >= 0 && index < _children.Count ? _children[index] : null;
         public int IndexOfChild(View child) => _children.IndexOf(child);
 
-        public void AddView(View child)
+        public virtual void AddView(View child)
         {
             (child.Parent as ViewGroup)?.RemoveView(child);
             _children.Add(child);

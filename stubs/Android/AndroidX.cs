@@ -285,17 +285,26 @@ namespace AndroidX.SwipeRefreshLayout.Widget
 
 namespace AndroidX.DrawerLayout.Widget
 {
+    using System.Linq;
     using Android.Content;
     using Android.Views;
 
+    /// <summary>The children after the first (the content) are the drawer, invisible while it is closed.</summary>
     public class DrawerLayout : ViewGroup
     {
         bool _open;
         public DrawerLayout(Context context) : base(context) { }
         public void AddDrawerListener(IDrawerListener listener) { }
-        public void CloseDrawers() => _open = false;
+        public void CloseDrawers() => Open(false);
         public bool IsDrawerOpen(int gravity) => _open;
-        public void OpenDrawer(int gravity) => _open = true;
+        public void OpenDrawer(int gravity) => Open(true);
+        public override void AddView(View child) { base.AddView(child); Open(_open); }
+
+        void Open(bool open)
+        {
+            _open = open;
+            foreach (var drawer in Children.Skip(1)) drawer.Visibility = open ? ViewStates.Visible : ViewStates.Invisible;
+        }
 
         public interface IDrawerListener { }
     }

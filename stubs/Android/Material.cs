@@ -108,11 +108,18 @@ namespace Clans.Fab
 
     public class FloatingActionButton : ImageButton { public FloatingActionButton(Context context) : base(context) { } }
 
-    /// <summary>Tapping it opens or closes it; hidden (HideMenu) it is invisible.</summary>
+    /// <summary>Tapping it opens or closes it; its buttons are invisible while it is closed; hidden
+    /// (HideMenu) it is invisible.</summary>
     public class FloatingActionMenu : ViewGroup
     {
+        bool _opened;
         public FloatingActionMenu(Context context) : base(context) { }
-        public bool IsOpened { get; private set; }
+        public bool IsOpened
+        {
+            get => _opened;
+            private set { _opened = value; foreach (var button in Children) button.Visibility = value ? ViewStates.Visible : ViewStates.Invisible; }
+        }
+        public override void AddView(View child) { base.AddView(child); child.Visibility = _opened ? ViewStates.Visible : ViewStates.Invisible; }
         public void Close(bool animate) => IsOpened = false;
         public void HideMenu(bool animate) { IsOpened = false; Visibility = ViewStates.Invisible; }
         public void ShowMenu(bool animate) => Visibility = ViewStates.Visible;

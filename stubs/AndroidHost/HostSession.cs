@@ -240,7 +240,7 @@ public sealed class HostSession
     static IMenuItem FindMenuItem(int id)
     {
         var act = AndroidRuntime.CurrentActivity;
-        var menus = new[] { AndroidRuntime.ActionMode?.Menu, act?.OptionsMenu }.Concat(Tree(Window()).OfType<NavigationView>().Select(n => n.Menu));
+        var menus = new[] { AndroidRuntime.ActionMode?.Menu, act?.OptionsMenu }.Concat(Tree(Window()).OfType<NavigationView>().Where(n => n.IsShown).Select(n => n.Menu));
         return menus.Where(m => m != null).Select(m => m.FindItem(id)).FirstOrDefault(i => i != null);
     }
 
