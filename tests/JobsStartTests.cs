@@ -31,8 +31,8 @@ public sealed class JobsStartTests
             "menu home", "click link_legal", "waitfor imprint", "back",
             "menu home", "click link_dataprotection", "waitfor privacy_policy");
 
-        Assert.Contains("url file:///android_asset/terms_of_use_en.htm", run.After("waitfor terms_of_use"));
-        Assert.Contains("url file:///android_asset/imprint_en.htm", run.After("waitfor imprint"));
-        Assert.Contains("url file:///android_asset/privacy_policy_en.htm", run.After("waitfor privacy_policy"));
+        Assert.Contains("url file:///android_asset/terms_of_use_en.htm \"Terms of use\\nUse this app", run.After("waitfor terms_of_use"));
+        Assert.Contains("url file:///android_asset/imprint_en.htm \"Imprint\\nSentronA, example build.\"", run.After("waitfor imprint"));
+        Assert.Contains("url file:///android_asset/privacy_policy_en.htm \"Privacy policy\\nThe app stores projects", run.After("waitfor privacy_policy"));
     }
 }

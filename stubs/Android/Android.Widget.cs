@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Text.RegularExpressions;
 using System.Threading.Tasks;
 using Android.Content;
 using Android.Graphics;
@@ -487,8 +488,19 @@ namespace Android.Webkit
     public class WebView : View
     {
         public WebView(Context context) : base(context) { }
+        const string Assets = "file:///android_asset/";
         /// <summary>The page shown (file:///android_asset/... for the app's assets).</summary>
         public string Url { get; private set; }
-        public void LoadUrl(string url) => Url = url;
+        /// <summary>The text of the page's body; Android's error page where the asset is missing.</summary>
+        public string Text { get; private set; }
+
+        public void LoadUrl(string url)
+        {
+            Url = url;
+            var path = System.IO.Path.Combine(AndroidRuntime.AssetsRoot, url.StartsWith(Assets) ? url[Assets.Length..] : "");
+            Text = System.IO.File.Exists(path)
+                ? Android.Text.Html.FromHtml(Regex.Match(System.IO.File.ReadAllText(path), "(?s)<body[^>]*>(.*)</body>").Groups[1].Value).ToString().Trim()
+                : $"Webpage not available\nThe webpage at {url} could not be loaded because:\nnet::ERR_FILE_NOT_FOUND";
+        }
     }
 }

@@ -360,7 +360,7 @@ public sealed class HostSession
         ViewPager pager => $"page {pager.CurrentItem} of {pager.Adapter?.Count ?? 0}",
         TabLayout tabs => "tabs " + string.Join(" ", tabs.Tabs.Select((t, i) => (i == tabs.SelectedTab ? "*" : "") + Quote(t))),
         NavigationView nav => "items: " + MenuItems(nav.Menu),
-        WebView web => "url " + web.Url,
+        WebView web => Join("url " + web.Url, Quote(web.Text)),
         ProgressBar bar => $"progress {bar.Progress}/{bar.Max}",
         TextInputLayout til when til.Error != null || til.Hint != null => Join(til.Hint == null ? null : Join("hint", Quote(til.Hint)), til.Error == null ? null : Join("error", Quote(til.Error))),
         _ => null,
