@@ -1,9 +1,16 @@
+using System;
+using System.IO;
+using System.Xml.Linq;
 using Xunit;
 
 namespace Tests;
 
 public sealed class JobsStartTests
 {
+    private static readonly XElement Manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "018_SentronA", "Properties", "AndroidManifest.xml")).Root;
+
+    private static string ManifestValue(string name) => (string)Manifest.Attribute(XName.Get(name, "http://schemas.android.com/apk/res/android"));
+
     [Fact]
     public void J46_Onboarding_on_first_start_only()
     {
@@ -12,6 +19,7 @@ public sealed class JobsStartTests
 
         Assert.Contains("GettingStartedActivity", first.Output);
         Assert.DoesNotContain("GettingStartedActivity", second.Output);
+        Assert.Contains("VersionCode=" + ManifestValue("versionCode"), File.ReadAllText(Path.Combine(first.DataFolder, "shared_prefs", "GettingStartedinfo.txt")));
     }
 
     [Fact]
@@ -19,8 +27,8 @@ public sealed class JobsStartTests
     {
         var run = AppRun.Start(null, "menu home", "click about_layout", "waitfor AboutActivity", "click linearNewFeatures", "waitfor AboutDetailsActivity");
 
-        Assert.Contains("#textViewVersion \"V 1.0\"", run.After("waitfor AboutActivity"));
-        Assert.Contains("what_is_new_en.htm", run.After("waitfor AboutDetailsActivity"));
+        Assert.Contains($"#textViewVersion \"V {ManifestValue("versionName")}\"", run.After("waitfor AboutActivity"));
+        Assert.Contains("what_is_new_en.htm \"What is new\\nFirst version.\"", run.After("waitfor AboutDetailsActivity"));
     }
 
     [Fact]

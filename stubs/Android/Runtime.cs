@@ -7,7 +7,8 @@
 //   1. sets ResourcesRoot (018_SentronA/Resources), AssetsRoot (default: <ResourcesRoot>/../Assets),
 //      DataFolder (where SharedPreferences, ApplicationData, the user profile and the external
 //      files dir live), optionally ResourceClass (default: the app's "Resource" class), Language,
-//      VersionCode/VersionName and BluetoothDevices (the TD400 peers, see BluetoothDeviceSetting);
+//      PackageName/VersionCode/VersionName (from the app's manifest) and BluetoothDevices (the
+//      TD400 peers, see BluetoothDeviceSetting);
 //   2. calls Launch(appAssembly): the UI thread starts, the [Application] class is created and its
 //      OnCreate runs, then the activity marked MainLauncher starts;
 //   3. acts as the user, on the UI thread (Invoke): View.PerformClick / PerformLongClick /
@@ -52,9 +53,9 @@ public static class AndroidRuntime
     public static string AssetsRoot { get => field ?? Path.Combine(ResourcesRoot ?? ".", "..", "Assets"); set; }
     public static Type ResourceClass { get; set; }
     public static string Language { get; set; } = "en";
-    public static string PackageName { get; set; } = "com.example.app";
-    public static int VersionCode { get; set; } = 1;
-    public static string VersionName { get; set; } = "1.0";
+    public static string PackageName { get; set; }
+    public static int VersionCode { get; set; }
+    public static string VersionName { get; set; }
     /// <summary>The Bluetooth LE devices in radio range (the TD400 peers).</summary>
     public static List<BluetoothDeviceSetting> BluetoothDevices { get; } = new();
 

@@ -44,6 +44,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Threading;
+using System.Xml.Linq;
 using Android.App;
 using Android.Views;
 using Android.Webkit;
@@ -70,7 +71,8 @@ public sealed class HostOptions
     /// <summary>The app: an assembly name (found beside the host) or the path of its .dll.</summary>
     public string App { get; set; } = "SentronA";
     public string DataFolder { get; set; } = "appdata";
-    /// <summary>Default: 018_SentronA/Resources, looked for upwards from the current and the host's folder.</summary>
+    /// <summary>Default: 018_SentronA/Resources, looked for upwards from the current and the host's folder.
+    /// The package name and version come from ../Properties/AndroidManifest.xml beside it.</summary>
     public string ResourcesRoot { get; set; }
     /// <summary>Default: the Assets folder beside the resources.</summary>
     public string AssetsRoot { get; set; }
@@ -122,6 +124,11 @@ public sealed class HostSession
         AndroidRuntime.ResourcesRoot = Path.GetFullPath(options.ResourcesRoot ?? FindResources()
             ?? throw new DirectoryNotFoundException("018_SentronA/Resources not found; give --resources"));
         if (options.AssetsRoot != null) AndroidRuntime.AssetsRoot = Path.GetFullPath(options.AssetsRoot);
+        var manifest = XDocument.Load(Path.Combine(AndroidRuntime.ResourcesRoot, "..", "Properties", "AndroidManifest.xml")).Root;
+        XNamespace android = "http://schemas.android.com/apk/res/android";
+        AndroidRuntime.PackageName = (string)manifest.Attribute("package");
+        AndroidRuntime.VersionCode = (int)manifest.Attribute(android + "versionCode");
+        AndroidRuntime.VersionName = (string)manifest.Attribute(android + "versionName");
         AndroidRuntime.DataFolder = options.DataFolder;
         AndroidRuntime.Language = options.Language;
         AndroidRuntime.BluetoothDevices.AddRange(options.Bluetooth);
