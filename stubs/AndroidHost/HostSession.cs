@@ -5,12 +5,14 @@
 // per process: the stand-in is process-wide.
 //
 // Actions (<id>: a name of the app's Resource.Id as the screen shows it after '#', or the number of
-// an id without a name; a view with no id is reached through its list row or its dialog):
+// an id without a name; a view with no id is reached through its list row or its dialog; a view that
+// is gone or invisible, or inside one that is, can't be reached):
 //   screen              the screen again
 //   click <id> [n]      tap the view (the n-th shown with that id, from 0)
 //   longclick <id> [n]  press and hold it
-//   type <id> <text>    focus the text field and type <text> (replacing its text); a search view, or a
-//                       menu item whose action view is one, gets <text> as its query
+//   type <id> <text>    focus the text field and type <text> (replacing its text; a number field keeps
+//                       what its keyboard lets through); a search view, or a menu item whose action
+//                       view is one, gets <text> as its query
 //   item <id> <n>       tap row n of a list (rows of an expandable list count as shown), pick entry n of
 //                       a spinner, tab n of a tab layout, page n of a pager
 //   refresh <id>        pull to refresh
