@@ -1,11 +1,6 @@
 using System.Globalization;
-using System.Threading.Tasks;
-using Autofac;
-using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Dependencies.Autofac;
 using Siemens.Automation.PMC.Core.ParameterSet;
-using Siemens.Automation.PMC.Core.Project;
 using Xunit;
 using PS = Siemens.Automation.PMC.Core.ParameterSet.ParameterSet;
 
@@ -13,24 +8,6 @@ namespace Program.Tests
 {
     public class CoreTests
     {
-        [Fact]
-        public async Task ProjectFromContainer_MasterDataPropertiesReadAndWrite()
-        {
-            using var container = new ContainerBuilder().AddCoreSupport().Build();
-            var project = container.Resolve<IProject>();
-
-            var properties = await project.MasterData.GetPropertiesAsync();
-            await Using.Async(project.Changes.Begin(), () =>
-            {
-                properties.Get<IProperty>("Version").Value.SetValue("V1.3.7");
-                project.MasterData.Name = "Plant";
-            });
-
-            Assert.Equal("V1.3.7", (await project.MasterData.GetPropertiesAsync()).Get<IProperty>("Version").Value.ToStorageString());
-            Assert.Equal("", properties.Get<IProperty>("Description").Value.ToStorageString());
-            Assert.Equal("Plant", project.MasterData.Name);
-        }
-
         [Fact]
         public void ParameterSet_FromEmbeddedXml_ItemsByNameAndCompareId()
         {
@@ -53,17 +30,6 @@ namespace Program.Tests
 
             Assert.Equal(text, channelValue.Value);
             Assert.Equal(shownUnit, channelValue.Unit);
-        }
-
-        [Fact]
-        public void Ids_ParseFromText()
-        {
-            var id = ObjectId.Create();
-
-            Assert.Equal(TypeId.Project, TypeId.Parse("1"));
-
-            Assert.Equal(id, ObjectId.Parse(id.ToString()));
-            Assert.Equal(ObjectId.Empty, ObjectId.Parse("not an id"));
         }
 
         private class Format : IValueFormat

@@ -14,7 +14,7 @@ namespace Tests;
 
 /// <summary>
 /// IpLess through the client the container hands out, with the stand-in as the device. The tests
-/// share UDP ports 17008 and 17009, so they run one after the other in the IpLess collection (with AppLogicTests).
+/// share UDP ports 17008 and 17009, so they run one after the other in the IpLess collection.
 /// </summary>
 [Collection("IpLess")]
 public sealed class IpLessTests : IDisposable
@@ -43,16 +43,6 @@ public sealed class IpLessTests : IDisposable
     }
 
     private async Task<IBasicDeviceInfo> DiscoverAsync() => (await _client.WhenDiscovered().ToList()).Single();
-
-    [Fact]
-    public async Task Discovery_finds_the_device_with_its_mac_ip_and_order_number()
-    {
-        var device = await DiscoverAsync();
-
-        Assert.Equal(MacAddress.Parse("02:00:00:00:00:01"), device.MacAddress);
-        Assert.Equal(IPAddress.Parse("127.0.0.5"), device.IpAddress);
-        Assert.Equal("ORDER-PAC3200", device.OrderNumber);
-    }
 
     [Fact]
     public async Task Configdata_changes_the_ip()

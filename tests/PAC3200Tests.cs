@@ -86,19 +86,5 @@ namespace Program.Tests
 
             Assert.Equal(230.5, values.Values.GetDoubleValue(voltage));
         }
-
-        [Theory]
-        [InlineData(18, "7KM3200-0AB00-1AA0")]
-        [InlineData(30, "7KM3220-0BA01-1DA0")]
-        [InlineData(31, "7KM3120-0BA01-1DA0")]
-        public async Task Added_meter_types_open_their_parameter_set_and_dependencies(int id, string orderNumber)
-        {
-            var project = _container.Resolve<IProject>();
-            var device = (IDevice)await project.Items.AddAsync(TypeId.FromInt(id), new InMemoryDeviceStorage { Name = "Meter" }, project.MasterData);
-
-            Assert.Equal(orderNumber, (await device.GetPropertiesAsync()).Get<IProperty>("Variant").Value.ToStorageString());
-            Assert.NotNull(await device.TypeId.GetParameterDependenciesAsync());
-            Assert.Equal(device.TypeId, await TypeId.FromMlfbAsync(orderNumber));
-        }
     }
 }

@@ -105,42 +105,20 @@ namespace Program.Tests
             return _opened;
         }
 
-        private async Task<IDevice> OpenedDeviceAsync() =>
-            (await (await SaveAndOpenAsync()).Items.GetItemsAsync<IDevice>()).Single();
-
         [Fact]
-        public async Task Device_is_kept()
+        public async Task Device_communication_parameters_properties_and_master_data_are_kept()
         {
-            var device = await OpenedDeviceAsync();
+            var opened = await SaveAndOpenAsync();
+            var device = (await opened.Items.GetItemsAsync<IDevice>()).Single();
+            var masterData = await opened.MasterData.GetPropertiesAsync();
 
             Assert.IsType<TestDevice>(device);
             Assert.Equal("Meter 1", device.Name);
-        }
-
-        [Fact]
-        public async Task Communication_parameters_are_kept()
-        {
-            var comInterface = await (await OpenedDeviceAsync()).GetComInterfaceAsync();
-
-            var tcp = Assert.IsType<TestComInterface>(comInterface);
+            var tcp = Assert.IsType<TestComInterface>(await device.GetComInterfaceAsync());
             Assert.Equal(DeviceInterfaceId.Ethernet, tcp.DeviceInterfaceId);
             Assert.Equal(HostAddress.Parse("192.168.1.20:503"), tcp.HostAddress);
             Assert.Equal(7, tcp.DeviceAddress.GetAs(0));
-        }
-
-        [Fact]
-        public async Task Properties_are_kept()
-        {
-            var properties = await (await OpenedDeviceAsync()).GetPropertiesAsync();
-
-            Assert.Equal("Line 4", properties.Get<IProperty>("PlantIdentifier").Value.ToStorageString());
-        }
-
-        [Fact]
-        public async Task Master_data_is_kept()
-        {
-            var masterData = await (await SaveAndOpenAsync()).MasterData.GetPropertiesAsync();
-
+            Assert.Equal("Line 4", (await device.GetPropertiesAsync()).Get<IProperty>("PlantIdentifier").Value.ToStorageString());
             Assert.Equal("V1.3.7", masterData.Get<IProperty>("Version").Value.ToStorageString());
             Assert.Equal("Plant north", masterData.Get<IProperty>("Description").Value.ToStorageString());
         }

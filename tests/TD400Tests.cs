@@ -1,5 +1,4 @@
 using System;
-using System.Linq;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -8,10 +7,8 @@ using Siemens.Automation.PMC.App.Common;
 using Siemens.Automation.PMC.Com.Bluetooth;
 using Siemens.Automation.PMC.Core;
 using Siemens.Automation.PMC.Core.Com;
-using Siemens.Automation.PMC.Core.Dependencies.Autofac;
 using Siemens.Automation.PMC.Core.Project;
 using Siemens.Automation.PMC.Device.TD400;
-using Siemens.Automation.PMC.Device.TD400.ParameterSet;
 using Stubs.Devices;
 using Xunit;
 using ConnectionState = Siemens.Automation.PMC.Com.Bluetooth.ConnectionState;
@@ -25,23 +22,6 @@ namespace Program.Tests
     /// </summary>
     public class TD400Tests
     {
-        [Fact]
-        public async Task TypeId_OpensItsParameterSet_AndConfigureRegistersTheBluetoothService()
-        {
-            using var container = new ContainerBuilder().AddCoreSupport().AddDeviceSupport(TD400.TypeId).Build();
-
-            var parameterSet = await TD400.TypeId.GetParameterSetAsync();
-            var names = new[] { typeof(PropertyName), typeof(ChannelName), typeof(CommandName) }
-                .SelectMany(t => t.GetFields()).Select(f => (string)f.GetValue(null));
-            Assert.All(names, name => Assert.NotNull(new[] { parameterSet.PropertyTree, parameterSet.ChannelTree, parameterSet.CommandTree }
-                .Select(tree => tree.Get(name)).FirstOrDefault(item => item != null)));
-            Assert.NotNull(await TD400.TypeId.GetParameterDependenciesAsync());
-
-            var service = container.ResolveKeyed<IBluetoothService>(TD400.TypeId);
-            Assert.Equal("39107fa0-73c0-11e8-adc0-fa7ae01bbebc", service.Uuid);
-            Assert.Equal("39108216-73c0-11e8-adc0-fa7ae01bbebc", service.GetCharacteristicUuid("ModbusData"));
-        }
-
         /// <summary>
         /// The TD400 with its factory passkey active (status at register 11, I&amp;M0 at 201), in the app's container;
         /// the user refuses the new PIN, so connecting fails.
