@@ -106,7 +106,12 @@ namespace Clans.Fab
     using global::Android.Views.Animations;
     using global::Android.Widget;
 
-    public class FloatingActionButton : ImageButton { public FloatingActionButton(Context context) : base(context) { } }
+    public class FloatingActionButton : ImageButton
+    {
+        public FloatingActionButton(Context context) : base(context) { }
+        /// <summary>The label beside the button (fab_label).</summary>
+        public string LabelText { get; set; }
+    }
 
     /// <summary>Tapping it opens or closes it; hidden (HideMenu) it is invisible.</summary>
     public class FloatingActionMenu : ViewGroup

@@ -10,7 +10,8 @@
 // com.github.clans.fab.FloatingActionMenu, SentronA.Views.CircleView, ...). An unknown name becomes
 // a FrameLayout (with children) or a View. Read attributes (any namespace): id ("@+id/x" -> the
 // app's Resource.Id.x), text, hint ("@string/x" or literal), visibility, layout_width,
-// layout_height, menu (NavigationView). <include layout="@layout/x"/> and a <merge> root work.
+// layout_height, menu (NavigationView), fab_label (FloatingActionButton). <include
+// layout="@layout/x"/> and a <merge> root work.
 // Menu files: <ResourcesRoot>/menu/<name>.xml, <item> with id, title, showAsAction.
 using System;
 using System.Collections.Concurrent;
@@ -222,6 +223,7 @@ internal static class ResourceFiles
                 if (Attr(e, "text") is { } t) text.Text = Text(t);
                 if (Attr(e, "hint") is { } h) text.Hint = Text(h);
             }
+            if (view is Clans.Fab.FloatingActionButton fab && Attr(e, "fab_label") is { } label) fab.LabelText = Text(label);
             if (view is NavigationView nav && Attr(e, "menu") is { } menu) InflateMenu(context, menu[(menu.IndexOf('/') + 1)..], nav.Items);
             if (view is ViewGroup group && view is not AdapterView)
                 foreach (var child in e.Elements().Where(c => c.Name.LocalName is not ("requestFocus" or "fragment")))

@@ -355,6 +355,7 @@ public sealed class HostSession
         SearchView q => Join("query", Quote(q.Query)),
         EditText e => Join(Quote(e.Text), e.Text == "" && e.Hint != null ? Join("hint", Quote(e.Hint)) : null),
         TextView t when t.Text != "" => Quote(t.Text),
+        Clans.Fab.FloatingActionButton fab => Quote(fab.LabelText),
         AbsSpinner spinner => $"{spinner.Count} entries, selected {spinner.SelectedItemPosition}",
         AdapterView list => $"{list.Count} rows",
         ViewPager pager => $"page {pager.CurrentItem} of {pager.Adapter?.Count ?? 0}",
