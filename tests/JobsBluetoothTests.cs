@@ -183,9 +183,13 @@ public sealed class JobsBluetoothTests : IDisposable
         var run = AppRun.Start(Bluetooth(), AddTd400.Concat(OpenTd400).Concat(new[]
         {
             "item tabLayout 1", "waitfor Add breaker to project", "click more_details_Text_View", "waitfor Go to breaker",
+            "waitfor 12.50 A",
         }).ToArray());
 
         Assert.Contains("#back_type_textView \"3VA\"", run.After("waitfor Go to breaker"));
+        // The 3VA's trip reason and maximum current show outside the 3WL's state block.
+        Assert.Contains("#back_trip_reason_textview \"", run.After("waitfor 12.50 A"));
+        Assert.Contains("#back_max_current_value_textview \"12.50 A\"", run.After("waitfor 12.50 A"));
         var project = ProjectItems(run);
         Assert.Contains("<ProjectItem typeId=\"8\"", project);
         Assert.Contains("<Property n=\"IDENT_BREAKER_IM0_DATA_ORIG_SerialNumber\"><![CDATA[SN3VA0001", project);
