@@ -108,6 +108,7 @@ public sealed class JobsSearchTests
         var run = RunSearch(Meter("127.0.0.21"), "waitfor 127.0.0.21", "item files 0", "waitfor 02-00-00-00-00-01",
             "click imageView_deviceType", "waitfor is blinking");
 
+        Assert.Contains("snackbar \"Tap the image to make the device blink.\"", run.After("waitfor 02-00-00-00-00-01"));
         Assert.Contains("snackbar \"The device is blinking.\"", run.After("waitfor is blinking"));
     }
 

@@ -712,7 +712,7 @@ namespace SentronA.Activities
                     result = existingParentOrChild;
                     break;
 
-                // This case means another device already uses this IP. The user can only
+                // The child's IP address differs from its gateway's. The user can only
                 // acknowledge it; nothing is created.
                 case EthernetDeviceCreationStatus.AlreadyExist:
                     DismissProgressDialog();
