@@ -3,6 +3,8 @@ using Siemens.Automation.PMC.Core.Archive;
 using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.ParameterSet;
 using Siemens.Automation.PMC.Core.Project;
+using Siemens.Automation.PMC.Com.Modbus;
+using Siemens.Automation.PMC.Device.PAC3200;
 using Siemens.Automation.PMC.Device.PAC3220.Archive;
 using Siemens.Automation.PMC.Device.PAC3220.ParameterSet;
 
@@ -45,12 +47,22 @@ namespace Siemens.Automation.PMC.Device.PAC3220
         public static void Configure(IDependencyBuilder builder)
         {
             builder.AddBasicDeviceSupport(TypeId);
+            builder.RegisterDeviceActions(typeof(Ping).Assembly, TypeId);
 
             builder.RegisterProjectItem<PAC3220Device>(TypeId);
+
+            builder.RegisterDeviceInterface<EthernetComInterface>(TypeId);
+            builder.RegisterDeviceInterface<EthernetComInterface>(DeviceInterfaceId.Ethernet, TypeId);
 
             builder.RegisterType<ArchiveDataProvider, IArchiveDataProvider>(TypeId, true);
             builder.RegisterType<ArchiveDataHandler, IArchiveDataHandler>(TypeId, false);
             builder.RegisterType<MinMaxValueHandler, IMinMaxValueHandler>(TypeId, false);
+
+            foreach (var protocol in new[] { ModbusTcp.ProtocolId, ModbusTcpRtu.ProtocolId })
+            {
+                builder.RegisterCommunicationFeature<CommunicationFeatureDeviceInformationPAC3200,
+                    ICommunicationFeatureDeviceInformation>(protocol, TypeId);
+            }
         }
     }
 
