@@ -148,6 +148,7 @@ public sealed class JobsCockpitMeterTests
         Assert.Contains("#itemValue \"7KM2112-0BA00-3AA0", screen);
         Assert.Contains("#itemValue \"V2.4.0\"", screen);
         Assert.Contains("#itemValue \"127.0.8.3:502\"", screen);
+        Assert.Contains("#itemName \"Order number\"", screen);
     }
 
     [Fact]
@@ -175,18 +176,18 @@ public sealed class JobsCockpitBreakerTests
 
         var screen = run.After("waitfor 10:30:00");
         Assert.Contains("#text_number_of_messages \"2\"", screen);
-        Assert.Contains("#message \"[Format15_OverLoad_Text]\"", screen);
-        Assert.Contains("#message \"[Format16_OverTemp_Coming_Text]\"", screen);
+        Assert.Contains("#message \"Overload (L)\"", screen);
+        Assert.Contains("#message \"Overtemperature coming\"", screen);
     }
 
     [Fact]
     public void J31_breaker_overview_shows_state_trip_reason_and_max_phase_current()
     {
-        var run = Cockpit.Open(Cockpit.Breaker, Sentron3WL.TypeId, "127.0.8.12", Connected.Concat(new[] { "waitfor DisconPos", "waitfor Ir = 630.0 A" }).ToArray());
+        var run = Cockpit.Open(Cockpit.Breaker, Sentron3WL.TypeId, "127.0.8.12", Connected.Concat(new[] { "waitfor Disconnected position", "waitfor Ir = 630.0 A" }).ToArray());
 
         var screen = run.After("waitfor Ir = 630.0 A");
-        Assert.Contains("#message \"[TextsStatusDisplay__0x4_DisconPos_Text]\"", screen);
-        Assert.Contains("#tripreason_txtview \"[Format15_OverLoad_Text]\"", screen);
+        Assert.Contains("#message \"Disconnected position\"", screen);
+        Assert.Contains("#tripreason_txtview \"Overload (L)\"", screen);
         Assert.Contains("#breaker_state_maxcurr_value \"120.5 A\"", screen);
     }
 
@@ -285,7 +286,7 @@ public sealed class JobsCockpitGatewayTests
 
         var screen = run.After("waitfor Limit number");
         Assert.Contains("MessagesCockpitDetailsActivity \"Message\"", screen);
-        Assert.Contains("#message \"Limit 1: [I_L123_MAX_Text] above upper threshold (95.00)\"", screen);
+        Assert.Contains("#message \"Limit 1: I max above upper threshold (95.00)\"", screen);
         Assert.Contains("#itemName \"Measurement\"\n          TextView #itemValue \"95\"", screen);
     }
 }
