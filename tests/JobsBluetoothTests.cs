@@ -21,7 +21,7 @@ namespace Tests;
 /// stand-in's TD400 in Bluetooth range: unit 1 the TD400 itself (TD400.xml: passkey status at 11,
 /// passkey at 12, name at 14, Bluetooth address at 30, breaker states and battery at 101, I&amp;M0 at
 /// 201), unit 4 the 3VA plugged into it (MCCB.xml: I&amp;M0 at 1, I&amp;M1 at 201, status and
-/// measurements from 301). The same 3VA also answers on Modbus TCP as unit 5 of a COM800 on
+/// measurements from 301, the tripping class 2 at 411). The same 3VA also answers on Modbus TCP as unit 5 of a COM800 on
 /// 127.0.0.61:502 (the port the app uses for breakers behind a gateway).
 /// </summary>
 public sealed class JobsBluetoothTests : IDisposable
@@ -48,7 +48,7 @@ public sealed class JobsBluetoothTests : IDisposable
         var breaker = $$"""
             { "1": [ 42, "{{"3VA2025-5HL3",-20}}", "{{"SN3VA0001",-16}}", 1, { "hex": "56010203" }, {{Zeros(5)}} ],
               "101": [ {{Zeros(27)}} ], "201": [ "{{"Feeder 7",-32}}", "{{"Room 1",-22}}" ],
-              "301": [ 3344, 0, 65535, {{Zeros(7)}}, { "float": 12.5 }, 1, { "float": 100 }, {{Zeros(50)}} ], "401": [ {{Zeros(11)}} ] }
+              "301": [ 3344, 0, 65535, {{Zeros(7)}}, { "float": 12.5 }, 1, { "float": 100 }, {{Zeros(50)}} ], "401": [ {{Zeros(10)}}, 2 ] }
             """;
         _host = DeviceHost.Start(DeviceFile.Parse($$"""
             { "td400": [ { "port": 0, "units": {

@@ -278,6 +278,15 @@ public sealed class JobsCockpitGatewayTests
     }
 
     [Fact]
+    public void J33_the_3VA_tripping_class_gets_a_new_project_value()
+    {
+        var run = Cockpit.Open(Cockpit.Gateway, COM800.TypeId, "127.0.8.71", Breaker.Concat(new[]
+            { "item tabLayout 1", "waitfor progress 18/18 [gone]", "item expanded_menu 16", "item expanded_menu 39", "item inputSpinner 2", "dialog positive", "wait 1000" }).ToArray());
+
+        Assert.Contains("<Property n=\"MP_TcTp_SELECTOR\"><![CDATA[3]]>", Cockpit.Saved(run.ProjectFile));
+    }
+
+    [Fact]
     public void J26_a_message_opens_with_its_details()
     {
         var run = Cockpit.Open(Cockpit.Gateway, COM800.TypeId, "127.0.8.23", Breaker.Concat(new[]
