@@ -199,6 +199,7 @@ public sealed class JobsCockpitBreakerTests
         Assert.Contains("#textViewOnline \"30\"", screen);
         Assert.Contains("#textViewProject \"15\"", screen);
         Assert.Contains("#overwriteProjectButton \"Take into project\"\n", screen);
+        Assert.Contains("#type_value \"3WL\"", screen);
     }
 
     [Fact]
