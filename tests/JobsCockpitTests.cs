@@ -73,9 +73,10 @@ public static class Cockpit
         """;
 
     // COM800 (BDS.xml): I&M0 at 1, I&M1 at 101, state and breaker map counter at 201, the active
-    // breakers at 301 (one: the 3VA at unit 5, available and configured) and 401. 3VA (MCCB.xml):
-    // I&M0 at 1, COM module I&M0 at 101, I&M1 at 201, status (tripped, long time), currents and the
-    // last message oid at 301, settings and limit 0 at 401; one message: limit 1 violated.
+    // breakers at 301 (one: the 3VA at unit 5, available and configured) and 401, the blink command
+    // at 601. 3VA (MCCB.xml): I&M0 at 1, COM module I&M0 at 101, I&M1 at 201, status (tripped, long
+    // time), currents and the last message oid at 301, settings and limit 0 at 401; one message:
+    // limit 1 violated.
     public static readonly string Gateway = $$"""
         { "modbusTcp": [ { "address": "ADDRESS", "port": 502, "units": {
             "247": { "deviceIdentification": { "1": "COM800" }, "registers": {
@@ -83,7 +84,7 @@ public static class Cockpit
               "101": [ "{{"Plant A",-32}}", "{{"Room 1",-22}}" ],
               "201": [ 0, 0, 0, 0, { "uint32": 1 } ],
               "301": [ "{{"3VA2025-5HL3",-20}}", "SN0001          ", { "hex": "050300{{new string('F', 234)}}" } ],
-              "401": { "hex": "{{new string('F', 312)}}" } } },
+              "401": { "hex": "{{new string('F', 312)}}" }, "601": 0 } },
             "5": { "registers": {
               "1": [ 42, "{{"3VA2025-5HL3",-20}}", "SN0001          ", 1, { "hex": "56010203" }, {{Zeros(5)}} ],
               "101": [ 42, "{{"3VA9987-0TA10",-20}}", "SN-COM-0002     ", 1, { "hex": "56010000" }, {{Zeros(5)}} ],
@@ -285,6 +286,15 @@ public sealed class JobsCockpitGatewayTests
             { "item tabLayout 1", "waitfor progress 18/18 [gone]", "item expanded_menu 16", "item expanded_menu 39", "item inputSpinner 2", "dialog positive", "wait 1000" }).ToArray());
 
         Assert.Contains("<Property n=\"MP_TcTp_SELECTOR\"><![CDATA[3]]>", Cockpit.Saved(run.ProjectFile));
+    }
+
+    [Fact]
+    public void J28_a_COM800_is_sent_the_blink_command()
+    {
+        using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Gateway.Replace("ADDRESS", "127.0.8.72")));
+        Cockpit.Run(Cockpit.Project(COM800.TypeId, "127.0.8.72"), "waitfor Address 5", "item tabLayout 2", "waitfor SN-COM-0001", "click deviceInfoTypeImage", "wait 1500");
+
+        Assert.Equal(new byte[] { 0, 1 }, host.ModbusTcp[0].Units[247].Handle(new byte[] { 3, 2, 0x58, 0, 1 })[2..]); // register 601
     }
 
     [Fact]

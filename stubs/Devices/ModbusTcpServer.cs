@@ -22,7 +22,7 @@ public abstract class TcpEndpoint
     private readonly TcpListener _listener;
     private readonly string _kind;
 
-    protected IReadOnlyDictionary<byte, ModbusUnit> Units { get; }
+    public IReadOnlyDictionary<byte, ModbusUnit> Units { get; }
 
     /// <summary>Exception code for a unit id the endpoint does not hold; 0 = no reply.</summary>
     protected byte UnknownUnit { get; }
