@@ -267,6 +267,7 @@ public sealed class JobsCockpitGatewayTests
         Assert.Contains("#breaker_address_value \"Address 5\"", screen);
         Assert.Contains("#breaker_state \"Tripped\"", screen);
         Assert.Contains("#max_current \"12.50 A\"", screen);
+        Assert.Contains("#max_phase \"2\"", screen);
     }
 
     [Fact]
