@@ -136,7 +136,7 @@ public sealed class JobsCockpitMeterTests
         using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Meter.Replace("ADDRESS", "127.0.18.1").Replace("PAC3200", "PAC3220")
             .Replace("7KM2112-0BA00-3AA0", "7KM3220-0BA01-1DA0").Replace("56020400", "56010000")));
 
-        var run = AppRun.Start(null, "waitfor No devices", "click fonOnline", "waitfor DeviceActivity", "item spinner_devicetypes 5",
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity", "item spinner_devicetypes 5",
             "type ip_address 127.0.18.1", "type port 502", "menu action_save", "waitfor added", "item project_listview 0", "waitfor 330.0 W");
 
         Assert.Contains("snackbar \"PAC3220 127.0.18.1 added\"", run.After("waitfor added"));
