@@ -56,4 +56,7 @@ public sealed class AppRun
     }
 
     public string ProjectFile => Path.Combine(DataFolder, "files", ".config", "Project.splx");
+
+    /// <summary>The app's crash log (Sentron Files/Fatal.log, made empty at the start).</summary>
+    public string FatalLog => File.ReadAllText(Path.Combine(DataFolder, "external", "files", "Sentron Files", "Fatal.log"));
 }

@@ -241,6 +241,7 @@ public sealed class JobsBluetoothTests : IDisposable
 
         Assert.Contains("Overwrite device values", run.After("click overwriteDeviceButton"));
         Assert.Equal(new byte[] { 0, 1 }, Unit(4, 3, 1, 0x9A, 0, 1)[2..]); // MP_TcTp_SELECTOR, register 411
+        Assert.DoesNotContain("Exception", run.FatalLog);
     }
 
     [Fact]
@@ -251,5 +252,6 @@ public sealed class JobsBluetoothTests : IDisposable
 
         Assert.Contains("#connectedViaTextview \"Connected via Bluetooth\"", run.After("waitfor Connected via Bluetooth"));
         Assert.Contains("FrameLayout #connectedViaFrameLayout [gone]", run.After("waitfor selecttd400 \"Connect via Bluetooth\""));
+        Assert.DoesNotContain("Exception", run.FatalLog);
     }
 }

@@ -546,8 +546,7 @@ namespace SentronA.Activities
                 var td400ObjectID = Siemens.Automation.PMC.Core.Project.ObjectId.Parse(data.GetStringExtra("TD400ObjectID"));
                 if (td400ObjectID != ObjectId.Empty)
                 {
-                    _td400ObjectID = td400ObjectID;
-                    await ValidateDevicesAsync();
+                    await ValidateDevicesAsync(td400ObjectID);
                 }
             }
             else
@@ -559,11 +558,11 @@ namespace SentronA.Activities
             }
         }
 
-        private async Task ValidateDevicesAsync()
+        private async Task ValidateDevicesAsync(ObjectId td400ObjectID)
         {
             StartProgressBar();
 
-            var breakerDevice = await new DeviceHandler().GetDeviceAsync(_td400ObjectID);
+            var breakerDevice = await new DeviceHandler().GetDeviceAsync(td400ObjectID);
             _td400Monitor = await _td400MonitorFactory.GetAsync(breakerDevice).ConfigureAwait(false);
             string actualSerial = await _actualCommunicationDevice.GetSerialAsync();
             // Polls up to 5 times, one second apart, until the monitor reports the breaker's
@@ -587,7 +586,7 @@ namespace SentronA.Activities
                 {
                     if (actualSerial == _td400Monitor.CurrentSerialNumber && _td400Monitor.CurrentSerialNumber.IsNotNullOrEmpty())
                     {
-                        ReloadCockpitView(_objectId, _td400ObjectID);
+                        ReloadCockpitView(_objectId, td400ObjectID);
                     }
                     else
                     {
