@@ -278,6 +278,17 @@ public sealed class JobsCockpitGatewayTests
     }
 
     [Fact]
+    public void J32_a_3VA_added_from_the_overview_reads_its_parameters_when_opened_from_the_project_tree()
+    {
+        using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Gateway.Replace("ADDRESS", "127.0.8.24")));
+        var added = Cockpit.Run(Cockpit.Project(COM800.TypeId, "127.0.8.24"), Breaker);
+        var run = AppRun.Script(added.DataFolder, null, "waitfor projectitem_layout_deviceinfo1", "click projectitem_layout_nav_to_child_layout 0",
+            "waitfor 3VA /5", "item project_listview 0", Cockpit.Tabs, "waitfor max_phase_ir \"Ir", "item tabLayout 1", "waitfor progress 18/18 [gone]");
+
+        Assert.Contains("#progressBar progress 18/18 [gone]", run.After("waitfor progress 18/18 [gone]"));
+    }
+
+    [Fact]
     public void J26_a_message_opens_with_its_details()
     {
         var run = Cockpit.Open(Cockpit.Gateway, COM800.TypeId, "127.0.8.23", Breaker.Concat(new[]

@@ -128,8 +128,9 @@ namespace Siemens.Automation.PMC.Com.Modbus
             if (counter == 0)
             {
                 // Removing the key at zero keeps IsEmpty meaning "no open references". Both
-                // IsConnected and the throttled dispose rely on that.
-                _connectRefCounter.TryRemove(refCounter, out _);
+                // IsConnected and the throttled dispose rely on that. A connect that raised the
+                // count again meanwhile keeps the key.
+                _connectRefCounter.TryRemove(new KeyValuePair<RefCounter, int>(refCounter, 0));
 
                 if (_connectRefCounter.IsEmpty)
                 {
