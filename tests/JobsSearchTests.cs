@@ -85,9 +85,9 @@ public sealed class JobsSearchTests
     public async Task J10_the_selected_device_is_added_to_the_project()
     {
         var run = RunSearch(Meter("127.0.0.21"), "waitfor 127.0.0.21", "longclick quickinstallationitem_layout_devicetype 0",
-            "menu AddToProject", "waitfor MainActivity");
+            "menu AddToProject", "waitfor added to the project");
 
-        Assert.Contains("snackbar \"1 device(s) added to the project\"", run.After("waitfor MainActivity"));
+        Assert.Contains("snackbar \"1 device(s) added to the project\"", run.After("waitfor added"));
         var device = Assert.Single(await ProjectDevicesAsync(run));
         Assert.Equal(Siemens.Automation.PMC.Device.PAC3200.PAC3200.TypeId, device.TypeId);
     }
@@ -125,9 +125,9 @@ public sealed class JobsSearchTests
     [Fact]
     public async Task J15_a_selected_breaker_is_added_with_its_gateway()
     {
-        var run = Run(Com800("127.0.0.23", 5), Breakers.Concat(new[] { "longclick deviceAndBreakerType 0", "menu Toggle", "waitfor MainActivity" }).ToArray());
+        var run = Run(Com800("127.0.0.23", 5), Breakers.Concat(new[] { "longclick deviceAndBreakerType 0", "menu Toggle", "waitfor added to the project" }).ToArray());
 
-        Assert.Contains("snackbar \"2 device(s) added to the project\"", run.After("waitfor MainActivity"));
+        Assert.Contains("snackbar \"2 device(s) added to the project\"", run.After("waitfor added"));
         var devices = await ProjectDevicesAsync(run);
         var gateway = Assert.Single(devices, d => d.TypeId == Siemens.Automation.PMC.Device.COMx00.COM800.TypeId);
         var breaker = Assert.Single(devices, d => d.TypeId == Siemens.Automation.PMC.Device.Sentron3VA.Sentron3VA.TypeId);

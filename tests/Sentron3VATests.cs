@@ -86,8 +86,8 @@ namespace Program.Tests
 
             Assert.Equal(StateOfCircuitBreaker.Tripped, display.DisplayedBreakerState.StateOfCircuitBreaker);
             Assert.Equal(ReleaseReason.LongtimeRelease, display.DisplayedBreakerState.ReleaseReason);
-            Assert.Contains("0x282", display.GetBreakerStateText(CultureInfo.InvariantCulture));
-            Assert.Contains("LongtimeRelease", display.GetTripReasonText(CultureInfo.InvariantCulture));
+            Assert.Equal("Tripped, connected position. Trip", display.GetBreakerStateText(CultureInfo.InvariantCulture));
+            Assert.Equal("Overload (L)", display.GetTripReasonText(CultureInfo.InvariantCulture));
         }
     }
 }
