@@ -3,7 +3,7 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 
-namespace Tests;
+namespace Program.Tests;
 
 /// <summary>
 /// Runs the app through the host (stubs/AndroidHost) in a process of its own, as the README's start

@@ -10,7 +10,7 @@ using Siemens.Automation.PMC.Core.Dependencies.Autofac;
 using Stubs.Devices;
 using Xunit;
 
-namespace Tests;
+namespace Program.Tests;
 
 /// <summary>
 /// IpLess through the client the container hands out, with the stand-in as the device. The tests

@@ -14,7 +14,7 @@ using Siemens.Automation.PMC.Storage.Splx;
 using Stubs.Devices;
 using Xunit;
 
-namespace Tests;
+namespace Program.Tests;
 
 /// <summary>
 /// Bluetooth and the TD400 (J19–J21, J29, J30, J35, J36, J39, J40), driven through the host with the

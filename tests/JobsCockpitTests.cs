@@ -13,7 +13,7 @@ using Siemens.Automation.PMC.Storage.Splx;
 using Stubs.Devices;
 using Xunit;
 
-namespace Tests;
+namespace Program.Tests;
 
 /// <summary>
 /// The device cockpits (J22–J28, J31–J34, J37, J38, J41), driven through the host: the device comes

@@ -18,7 +18,7 @@ using Stubs.Devices;
 using Xunit;
 using SaveOptions = Siemens.Automation.PMC.Core.Project.SaveOptions;
 
-namespace Tests;
+namespace Program.Tests;
 
 /// <summary>
 /// Jobs of the project tree (J01–J08): the app through the host, the stand-in as the devices on

@@ -6,7 +6,7 @@ using Siemens.Automation.PMC.Core.Project;
 using Stubs.Devices;
 using Xunit;
 
-namespace Tests;
+namespace Program.Tests;
 
 /// <summary>
 /// Jobs of the network search and quick installation (J09–J12, J14–J18), driven through the host.

@@ -3,7 +3,7 @@ using System.IO;
 using System.Xml.Linq;
 using Xunit;
 
-namespace Tests;
+namespace Program.Tests;
 
 public sealed class JobsStartTests
 {
