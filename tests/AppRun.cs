@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Threading;
 
 namespace Program.Tests;
 
@@ -22,10 +23,16 @@ public sealed class AppRun
     }
 
     /// <summary>Starts the app past the onboarding (on a fresh folder), runs the actions, quits.</summary>
-    public static AppRun Start(string[] hostArgs, params string[] actions)
-        => Script(null, hostArgs, new[] { "waitfor GettingStartedActivity", "click gettingstarted_skip", "waitfor project_listview" }.Concat(actions).ToArray());
+    public static AppRun Start(string[] hostArgs, params string[] actions) => Start(hostArgs, null, actions);
 
-    public static AppRun Script(string dataFolder, string[] hostArgs, params string[] actions)
+    /// <summary>As Start, but quits only once <paramref name="until"/> holds (30 s at most): for a job
+    /// whose effect shows on a device and not on the screen.</summary>
+    public static AppRun Start(string[] hostArgs, Func<bool> until, params string[] actions)
+        => Script(null, hostArgs, until, new[] { "waitfor GettingStartedActivity", "click gettingstarted_skip", "waitfor project_listview" }.Concat(actions).ToArray());
+
+    public static AppRun Script(string dataFolder, string[] hostArgs, params string[] actions) => Script(dataFolder, hostArgs, null, actions);
+
+    public static AppRun Script(string dataFolder, string[] hostArgs, Func<bool> until, params string[] actions)
     {
         dataFolder ??= Directory.CreateTempSubdirectory().FullName;
         var start = new ProcessStartInfo("dotnet")
@@ -39,8 +46,10 @@ public sealed class AppRun
         using var process = Process.Start(start);
         var error = process.StandardError.ReadToEndAsync();
         var output = process.StandardOutput.ReadToEndAsync();
-        foreach (var action in actions.Append("quit"))
+        foreach (var action in actions)
             process.StandardInput.WriteLine(action);
+        for (var end = Environment.TickCount64 + 30000; until != null && !until() && Environment.TickCount64 < end;) Thread.Sleep(200);
+        process.StandardInput.WriteLine("quit");
         process.StandardInput.Close();
         if (!process.WaitForExit(120000)) process.Kill(true);
         return new AppRun(dataFolder, output.Result + error.Result);

@@ -143,9 +143,9 @@ public sealed class JobsBluetoothTests : IDisposable
     [Fact]
     public void J29_Renaming_the_TD400_writes_the_name_to_it()
     {
-        var run = AppRun.Start(Bluetooth(), AddTd400.Concat(OpenTd400).Concat(new[]
+        var run = AppRun.Start(Bluetooth(), () => Td400Registers(14, 16)[0] == (byte)'F', AddTd400.Concat(OpenTd400).Concat(new[]
         {
-            "item tabLayout 2", "waitfor changeName", "click changeName", "waitfor nameEdit", "type nameEdit Feeder 7", "dialog OK", "wait 1000",
+            "item tabLayout 2", "waitfor changeName", "click changeName", "waitfor nameEdit", "type nameEdit Feeder 7", "dialog OK",
         }).ToArray());
 
         Assert.DoesNotContain("#nameEdit", run.After("dialog OK"));
@@ -155,9 +155,9 @@ public sealed class JobsBluetoothTests : IDisposable
     [Fact]
     public void J30_Changing_the_PIN_writes_it_to_the_TD400()
     {
-        var run = AppRun.Start(Bluetooth(), AddTd400.Concat(OpenTd400).Concat(new[]
+        var run = AppRun.Start(Bluetooth(), () => Td400Registers(12, 2).Any(b => b != 0), AddTd400.Concat(OpenTd400).Concat(new[]
         {
-            "item tabLayout 2", "waitfor changePin", "click changePin", "waitfor pwdEdit", "type pwdEdit 654321", "dialog OK", "wait 1000",
+            "item tabLayout 2", "waitfor changePin", "click changePin", "waitfor pwdEdit", "type pwdEdit 654321", "dialog OK",
         }).ToArray());
 
         Assert.DoesNotContain("#pwdEdit", run.After("dialog OK"));
@@ -241,8 +241,8 @@ public sealed class JobsBluetoothTests : IDisposable
     [Fact]
     public async Task J35_the_project_parameters_are_written_to_the_3VA_through_the_TD400()
     {
-        var run = AppRun.Script(await BreakerProject(tcTpSelector: "1"), Bluetooth(), BreakerThroughTd400.Concat(new[]
-            { "waitfor overwriteDeviceButton \"", "click overwriteDeviceButton", "dialog positive", "wait 2000" }).ToArray());
+        var run = AppRun.Script(await BreakerProject(tcTpSelector: "1"), Bluetooth(), () => Unit(4, 3, 1, 0x9A, 0, 1)[3] != 2, BreakerThroughTd400.Concat(new[]
+            { "waitfor progress 18/18 [gone]", "click overwriteDeviceButton", "dialog positive" }).ToArray());
 
         Assert.Contains("Overwrite device values", run.After("click overwriteDeviceButton"));
         Assert.Equal(new byte[] { 0, 1 }, Unit(4, 3, 1, 0x9A, 0, 1)[2..]); // MP_TcTp_SELECTOR, register 411

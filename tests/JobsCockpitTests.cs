@@ -26,6 +26,11 @@ public static class Cockpit
     /// <summary>Waits until the cockpit shows its tabs.</summary>
     public const string Tabs = "waitfor #tabLayout tabs *";
 
+    /// <summary>A 3VA registers its type on first use, unsynchronized, and its parameter set's load
+    /// completes the variants once; the classes build containers in parallel, so it registers first.</summary>
+    [System.Runtime.CompilerServices.ModuleInitializer]
+    internal static void RegisterSentron3VA() => _ = Siemens.Automation.PMC.Device.Sentron3VA.Sentron3VA.TypeId;
+
     public static string Zeros(int count) => string.Join(", ", new int[count]);
 
     /// <summary>A .splx with one device, added as DeviceActivity adds it (DeviceHandler.AddDeviceAsync).</summary>
@@ -307,9 +312,11 @@ public sealed class JobsCockpitGatewayTests
     public void J28_a_COM800_is_sent_the_blink_command()
     {
         using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Gateway.Replace("ADDRESS", "127.0.8.72")));
-        Cockpit.Run(Cockpit.Project(COM800.TypeId, "127.0.8.72"), "waitfor Address 5", "item tabLayout 2", "waitfor SN-COM-0001", "click deviceInfoTypeImage", "wait 1500");
+        byte[] Register601() => host.ModbusTcp[0].Units[247].Handle(new byte[] { 3, 2, 0x58, 0, 1 })[2..];
+        AppRun.Start(null, () => Register601()[1] != 0, Cockpit.Actions(Cockpit.Project(COM800.TypeId, "127.0.8.72"),
+            "waitfor Address 5", "item tabLayout 2", "waitfor SN-COM-0001", "click deviceInfoTypeImage"));
 
-        Assert.Equal(new byte[] { 0, 1 }, host.ModbusTcp[0].Units[247].Handle(new byte[] { 3, 2, 0x58, 0, 1 })[2..]); // register 601
+        Assert.Equal(new byte[] { 0, 1 }, Register601());
     }
 
     [Fact]
