@@ -307,6 +307,9 @@ namespace SentronA.Fragments
         private async Task ToggleIsInProjectAsync()
         {
             _refresher.Refreshing = true;
+            // GetTrueKeys yields only positions still checked. Unchecked entries can remain in
+            // the sparse array with the value false.
+            var devices = _listView.CheckedItemPositions.GetTrueKeys().Select(position => _adapter[position]).ToList();
             try
             {
                 var counter = new ActionCounter(Activity);
@@ -315,9 +318,6 @@ namespace SentronA.Fragments
                 var project = await ProjectHandler.CreateOrGetProjectAsync(MainActivity.Container, MainActivity.DefaultProjectFileName, MainActivity.ProjectName).ConfigureAwait(false);
                 var item = await project.Items.GetAsync<IProjectItem>(_parentObjectId).ConfigureAwait(false);
                 var handler = new DeviceHandler();
-                // GetTrueKeys yields only positions still checked. Unchecked entries can remain in
-                // the sparse array with the value false.
-                var devices = _listView.CheckedItemPositions.GetTrueKeys().Select(position => _adapter[position]).ToList();
                 await handler.AddDeviceFromSearchAsync(project, devices, counter, item);
                 Snackbar.Make(_refresher, counter.GetText(), Snackbar.LengthLong).Show();
                 _counterMessage = counter;
