@@ -34,10 +34,13 @@ public sealed class JobsBluetoothTests : IDisposable
         "waitfor fonBluetooth", "click menu", "click fonBluetooth", "waitfor BluetoothItem_Name", "wait 1000", "item listPaired 0",
     };
 
-    // Adding the TD400 leaves it connected.
+    // Adding the TD400 leaves it connected. While the cockpit opens, until the overview tab shows
+    // (100 ms late) and takes the feedback view away, the 3VA plugged into the TD400 may ask about
+    // its differing data; a user answers it ("no dialog open" when it didn't ask).
     private static readonly string[] OpenTd400 =
     {
         "waitfor projectitem_layout_deviceinfo1", "item project_listview 0", "waitfor ConnectTD400 \"Disconnect\"",
+        "waitfor TD400BatteryStateText \"OK\"", "dialog OK",
     };
 
     private readonly DeviceHost _host;
@@ -169,7 +172,7 @@ public sealed class JobsBluetoothTests : IDisposable
     {
         var run = AppRun.Start(Bluetooth(), AddTd400.Concat(OpenTd400).Concat(new[]
         {
-            "waitfor TD400BatteryStateText \"OK\"", "click ConnectTD400", "waitfor ConnectTD400 \"Connect\"",
+            "click ConnectTD400", "waitfor ConnectTD400 \"Connect\"",
             "click ConnectTD400", "waitfor ConnectTD400 \"Disconnect\"",
         }).ToArray());
 
@@ -184,13 +187,12 @@ public sealed class JobsBluetoothTests : IDisposable
         var run = AppRun.Start(Bluetooth(), AddTd400.Concat(OpenTd400).Concat(new[]
         {
             "item tabLayout 1", "waitfor Add breaker to project", "click more_details_Text_View", "waitfor Go to breaker",
-            "waitfor 12.50 A",
+            "waitfor 12.50 A", "waitfor #back_trip_reason_textview \"",
         }).ToArray());
 
         Assert.Contains("#back_type_textView \"3VA\"", run.After("waitfor Go to breaker"));
         // The 3VA's trip reason and maximum current show outside the 3WL's state block.
-        Assert.Contains("#back_trip_reason_textview \"", run.After("waitfor 12.50 A"));
-        Assert.Contains("#back_max_current_value_textview \"12.50 A\"", run.After("waitfor 12.50 A"));
+        Assert.Contains("#back_max_current_value_textview \"12.50 A\"", run.After("waitfor #back_trip_reason_textview"));
         var project = ProjectItems(run);
         Assert.Contains("<ProjectItem typeId=\"8\"", project);
         Assert.Contains("<Property n=\"IDENT_BREAKER_IM0_DATA_ORIG_SerialNumber\"><![CDATA[SN3VA0001", project);

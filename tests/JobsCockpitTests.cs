@@ -26,10 +26,16 @@ public static class Cockpit
     /// <summary>Waits until the cockpit shows its tabs.</summary>
     public const string Tabs = "waitfor #tabLayout tabs *";
 
-    /// <summary>A 3VA registers its type on first use, unsynchronized, and its parameter set's load
-    /// completes the variants once; the classes build containers in parallel, so it registers first.</summary>
+    /// <summary>The 3VA, 3WL and PAC2200 register their types on first use, unsynchronized, and each
+    /// parameter set's load completes its variants once; the classes build containers in parallel,
+    /// so these register first.</summary>
     [System.Runtime.CompilerServices.ModuleInitializer]
-    internal static void RegisterSentron3VA() => _ = Siemens.Automation.PMC.Device.Sentron3VA.Sentron3VA.TypeId;
+    internal static void RegisterTypes()
+    {
+        _ = Siemens.Automation.PMC.Device.Sentron3VA.Sentron3VA.TypeId;
+        _ = Sentron3WL.TypeId;
+        _ = Siemens.Automation.PMC.Device.PAC2200.PAC2200.TypeId;
+    }
 
     public static string Zeros(int count) => string.Join(", ", new int[count]);
 
@@ -273,8 +279,10 @@ public sealed class JobsCockpitGatewayTests
     /// Opens the 3VA from the COM800 overview; its first connect warns of the differing project data.
     /// The overview's own copy of the breaker may warn as well when the COM800 cockpit lets go of the
     /// gateway connection; both are confirmed (no second warning: the host notes "no dialog open").
+    /// The overview shows before another tab is chosen (its hide throws before it was shown).
     /// </summary>
-    private static readonly string[] Breaker = { "waitfor Address 5", "click card", "waitfor Password", "dialog positive", "wait 500", "dialog positive", Cockpit.Tabs };
+    private static readonly string[] Breaker =
+        { "waitfor Address 5", "click card", "waitfor Password", "dialog positive", "wait 500", "dialog positive", Cockpit.Tabs, "waitfor max_phase_ir \"Ir" };
 
     [Fact]
     public void J37_the_COM800_overview_lists_its_breakers_live()
