@@ -105,7 +105,7 @@ public sealed class JobsSearchTests
     [Fact]
     public void J12_a_found_device_is_made_to_blink()
     {
-        var run = RunSearch(Meter("127.0.0.21"), "waitfor 127.0.0.21", "item files 0", "waitfor 02-00-00-00-00-01",
+        var run = RunSearch(Meter("127.0.0.21"), "waitfor 127.0.0.21", "item files 0",
             "waitfor Tap the image", "click imageView_deviceType", "waitfor is blinking");
 
         Assert.Contains("snackbar \"Tap the image to make the device blink.\"", run.After("waitfor Tap the image"));

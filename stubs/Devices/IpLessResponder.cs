@@ -80,11 +80,7 @@ public sealed class IpLessResponder
             {
                 var received = await _udp.ReceiveAsync(token);
                 if (!IPAddress.IsLoopback(received.RemoteEndPoint.Address) || received.Buffer.Length < 8) { continue; }
-                var replies = Answer(received.Buffer);
-                // A device answers some time after the request, as over a network: the app's client
-                // closes its receive socket to send and binds it again only after (013 UdpListenerSocket).
-                if (replies.Count > 0) { await Task.Delay(100, token); }
-                foreach (var reply in replies) { await _udp.SendAsync(reply, _reply, token); }
+                foreach (var reply in Answer(received.Buffer)) { await _udp.SendAsync(reply, _reply, token); }
             }
             catch (Exception e) when (e is OperationCanceledException or ObjectDisposedException) { return; }
             catch (SocketException e) { Log.Info($"ipless: {e.Message}"); }
