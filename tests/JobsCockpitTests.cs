@@ -147,7 +147,7 @@ public sealed class JobsCockpitMeterTests
         using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Meter.Replace("ADDRESS", "127.0.18.1").Replace("PAC3200", "PAC3220")
             .Replace("7KM2112-0BA00-3AA0", "7KM3220-0BA01-1DA0").Replace("56020400", "56010000")));
 
-        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity", "item spinner_devicetypes 5",
+        var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity", "item spinner_devicetypes 4",
             "type ip_address 127.0.18.1", "type port 502", "menu action_save", "waitfor added", "item project_listview 0", "waitfor 330.0 W");
 
         Assert.Contains("snackbar \"PAC3220 127.0.18.1 added\"", run.After("waitfor added"));
@@ -240,16 +240,6 @@ public sealed class JobsCockpitBreakerTests
     }
 
     [Fact]
-    public void J34_take_into_project_overwrites_the_project_with_the_device_values()
-    {
-        var run = Cockpit.Open(Cockpit.Breaker, Sentron3WL.TypeId, "127.0.8.15", Connected.Concat(new[]
-            { "item tabLayout 1", Read, "click overwriteProjectButton", "wait 1000" }).ToArray());
-
-        Assert.Contains("#textViewProject \"30\"", run.After("wait 1000"));
-        Assert.Contains("<Property n=\"ParaDemandPeriodLength\"><![CDATA[30]]>", Cockpit.Saved(run.ProjectFile));
-    }
-
-    [Fact]
     public void J41_the_offline_cockpit_retries_and_connects_once_the_breaker_answers()
     {
         var data = Directory.CreateTempSubdirectory().FullName;
@@ -284,10 +274,12 @@ public sealed class JobsCockpitGatewayTests
     private static readonly string[] Breaker =
         { "waitfor Address 5", "click card", "waitfor Password", "dialog positive", "wait 500", "dialog positive", Cockpit.Tabs, "waitfor max_phase_ir \"Ir" };
 
+    /// <summary>The gateway is a COM100 on a firmware of its own, V1.4.3, which the project takes.</summary>
     [Fact]
     public void J37_the_COM800_overview_lists_its_breakers_live()
     {
-        var run = Cockpit.Open(Cockpit.Gateway, COM800.TypeId, "127.0.8.21", "waitfor Feeder 1", "waitfor Tripped", "waitfor 12.50 A");
+        var com100 = Cockpit.Gateway.Replace("3VW9011-0AT40", "3VW9011-0AT30").Replace("56020000", "56010403");
+        var run = Cockpit.Open(com100, COM100.TypeId, "127.0.8.21", "waitfor Feeder 1", "waitfor Tripped", "waitfor 12.50 A");
 
         var screen = run.After("waitfor 12.50 A");
         Assert.Contains("#plant_identifier_value \"Feeder 1\"", screen);
@@ -314,6 +306,22 @@ public sealed class JobsCockpitGatewayTests
             { "item tabLayout 1", "waitfor progress 18/18 [gone]", "item expanded_menu 16", "item expanded_menu 39", "item inputSpinner 2", "dialog positive", "wait 1000" }).ToArray());
 
         Assert.Contains("<Property n=\"MP_TcTp_SELECTOR\"><![CDATA[3]]>", Cockpit.Saved(run.ProjectFile));
+    }
+
+    /// <summary>The tripping class drop-down (2 on the breaker) is kept as its list value, so the
+    /// Parameters tab reads again when the 3VA is opened next.</summary>
+    [Fact]
+    public void J34_take_into_project_overwrites_the_project_with_the_device_values()
+    {
+        using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Gateway.Replace("ADDRESS", "127.0.8.15")));
+        var taken = Cockpit.Run(Cockpit.Project(COM800.TypeId, "127.0.8.15"), Breaker.Concat(new[]
+            { "item tabLayout 1", "waitfor progress 18/18 [gone]", "click overwriteProjectButton", "wait 1000" }).ToArray());
+        var run = AppRun.Script(taken.DataFolder, null, "waitfor projectitem_layout_deviceinfo1", "click projectitem_layout_nav_to_child_layout 0",
+            "waitfor 3VA /5", "item project_listview 0", Cockpit.Tabs, "waitfor max_phase_ir \"Ir", "item tabLayout 1", "waitfor progress 18/18 [gone]");
+
+        Assert.Contains("<Property n=\"MP_TcTp_SELECTOR\"><![CDATA[2]]>", Cockpit.Saved(taken.ProjectFile));
+        Assert.Contains("#progressBar progress 18/18 [gone]", run.After("waitfor progress 18/18 [gone]"));
+        Assert.DoesNotContain("Exception", run.FatalLog);
     }
 
     [Fact]

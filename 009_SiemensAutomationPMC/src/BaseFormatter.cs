@@ -35,8 +35,9 @@ namespace Siemens.Automation.PMC
 
         public virtual string GetValueForStorage(string rawValue, string formattedValue)
         {
-	        // Hex values are stored raw, since the formatted text is not the stored form.
-	        if (Property.DisplayFormat == DisplayFormat.Hex)
+	        // Hex values and drop-down entries are stored raw, since the formatted text is not the
+	        // stored form; a drop-down's raw value is its list value.
+	        if (Property.DisplayFormat == DisplayFormat.Hex || Property.DropDownList != null)
 	        {
 		        return rawValue;
 	        }
