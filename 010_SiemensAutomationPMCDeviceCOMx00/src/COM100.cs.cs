@@ -49,10 +49,11 @@ namespace Siemens.Automation.PMC.Device.COMx00
                             variants.GetItemByName("VariantList_COM100_2_UL").Hidden = false;
 
                             // These two firmware entries are hidden, so they cannot be chosen for
-                            // a COM100.
+                            // a COM100; its own entry is shown instead.
                             var firmwares = parameterSet.DropDownCollectionTree.Get<Core.ParameterSet.DropDownList>("FirmwareList");
                             firmwares.GetItemByName("FW_1.0").Hidden = true;
                             firmwares.GetItemByName("FW_2.0").Hidden = true;
+                            firmwares.GetItemByName("FW_COM100_1.0").Hidden = false;
 
                             // The defaults must match the variants left visible above, so a new
                             // COM100 starts with its own type and first variant.
