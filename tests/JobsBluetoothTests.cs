@@ -191,7 +191,7 @@ public sealed class JobsBluetoothTests : IDisposable
         }).ToArray());
 
         Assert.Contains("#back_type_textView \"3VA\"", run.After("waitfor Go to breaker"));
-        // The 3VA's trip reason and maximum current show outside the 3WL's state block.
+        // The 3VA's trip reason and maximum current show after the 3WL's state block, with the breaker.
         Assert.Contains("#back_max_current_value_textview \"12.50 A\"", run.After("waitfor #back_trip_reason_textview"));
         var project = ProjectItems(run);
         Assert.Contains("<ProjectItem typeId=\"8\"", project);
@@ -200,7 +200,7 @@ public sealed class JobsBluetoothTests : IDisposable
     }
 
     /// <summary>A project with the 3VA found behind a COM800 (direct connection); its data folder.</summary>
-    private static async Task<string> BreakerProject(string tcTpSelector = null)
+    private static async Task<string> BreakerProject()
     {
         var data = Directory.CreateTempSubdirectory().FullName;
         var path = Path.Combine(data, "files", ".config", "Project.splx");
@@ -221,7 +221,6 @@ public sealed class JobsBluetoothTests : IDisposable
                 ComInterfaceDataProvider = new TcpComInterfaceDataProvider(HostAddress.Parse("127.0.0.61"), TcpPort.Modbus, new ModbusAddress(5)),
             };
             storage.Properties.Add("IDENT_BREAKER_IM0_DATA_ORIG_SerialNumber", $"{"SN3VA0001",-16}");
-            if (tcTpSelector != null) storage.Properties.Add("MP_TcTp_SELECTOR", tcTpSelector);
             var breaker = await project.Items.AddAsync(Sentron3VA.TypeId, storage, com800);
             await (await com800.GetLinksAsync()).AddAsync(breaker.ObjectId, RelationId.GatewayChildren);
             await project.SaveAsAsync(new SaveOptions { StorageId = Splx.ProjectStorageId, Parameter = path });
@@ -243,11 +242,11 @@ public sealed class JobsBluetoothTests : IDisposable
     [Fact]
     public async Task J35_the_project_parameters_are_written_to_the_3VA_through_the_TD400()
     {
-        var run = AppRun.Script(await BreakerProject(tcTpSelector: "1"), Bluetooth(), () => Unit(4, 3, 1, 0x9A, 0, 1)[3] != 2, BreakerThroughTd400.Concat(new[]
+        var run = AppRun.Script(await BreakerProject(), Bluetooth(), () => Unit(4, 3, 1, 0x9A, 0, 1)[3] != 2, BreakerThroughTd400.Concat(new[]
             { "waitfor progress 18/18 [gone]", "click overwriteDeviceButton", "dialog positive" }).ToArray());
 
         Assert.Contains("Overwrite device values", run.After("click overwriteDeviceButton"));
-        Assert.Equal(new byte[] { 0, 1 }, Unit(4, 3, 1, 0x9A, 0, 1)[2..]); // MP_TcTp_SELECTOR, register 411
+        Assert.Equal(new byte[] { 0, 1 }, Unit(4, 3, 1, 0x9A, 0, 1)[2..]); // MP_TcTp_SELECTOR, register 411, by its default
         Assert.DoesNotContain("Exception", run.FatalLog);
     }
 
