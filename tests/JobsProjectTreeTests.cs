@@ -222,7 +222,7 @@ public sealed class JobsProjectTreeTests : IDisposable
         var port = Devices($$"""{ "modbusTcp": [ { "port": 0, "units": { "247": {{Pac3200}} } } ] }""");
 
         var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
-            "item spinner_devicetypes 6", "type ip_address 127.0.0.1", $"type port {port}", "menu action_save",
+            "item spinner_devicetypes 5", "type ip_address 127.0.0.1", $"type port {port}", "menu action_save",
             "waitfor Add it anyway", "dialog positive", "waitfor added");
 
         Assert.Contains("You selected PAC4200, but the device at 127.0.0.1 is PAC3200. Add it anyway?", run.After("waitfor Add it anyway"));
@@ -236,7 +236,7 @@ public sealed class JobsProjectTreeTests : IDisposable
         var port = Devices($$"""{ "modbusTcp": [ { "port": 0, "units": {{Com800}} } ] }""");
 
         var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
-            "item spinner_devicetypes 9", "type ip_address 127.0.0.1", $"type port {port}", "type breaker_address 5", "menu action_save",
+            "item spinner_devicetypes 8", "type ip_address 127.0.0.1", $"type port {port}", "type breaker_address 5", "menu action_save",
             "waitfor Select the gateway", "dialog COM800", "dialog positive", "waitfor added");
 
         Assert.Contains("#projectitem_layout_nav_to_child \"1\"", run.After("waitfor added"));
@@ -283,7 +283,7 @@ public sealed class JobsProjectTreeTests : IDisposable
         var bt = $"TD400;AA:BB:CC:DD:EE:FF;127.0.0.1:{_host.Td400[0].EndPoint.Port};bonded";
 
         var run = AppRun.Start(new[] { "--bt", bt }, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
-            "item spinner_devicetypes 12", "item spinner_paired_devices 1", "menu action_save", "waitfor added");
+            "item spinner_devicetypes 11", "item spinner_paired_devices 1", "menu action_save", "waitfor added");
 
         Assert.Contains("snackbar \"TD400 AA:BB:CC:DD:EE:FF added\"", run.After("waitfor added"));
         Assert.Contains("name=\"TD400 AA:BB:CC:DD:EE:FF\" typeId=\"26\"", Entry(run.ProjectFile, "Index.xml"));
@@ -293,7 +293,7 @@ public sealed class JobsProjectTreeTests : IDisposable
     public void J08d_A_TD400_without_a_paired_unit_is_added_unchecked()
     {
         var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
-            "item spinner_devicetypes 12", "menu action_save", "waitfor added");
+            "item spinner_devicetypes 11", "menu action_save", "waitfor added");
 
         Assert.Contains("\"Bluetooth: TD400\"", run.After("waitfor added"));
         Assert.Contains("name=\"TD400\" typeId=\"26\"", Entry(run.ProjectFile, "Index.xml"));
@@ -305,7 +305,7 @@ public sealed class JobsProjectTreeTests : IDisposable
         var port = Devices("""{ "modbusTcp": [ { "port": 0, "units": { "247": { "deviceIdentification": { "1": "3WA;ETU600" } } } } ] }""");
 
         var run = AppRun.Start(null, "waitfor No devices", "click menu", "click fonOnline", "waitfor DeviceActivity",
-            "item spinner_devicetypes 11", "type ip_address 127.0.0.1", $"type port {port}", "menu action_save", "waitfor added");
+            "item spinner_devicetypes 10", "type ip_address 127.0.0.1", $"type port {port}", "menu action_save", "waitfor added");
 
         Assert.Contains("snackbar \"3WA 127.0.0.1 added\"", run.After("waitfor added"));
         Assert.Contains("name=\"3WA 127.0.0.1\" typeId=\"40\"", Entry(run.ProjectFile, "Index.xml"));

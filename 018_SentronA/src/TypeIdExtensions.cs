@@ -73,7 +73,8 @@ namespace SentronA
         /// The types a user can add by hand, in the order the type list shows them; the types that
         /// can be linked under the parent (serial meters under a PAC4200, a 3VA under a
         /// COM100/COM800) come first. The PowerCenter1000 is listed only while its feature is on;
-        /// types the app reaches only through a gateway (end devices and the like) are left out.
+        /// types the app reaches only through a gateway (end devices and the like) are left out, and
+        /// the PAC3100, whose only interface is RS485, is offered only under a PAC4200.
         /// </summary>
         internal static IEnumerable<TypeId> ReorderAndFilterDeviceList(this IEnumerable<TypeId> typeIds, TypeId parentTypeId, FeatureToggle featureToggle)
         {
@@ -86,6 +87,7 @@ namespace SentronA
             return order
                 .Where(x => available.Contains(x))
                 .Where(x => x != PowerCenter1000.TypeId || featureToggle.Powercenter1000().IsActive)
+                .Where(x => x != PAC3100.TypeId || DeviceHelper.CanCreateGatewayLink(x, parentTypeId))
                 .OrderBy(x => DeviceHelper.CanCreateGatewayLink(x, parentTypeId) ? 0 : 1)
                 .ToList();
         }
