@@ -274,7 +274,7 @@ public sealed class JobsCockpitGatewayTests
     private static readonly string[] Breaker =
         { "waitfor Address 5", "click card", "waitfor Password", "dialog positive", "wait 500", "dialog positive", Cockpit.Tabs, "waitfor max_phase_ir \"Ir" };
 
-    /// <summary>The gateway is a COM100 on a firmware of its own, V1.4.3, which the project takes.</summary>
+    /// <summary>The gateway is a COM100 on a firmware of its own, V1.4.3; the project takes the COM100's entry.</summary>
     [Fact]
     public void J37_the_COM800_overview_lists_its_breakers_live()
     {
@@ -287,6 +287,7 @@ public sealed class JobsCockpitGatewayTests
         Assert.Contains("#breaker_state \"Tripped\"", screen);
         Assert.Contains("#max_current \"12.50 A\"", screen);
         Assert.Contains("#max_phase \"2\"", screen);
+        Assert.Contains("<Property n=\"Firmware\"><![CDATA[1.0]]>", Cockpit.Saved(run.ProjectFile));
     }
 
     [Fact]
