@@ -37,6 +37,10 @@ public static class Cockpit
         _ = Siemens.Automation.PMC.Device.PAC2200.PAC2200.TypeId;
     }
 
+    /// <summary>A COM800's device file as a COM100 (3VW9011-0AT30) on a firmware of its own, V1.4.3.</summary>
+    public static string AsCom100(string com800) =>
+        com800.Replace("3VW9011-0AT40", "3VW9011-0AT30").Replace("V2.0.0", "V1.4.3").Replace("56020000", "56010403");
+
     public static string Zeros(int count) => string.Join(", ", new int[count]);
 
     /// <summary>A .splx with one device, added as DeviceActivity adds it (DeviceHandler.AddDeviceAsync).</summary>
@@ -274,12 +278,15 @@ public sealed class JobsCockpitGatewayTests
     private static readonly string[] Breaker =
         { "waitfor Address 5", "click card", "waitfor Password", "dialog positive", "wait 500", "dialog positive", Cockpit.Tabs, "waitfor max_phase_ir \"Ir" };
 
+    /// <summary>After a restart, opens the 3VA under the COM800 in the project tree and waits for its parameter read.</summary>
+    private static readonly string[] FromProjectTree = { "waitfor projectitem_layout_deviceinfo1", "click projectitem_layout_nav_to_child_layout 0",
+        "waitfor 3VA /5", "item project_listview 0", Cockpit.Tabs, "waitfor max_phase_ir \"Ir", "item tabLayout 1", "waitfor progress 18/18 [gone]" };
+
     /// <summary>The gateway is a COM100 on a firmware of its own, V1.4.3; the project takes the COM100's entry.</summary>
     [Fact]
     public void J37_the_COM800_overview_lists_its_breakers_live()
     {
-        var com100 = Cockpit.Gateway.Replace("3VW9011-0AT40", "3VW9011-0AT30").Replace("56020000", "56010403");
-        var run = Cockpit.Open(com100, COM100.TypeId, "127.0.8.21", "waitfor Feeder 1", "waitfor Tripped", "waitfor 12.50 A");
+        var run = Cockpit.Open(Cockpit.AsCom100(Cockpit.Gateway), COM100.TypeId, "127.0.8.21", "waitfor Feeder 1", "waitfor Tripped", "waitfor 12.50 A");
 
         var screen = run.After("waitfor 12.50 A");
         Assert.Contains("#plant_identifier_value \"Feeder 1\"", screen);
@@ -317,8 +324,7 @@ public sealed class JobsCockpitGatewayTests
         using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Gateway.Replace("ADDRESS", "127.0.8.15")));
         var taken = Cockpit.Run(Cockpit.Project(COM800.TypeId, "127.0.8.15"), Breaker.Concat(new[]
             { "item tabLayout 1", "waitfor progress 18/18 [gone]", "click overwriteProjectButton", "wait 1000" }).ToArray());
-        var run = AppRun.Script(taken.DataFolder, null, "waitfor projectitem_layout_deviceinfo1", "click projectitem_layout_nav_to_child_layout 0",
-            "waitfor 3VA /5", "item project_listview 0", Cockpit.Tabs, "waitfor max_phase_ir \"Ir", "item tabLayout 1", "waitfor progress 18/18 [gone]");
+        var run = AppRun.Script(taken.DataFolder, null, FromProjectTree);
 
         Assert.Contains("<Property n=\"MP_TcTp_SELECTOR\"><![CDATA[2]]>", Cockpit.Saved(taken.ProjectFile));
         Assert.Contains("#progressBar progress 18/18 [gone]", run.After("waitfor progress 18/18 [gone]"));
@@ -341,8 +347,7 @@ public sealed class JobsCockpitGatewayTests
     {
         using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Gateway.Replace("ADDRESS", "127.0.8.24")));
         var added = Cockpit.Run(Cockpit.Project(COM800.TypeId, "127.0.8.24"), Breaker);
-        var run = AppRun.Script(added.DataFolder, null, "waitfor projectitem_layout_deviceinfo1", "click projectitem_layout_nav_to_child_layout 0",
-            "waitfor 3VA /5", "item project_listview 0", Cockpit.Tabs, "waitfor max_phase_ir \"Ir", "item tabLayout 1", "waitfor progress 18/18 [gone]");
+        var run = AppRun.Script(added.DataFolder, null, FromProjectTree);
 
         Assert.Contains("#progressBar progress 18/18 [gone]", run.After("waitfor progress 18/18 [gone]"));
     }

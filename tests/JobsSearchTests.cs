@@ -48,10 +48,6 @@ public sealed class JobsSearchTests
             """))}} } } ] }
         """;
 
-    /// <summary>The same gateway as a COM100 (3VW9011-0AT30) on a firmware of its own, V1.4.3.</summary>
-    private static string Com100(string ip, params int[] units) =>
-        Com800(ip, units).Replace("3VW9011-0AT40", "3VW9011-0AT30").Replace("V2.0.0", "V1.4.3").Replace("56020000", "56010403");
-
     private static string Zeros(int count) => "[" + string.Join(",", Enumerable.Repeat("0", count)) + "]";
 
     /// <summary>The search until the COM800 row shows its breaker count, then its breakers.</summary>
@@ -129,7 +125,7 @@ public sealed class JobsSearchTests
     [Fact]
     public async Task J15_a_selected_breaker_is_added_with_its_gateway()
     {
-        var run = Run(Com100("127.0.0.23", 5), Breakers.Concat(new[] { "longclick deviceAndBreakerType 0", "menu Toggle", "waitfor added to the project" }).ToArray());
+        var run = Run(Cockpit.AsCom100(Com800("127.0.0.23", 5)), Breakers.Concat(new[] { "longclick deviceAndBreakerType 0", "menu Toggle", "waitfor added to the project" }).ToArray());
 
         Assert.Contains("snackbar \"2 device(s) added to the project\"", run.After("waitfor added"));
         var devices = await ProjectDevicesAsync(run);
