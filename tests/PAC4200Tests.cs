@@ -27,7 +27,7 @@ namespace Program.Tests
         // Registers of a PAC4200 as its parameter set numbers them: IM0 (order number, serial,
         // firmware V3.0.0), plant/location/connection type, diagnostics and status, the last message
         // oid, the warning levels (DeviceStart = alarm, TariffSwitch = warning, limits left at information)
-        // and a voltage; the third message: limit 1 over on the voltage L-N (source 1), 251.75.
+        // and a voltage; the third message: limit 1 over on the active power L2 (source 7), 251.75.
         private const string Unit = @"{
             ""deviceIdentification"": { ""1"": ""PAC4200"" },
             ""registers"": {
@@ -40,7 +40,7 @@ namespace Program.Tests
             ""dataLogs"": { ""1"": [
               { ""oid"": 1, ""data"": ""00000001 5F5E1000 0001 0000 0000 8000"" },
               { ""oid"": 2, ""data"": ""00000002 5F5E1010 000F 0000 0000 8004 0000 0001"" },
-              { ""oid"": 3, ""data"": ""00000003 5F5E1020 000A 0000 0001 8006 0001 437BC000"" } ] } }";
+              { ""oid"": 3, ""data"": ""00000003 5F5E1020 000A 0000 0001 8006 0007 437BC000"" } ] } }";
 
         private readonly DeviceHost _host = DeviceHost.Start(DeviceFile.Parse($@"{{ ""modbusTcp"": [
             {{ ""port"": 0, ""units"": {{ ""247"": {Unit} }} }},
@@ -93,7 +93,7 @@ namespace Program.Tests
 
             var resolver = new DeviceMessageTextResolver(device, null, CultureInfo.InvariantCulture);
             var texts = await Task.WhenAll(entries.Select(x => x.GetTextAsync(resolver)));
-            Assert.Equal(new[] { "Device started", "Tariff switched from 1 to 2", "Limit 1 violated: Voltage L-N avg above limit, 251.75 V" }, texts);
+            Assert.Equal(new[] { "Device started", "Tariff switched from 1 to 2", "Limit 1 violated: Active power L2 above limit, 251.75 W" }, texts);
             Assert.Equal(new[] { EventSeverity.Alarm, EventSeverity.Warning, EventSeverity.Information }, entries.Select(x => x.Severity));
         }
 
