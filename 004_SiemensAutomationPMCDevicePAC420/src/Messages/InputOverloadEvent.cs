@@ -115,8 +115,15 @@ namespace Siemens.Automation.PMC.Device.PAC4200.Messages
                 if (comingEntry != null)
                 {
                     phase = GetSinglePhase(comingEntry.InstanceId, parameter.Culture);
-                    thresholdValue = comingEntry.EscortValues.ToFloat().ToString(parameter.Culture);
-                    measurementValue = comingEntry.EscortValues.ToFloat(4).ToString(parameter.Culture);
+                    if (comingEntry.Length >= 4)
+                    {
+                        thresholdValue = comingEntry.EscortValues.ToFloat().ToString(parameter.Culture);
+                    }
+
+                    if (comingEntry.Length >= 8)
+                    {
+                        measurementValue = comingEntry.EscortValues.ToFloat(4).ToString(parameter.Culture);
+                    }
                 }
 
                 resourceKey = goingName;
