@@ -38,7 +38,7 @@ namespace Siemens.Automation.PMC.Device.PAC3200.ParameterSet
             var min = item.Instances.Get<IParameterSetItem>(name) ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Value/", "/Lowest/")) ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Import/Value/", "/Min/")) ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Export/Value/", "/Min/"));
             // A name without any of the patterns rewrites to itself and finds the item; that case
             // is answered with null, meaning no minimum channel.
-            return min.Name == item.Name ? null! : min;
+            return min?.Name == item.Name ? null! : min;
         }
 
         //UID-759133e1-9950-4971-8928-b9fc17e77c36
@@ -55,7 +55,7 @@ namespace Siemens.Automation.PMC.Device.PAC3200.ParameterSet
             var max = item.Instances.Get<IParameterSetItem>(name) ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Value/", "/Greatest/")) ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Import/Value/", "/Max/")) ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Export/Value/", "/Max/"));
             // As for the minimum, an item that resolves to itself has no maximum channel and
             // yields null.
-            return max.Name == item.Name ? null! : max;
+            return max?.Name == item.Name ? null! : max;
         }
 
         //UID-06fa1623-7e35-49cc-ac2e-eb1d8d44b672

@@ -47,7 +47,7 @@ namespace Siemens.Automation.PMC.Device.PAC4200.ParameterSet
                         ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Export/Value/", "/Min/"));
             // When a rewrite leaves the name unchanged (no "/Value/" in it), the lookup can return
             // the item itself; that is reported as "no minimum item".
-            return result.Name == item.Name ? null : result;
+            return result == null || result.Name == item.Name ? null : result;
         }
 
         /// <summary>
@@ -73,7 +73,7 @@ namespace Siemens.Automation.PMC.Device.PAC4200.ParameterSet
                         ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Value/", "/Max/"))
                         ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Import/Value/", "/Max/"))
                         ?? item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Export/Value/", "/Max/"));
-            return result.Name == item.Name ? null : result;
+            return result == null || result.Name == item.Name ? null : result;
         }
 
         bool IMinMaxValueHandler.HasMinValueItem(IParameterSetItem item)

@@ -57,7 +57,7 @@ namespace Siemens.Automation.PMC.Device.PAC3100.ParameterSet
                               item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Value/", "/Greatest/"));
             // Only the power factor has a special maximum. Frequency uses the Greatest pattern, as
             // does everything else.
-            return compareItem.Name == item.Name ? null : compareItem;
+            return compareItem?.Name == item.Name ? null : compareItem;
         }
 
         bool IMinMaxValueHandler.HasMinValueItem(IParameterSetItem item) => HasMinAndMaxValue(item);
