@@ -54,10 +54,9 @@ namespace Siemens.Automation.PMC.Com.Modbus
         int dpIndex = 0;
         foreach (var telegram in telegrams)
         {
-          // The selector register is not written in this path, unlike
-          // ReadHoldingRegisterAddressAsync<T>, although the selector fields are still recorded
-          // with the values.
-          var bytes = await modbus.ReadHoldingRegistersAsync(telegram.ModbusAddress, telegram.RegisterAddress, telegram.RegisterCount, tcs.Token).ConfigureAwait(continueOnCapturedContext: false);
+          // The selector register is written before the read by ReadHoldingRegisterAddressAsync<T>,
+          // and the selector fields are recorded with the values.
+          var bytes = await ReadHoldingRegisterAddressAsync<ICancelable>(modbus, telegram, tcs.Token).ConfigureAwait(continueOnCapturedContext: false);
 
           // A null reply is replaced with zeroed bytes of the telegram size, which is 2 bytes per
           // register. Later data points can still be matched against them.
@@ -222,7 +221,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
         {
           var byteCount = 0;
           // The bytes count as fully covered only if the elements, ordered by offset, join with no
-          // gaps and none of them is a bit field. For example, offsets 0 and 2 with 2 bytes each
+          // gaps, reach the end of the data point and none of them is a bit field. For example, offsets 0 and 2 with 2 bytes each
           // join up, so no read is needed. Offsets 0 and 4 leave a gap, so the current value is
           // read first to keep the uncovered bytes.
           foreach (var c in orderedCompounds.OrderBy(x => x.dpAddress.GetByteOffset()))
@@ -241,6 +240,12 @@ namespace Siemens.Automation.PMC.Com.Modbus
             }
 
             byteCount += c.dpAddress.GetByteCount();
+          }
+
+          var parentDataPoint = orderedCompounds.First().dpAddress.GetDataPoint();
+          if (byteCount < parentDataPoint.GetByteCount())
+          {
+            missingDataPointsToRead.Add(parentDataPoint);
           }
         }
 
