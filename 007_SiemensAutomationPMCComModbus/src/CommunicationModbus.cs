@@ -439,9 +439,9 @@ namespace Siemens.Automation.PMC.Com.Modbus
 
             // One subscription holds _comLock for the whole stream. Every other operation on this
             // instance waits until the stream ends or the subscription is disposed.
-            return Observable.Create<byte[]>(async observer =>
+            return Observable.Create<byte[]>(async (observer, cancel) =>
             {
-                var source = new CancellationTokenSource();
+                var source = CancellationTokenSource.CreateLinkedTokenSource(cancel);
                 using (var t = CreateToken(source.Token))
                 {
                     await _comLock.WaitAsync(t.Token).ConfigureAwait(false);
