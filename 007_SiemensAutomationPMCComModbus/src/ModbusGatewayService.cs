@@ -118,7 +118,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
 
                 using (var networkStream = tcpClient.GetStream())
                 {
-                    for (int length; (length = networkStream.Read(buffer, 0, buffer.Length)) > 0;)
+                    for (int length; (length = ReadFrame(networkStream, buffer)) > 0;)
                     {
                         if (ModbusIpFrame.IsModbusIpFrame(buffer, length))
                         {
@@ -187,6 +187,34 @@ namespace Siemens.Automation.PMC.Com.Modbus
             {
                 endPoint.Close(tcpClient);
             }
+        }
+        private static int ReadFrame(NetworkStream stream, byte[] buffer)
+        {
+            // MBAP header: transaction id (2), protocol id (2), length (2); length counts the bytes that follow.
+            if (!ReadExactly(stream, buffer, 0, 6))
+            {
+                return 0;
+            }
+
+            var length = 6 + ((buffer[4] << 8) | buffer[5]);
+            return ReadExactly(stream, buffer, 6, length - 6) ? length : 0;
+        }
+
+        private static bool ReadExactly(NetworkStream stream, byte[] buffer, int offset, int count)
+        {
+            while (count > 0)
+            {
+                var read = stream.Read(buffer, offset, count);
+                if (read <= 0)
+                {
+                    return false;
+                }
+
+                offset += read;
+                count -= read;
+            }
+
+            return true;
         }
         // ReSharper restore UnusedParameter.Local
     }
