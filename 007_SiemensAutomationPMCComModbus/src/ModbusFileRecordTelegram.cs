@@ -71,6 +71,11 @@ namespace Siemens.Automation.PMC.Com.Modbus
                 return false;
             }
 
+            if (GetRequestSize() + ReadFileRecordSubRequest.RequestByteCount > maxByteCount)
+            {
+                return false;
+            }
+
             _dataPoints.Add(address);
             _subRequests.Add(subRequest);
             return true;

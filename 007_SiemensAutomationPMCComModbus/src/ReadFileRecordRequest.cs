@@ -41,9 +41,13 @@ namespace Siemens.Automation.PMC.Com.Modbus
                 throw new System.ArgumentException($"Too many records requested, {requestByteCount} bytes (max is 253");
             }
 
-            // The cast wraps for more than 36 sub-requests, but the 253-byte limit above is
-            // normally reached first.
-            byte subRequestsLength = (byte)(subRequests.Length * ReadFileRecordSubRequest.RequestByteCount);
+            // The sub-request bytes must fit in the one-byte byte count field.
+            int subRequestsByteCount = subRequests.Length * ReadFileRecordSubRequest.RequestByteCount;
+            if (subRequestsByteCount > byte.MaxValue)
+            {
+                throw new System.ArgumentException($"Too many sub-requests, {subRequestsByteCount} bytes (max is {byte.MaxValue})");
+            }
+            byte subRequestsLength = (byte)subRequestsByteCount;
             Frame = new byte[2 + subRequestsLength];
             Frame[0] = FunctionCode;
             Frame[1] = subRequestsLength;
