@@ -46,10 +46,10 @@ namespace Siemens.Automation.PMC.Com.Modbus
             {
                 // For example, records 10 to 14 (length 5) merged with 12 to 17 (length 6) give 12
                 // - 10 + 6 = 8.
-                int mergedRecordLength = subRequest.RecordNumber - RecordNumber + subRequest.RecordLength;
-                // Compares a register count against a byte limit, so merged results can still
-                // exceed what the request allows.
-                if (mergedRecordLength < MaxResponseDataLength)
+                int mergedRecordLength = System.Math.Max(RecordNumber + RecordLength, subRequest.RecordNumber + subRequest.RecordLength) - RecordNumber;
+                // Compares the merged data size in bytes against the byte limit, so merged results
+                // stay within what a response can carry.
+                if (mergedRecordLength * 2 < MaxResponseDataLength)
                 {
                     mergedSubRequest = new ReadFileRecordSubRequest(this){RecordLength = (ushort)mergedRecordLength };
                     return true;
