@@ -124,8 +124,8 @@ namespace Siemens.Automation.PMC.Storage.Splx
         {
             // Items that items.IndexOf does not find sort by its returned value, which is -1 for
             // the usual IndexOf convention, so they land first. The sort is stable and keeps ties
-            // in their old order. Before any load the list stays null, but the part is still
-            // marked modified.
+            // in their old order. The entries are loaded first so the new order applies to them.
+            EnsureEntries();
             _orderedEntries = _orderedEntries?.OrderBy(x => items.IndexOf(x.ObjectId)).ToList();
             IsModified = true;
         }
