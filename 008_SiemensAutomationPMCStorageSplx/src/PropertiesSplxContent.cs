@@ -101,8 +101,8 @@ namespace Siemens.Automation.PMC.Storage.Splx
 
         public void RemoveEntry(string name)
         {
-            // RemoveEntry and UpdateEntry use _entries directly. Read Entries first, or _entries
-            // may still be null.
+            // RemoveEntry and UpdateEntry read Entries first, so that _entries is loaded.
+            _ = Entries;
             if (_entries.RemoveAll(x => x.Item1 == name) > 0)
             {
                 IsModified = true;
@@ -146,6 +146,7 @@ namespace Siemens.Automation.PMC.Storage.Splx
 
         public void UpdateEntry(string name, Func<string, string> updateValue)
         {
+            _ = Entries;
             var idx = _entries.FindIndex(x => x.Item1 == name);
             if (idx != -1)
             {
