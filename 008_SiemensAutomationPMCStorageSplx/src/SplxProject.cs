@@ -343,8 +343,6 @@ namespace Siemens.Automation.PMC.Storage.Splx
                                 }
                             }
                         }
-
-                        Index.Remove(item.ObjectId);
                     }
 
                     _logger.Warn(msg);
