@@ -66,7 +66,7 @@ namespace Siemens.Automation.PMC.Storage.Splx
                 new XElement(Ns + "Relationships",
                     from x in this
                     select
-                        new XElement("Relationship",
+                        new XElement(Ns + "Relationship",
                             new XAttribute("Type", x.Type.ToIdString()),
                             new XAttribute("Target", x.TargetUri),
                             new XAttribute("Id", x.Id)
