@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reactive.Disposables;
 using System.Reactive.Linq;
 using System.Threading;
 using System.Threading.Tasks;
@@ -248,7 +249,7 @@ namespace Siemens.Automation.PMC.Bluetooth
             }
 
             // When PairingImpl returns false, the record goes back to Connected, and the caller
-            // gets the new task, which is never completed here.
+            // gets the new task, which is completed here as Failed.
             if(!PairingImpl(device))
             {
                 ConnectionRecords.AddOrUpdate(device.Address, k => rec, (k, v) =>
@@ -261,6 +262,7 @@ namespace Siemens.Automation.PMC.Bluetooth
 
                    return v;
                });
+                rec.ConnectionTaskCompletionSource.TrySetResult(ConnectionState.Failed);
             }
 
             return rec.ConnectionTaskCompletionSource.Task;
@@ -271,22 +273,20 @@ namespace Siemens.Automation.PMC.Bluetooth
             var scanner = GetBluetoothScanner();
             return Observable.Create<IBluetoothDevice>(observer =>
             {
-                // The returned subscription is the chained cancellation, so disposing the
-                // subscription stops it. Discovery itself only watches the caller's token.
+                // The returned subscription holds the chained cancellation and cancels discovery,
+                // which also stops on the caller's token, or after the time limit when no token is given.
                 ChainedCancellation chainedCancellation = new ChainedCancellation(token, new TimeSpan(0, 0, 20));
-                scanner.StartDiscover(observer, token);
+                var discoverySource = CancellationTokenSource.CreateLinkedTokenSource(chainedCancellation.Token);
+                scanner.StartDiscover(observer, discoverySource.Token);
 
-                return chainedCancellation;
+                return new CompositeDisposable(chainedCancellation, Disposable.Create(discoverySource.Cancel));
             });
         }
 
         public Task<byte[]> WriteAsync(IBluetoothDevice device, byte[] request)
         {
             _retry = 0;
-            // Passing the instance rather than a factory means an empty ConnectionRecord is built
-            // on every call, even when the address exists.
-            var rec = ConnectionRecords.GetOrAdd(device.Address, new ConnectionRecord());
-            if (rec.ConnectionState != ConnectionState.Connected)
+            if (!ConnectionRecords.TryGetValue(device.Address, out var rec) || rec.ConnectionState != ConnectionState.Connected)
             {
                 Logger.Debug("Device is disconnected!");
                 throw new CommunicationException("Device is disconnected: " + device.Name);
@@ -295,9 +295,9 @@ namespace Siemens.Automation.PMC.Bluetooth
             if (rec.WriteRequestIsPending)
             {
                 Logger.Debug("Write is already pending!");
-                // A repeat of the pending request gets a null task, and a different request gets
-                // an empty reply, so only one write runs per device.
-                return request.SequenceIsEqual(rec.WriteRequest) ? null : Task.FromResult(new byte[0]);
+                // A repeat of the pending request gets the pending task, and a different request
+                // gets an empty reply, so only one write runs per device.
+                return request.SequenceIsEqual(rec.WriteRequest) ? rec.WriteTaskCompletionSource.Task : Task.FromResult(new byte[0]);
             }
 
             // Marked pending before sending, so a second write arriving meanwhile is caught by the
@@ -342,9 +342,9 @@ namespace Siemens.Automation.PMC.Bluetooth
 
         public bool IsConnected(IBluetoothDevice device)
         {
-            var rec = ConnectionRecords.GetOrAdd(device.Address, new ConnectionRecord());
             // Pairing counts as connected, so writes are not cut off while pairing runs.
-            return rec.ConnectionState == ConnectionState.Connected || rec.ConnectionState == ConnectionState.Pairing;
+            return ConnectionRecords.TryGetValue(device.Address, out var rec) &&
+                   (rec.ConnectionState == ConnectionState.Connected || rec.ConnectionState == ConnectionState.Pairing);
         }
 
         protected virtual bool InitConnect(IBluetoothDevice device)
@@ -464,11 +464,11 @@ namespace Siemens.Automation.PMC.Bluetooth
                 if (!SendModbusRequest(rec.Device, rec.WriteRequest))
                 {
                     SetWriteIsPending(rec, false);
-                    WriteTimer.Stop();
+                    StopWriteTimerIfIdle();
                     if (!rec.WriteTaskCompletionSource.Task.IsCompleted)
                     {
-                        // Thrown on the callback's thread, not into the caller's write task.
-                        throw new CommunicationException("Unable send request to: " + rec.Device.Name);
+                        // Reported through the caller's write task.
+                        rec.WriteTaskCompletionSource.TrySetException(new CommunicationException("Unable send request to: " + rec.Device.Name));
                     }
                 }
             }
@@ -540,9 +540,8 @@ namespace Siemens.Automation.PMC.Bluetooth
                     {
                         rec.WriteTaskCompletionSource.SetResult(response);
                     }
-                    // Stopping the shared timer also stops the timeout for other devices' pending
-                    // writes.
-                    WriteTimer.Stop();
+                    // The shared timer is only stopped when no device has a write pending.
+                    StopWriteTimerIfIdle();
 
                 }
             }
@@ -586,6 +585,14 @@ namespace Siemens.Automation.PMC.Bluetooth
                 }
             });
             WriteTimer.Stop();
+        }
+
+        private void StopWriteTimerIfIdle()
+        {
+            if (!ConnectionRecords.Values.Any(x => x.WriteRequestIsPending))
+            {
+                WriteTimer.Stop();
+            }
         }
 
         protected void SetWriteIsPending(ConnectionRecord rec, bool pending)
