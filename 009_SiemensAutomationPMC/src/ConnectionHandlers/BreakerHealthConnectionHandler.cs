@@ -66,15 +66,21 @@ namespace Siemens.Automation.PMC.ConnectionHandlers
             try
             {
                 _isActive = true;
+                var channels = await _device.GetChannelsAsync();
+                // Each datapoint is looked up on its own and is null when it is not visible.
+                async Task<IPollable> GetVisibleDatapointAsync(string name)
+                {
+                    var datapoint = channels.Get<IPollable>(name);
+                    return await datapoint.IsVisibleAsync().ConfigureAwait(false) ? datapoint : null;
+                }
+                IPollable healthIndicatorDatapoint = await GetVisibleDatapointAsync("BREAKER_HEALTH_INDICATOR").ConfigureAwait(false);
+                IPollable remainingTimeValueDatapoint = await GetVisibleDatapointAsync("BREAKER_REMAINING_LIFETIME/REMAINING_TIME_Value").ConfigureAwait(false);
+                IPollable remainingTimeStatusDatapoint = await GetVisibleDatapointAsync("BREAKER_REMAINING_LIFETIME/REMAINING_TIME_Status").ConfigureAwait(false);
                 // Only visible datapoints are kept, so the array may hold fewer than three
                 // entries.
-                IPollable[] contactHealthDatapoints = await (await _device.GetChannelsAsync())
-                    .Get<IPollable>("BREAKER_HEALTH_INDICATOR",
-                                    "BREAKER_REMAINING_LIFETIME/REMAINING_TIME_Value",
-                                    "BREAKER_REMAINING_LIFETIME/REMAINING_TIME_Status")
-                    .WhereAsync(async x => await x.IsVisibleAsync().ConfigureAwait(false))
-                    .ToArrayAsync()
-                    .ConfigureAwait(false);
+                IPollable[] contactHealthDatapoints = new[] { healthIndicatorDatapoint, remainingTimeValueDatapoint, remainingTimeStatusDatapoint }
+                    .Where(x => x is not null)
+                    .ToArray();
                 // With no visible datapoint, the breaker is marked unsupported and no subscription
                 // is created.
                 if (contactHealthDatapoints.Length == 0)
@@ -90,12 +96,11 @@ namespace Siemens.Automation.PMC.ConnectionHandlers
                         {
                             try
                             {
-                                // Entries are read by position: 0 is the health indicator, 1 the
-                                // remaining time value and 2 its status. This only holds while the
-                                // array keeps the order of the requested names.
-                                if (values.Values.HasValue(contactHealthDatapoints.ElementAt(0)))
+                                // Entries are read through their own datapoint, which is null when
+                                // that datapoint is not visible.
+                                if (healthIndicatorDatapoint is not null && values.Values.HasValue(healthIndicatorDatapoint))
                                 {
-                                    var healthIndicator = values.Values.GetFloatValue(contactHealthDatapoints.ElementAt(0), float.NaN);
+                                    var healthIndicator = values.Values.GetFloatValue(healthIndicatorDatapoint, float.NaN);
                                     // A health indicator outside 0 to 100 throws, so that sample
                                     // is skipped and no refresh is raised. A missing value reads
                                     // as NaN, which fails both comparisons and passes through.
@@ -105,10 +110,11 @@ namespace Siemens.Automation.PMC.ConnectionHandlers
                                 }
                                 // Value and status are only updated together, so one never changes
                                 // without the other.
-                                if (values.Values.HasValue(contactHealthDatapoints.ElementAt(1)) && values.Values.HasValue(contactHealthDatapoints.ElementAt(2)))
+                                if (remainingTimeValueDatapoint is not null && remainingTimeStatusDatapoint is not null
+                                    && values.Values.HasValue(remainingTimeValueDatapoint) && values.Values.HasValue(remainingTimeStatusDatapoint))
                                 {
-                                    var remainingTime = (int)values.Values.GetUIntValue(contactHealthDatapoints.ElementAt(1), 0u);
-                                    var remainingTimeStatus = (int)values.Values.GetUIntValue(contactHealthDatapoints.ElementAt(2), 0u);
+                                    var remainingTime = (int)values.Values.GetUIntValue(remainingTimeValueDatapoint, 0u);
+                                    var remainingTimeStatus = (int)values.Values.GetUIntValue(remainingTimeStatusDatapoint, 0u);
                                     _breakerHealthData.UpdateRemainingLifetime(remainingTime, remainingTimeStatus);
                                 }
                                 OnRefreshed?.Invoke(this, new EventArgs());
