@@ -205,10 +205,11 @@ namespace Siemens.Automation.PMC
                         createdDevices.Add(createdDevice);
                         counter.Added++;
 
-                        // Only COMx00 gateways bring breakers along; every other type goes on to
-                        // the next item without a refresh.
+                        // Only COMx00 gateways bring breakers along; every other type is refreshed
+                        // and goes on to the next item.
                         if (!deviceInfo.DeviceType.IsCOMx00())
                         {
+                            await deviceInfo.RefreshAsync().ConfigureAwait(false);
                             continue;
                         }
 
