@@ -79,8 +79,8 @@ namespace Siemens.Automation.PMC
                 // number.
                 return Math.Round(Convert.ToSingle(deviceValue, LanguageHandler.CurrentUiCulture), roundoffvalue).ToString(LanguageHandler.CurrentUiCulture);
             }
-            // This branch parses with the current culture, not the UI culture used above.
-            ValueFormatter.Format(Convert.ToDouble(deviceValue), Property, Channel);
+            // This branch parses with the same UI culture used above.
+            ValueFormatter.Format(Convert.ToDouble(deviceValue, LanguageHandler.CurrentUiCulture), Property, Channel);
             return Channel.Value;
         }
 
