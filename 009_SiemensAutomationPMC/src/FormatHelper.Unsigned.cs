@@ -135,10 +135,10 @@ namespace Siemens.Automation.PMC
                 return PropertyValueValidationStatus.InvalidValue;
             }
 
-            // The limits are read through ToInt and then widened to ulong, so the range check
+            // The limits are read from their invariant text as ulong, so the range check
             // compares unsigned values.
-            if (longValue >= Convert.ToUInt64(Property.MinValue.ToInt())
-                && longValue <= Convert.ToUInt64(Property.MaxValue.ToInt()))
+            if (longValue >= Convert.ToUInt64(Property.MinValue.ToString(), CultureInfo.InvariantCulture)
+                && longValue <= Convert.ToUInt64(Property.MaxValue.ToString(), CultureInfo.InvariantCulture))
             {
                 outValue = value;
                 return PropertyValueValidationStatus.Success;
