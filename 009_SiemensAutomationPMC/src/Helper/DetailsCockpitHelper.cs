@@ -67,9 +67,9 @@ namespace Siemens.Automation.PMC.Helper
         /// <returns></returns>
         public async Task<IParameterSetItemInstances> GetChannelsAsync()
         {
-            // Result blocks until the device is loaded; the device must be an
+            // Awaits until the device is loaded; the device must be an
             // IParameterSetContainer or the cast throws.
-            var device = (IParameterSetContainer)GetDeviceAsync().Result;
+            var device = (IParameterSetContainer)await GetDeviceAsync();
             return await device.GetChannelsAsync();
         }
 
@@ -79,8 +79,8 @@ namespace Siemens.Automation.PMC.Helper
         /// <returns></returns>
         public IPollable GetLastMessageOidChannel()
         {
-            // This method blocks on both async calls to return synchronously.
-            return GetChannelsAsync().Result.GetByUniformNameAsync<IPollable>("last_messages_oid").Result;
+            // This method blocks on both async calls, run off the caller's context, to return synchronously.
+            return Task.Run(async () => await (await GetChannelsAsync()).GetByUniformNameAsync<IPollable>("last_messages_oid")).Result;
         }
     }
 }
