@@ -156,8 +156,9 @@ namespace Siemens.Automation.PMC
 		private void UpdateCollections(ParameterDataItem result)
 		{
 	
-			// Items with no predecessor name are not added here; items already present by name are
+			// Items with no predecessor name are appended; items already present by name are
 			// skipped.
+			this.Parameters.Remove(result);
 			if (result.LastPropertyName.IsNotNullOrEmpty() && Parameters.All(x => x.Name != result.Name))
 			{
 				// Insert right after the predecessor to keep the device's order; if the
@@ -172,8 +173,12 @@ namespace Siemens.Automation.PMC
 					this.Parameters.Add(result);
 				}
 			}
+			else if (Parameters.All(x => x.Name != result.Name))
+			{
+				this.Parameters.Add(result);
+			}
 
-			if (result.LastPropertyName.IsNotNullOrEmpty() && AllPollables.All(x=>x.Name != result.Name))
+			if (result.Pollable != null && result.LastPropertyName.IsNotNullOrEmpty() && AllPollables.All(x=>x.Name != result.Name))
 			{
 				int indexNamePropertyToAddNewPollable = ((List<IPollable>)this.AllPollables).FindIndex(x => x.Name == result.LastPropertyName);
 				if (indexNamePropertyToAddNewPollable != -1)
