@@ -73,7 +73,7 @@ namespace Siemens.Automation.PMC
 
             // Same rule as for an existing parent: a different, non-empty found type gives
             // NotAllowed, otherwise NoConnection.
-            var statusText = response.FoundType != parentItem.TypeId && response.FoundType != TypeId.Empty
+            var statusText = response.FoundType != parentInfo.TypeId && response.FoundType != TypeId.Empty
                 ? EthernetDeviceCreationStatus.NotAllowed
                 : EthernetDeviceCreationStatus.NoConnection;
             return new Tuple<EthernetDeviceCreationStatus, IProjectItem, string>(statusText, childItem, response.FoundType.GetDefaultText());

@@ -62,7 +62,7 @@ namespace Siemens.Automation.PMC._Helper
                 // If the ping found the expected parent type or nothing at all, the result is a
                 // plain Error; a different found type becomes MismatchingParent, with that type's
                 // text as the message.
-                status = pingAction.FoundType == parentItem.TypeId || pingAction.FoundType == TypeId.Empty ? EthernetDeviceCreationStatus.Error : EthernetDeviceCreationStatus.MismatchingParent;
+                status = pingAction.FoundType == parentInfo.TypeId || pingAction.FoundType == TypeId.Empty ? EthernetDeviceCreationStatus.Error : EthernetDeviceCreationStatus.MismatchingParent;
                 retMsg = pingAction.FoundType.GetDefaultText(null);
             }
             return new Tuple<EthernetDeviceCreationStatus, IProjectItem, string>(status, childItem, retMsg);
