@@ -28,6 +28,13 @@ namespace Siemens.Automation.PMC._Helper
         public string Format(string format, object arg, IFormatProvider formatProvider)
         {
             // The format holds "singular;plural", e.g. "item;items" with arg 3 gives "3 items".
+            if (format == null || !(arg is int))
+            {
+                IFormattable formattable = arg as IFormattable;
+                if (formattable != null)
+                    return formattable.ToString(format, CultureInfo.CurrentCulture);
+                return arg == null ? string.Empty : arg.ToString();
+            }
             var forms = format.Split(';');
             // arg must be a boxed int, or the cast throws.
             int value = (int)arg;
