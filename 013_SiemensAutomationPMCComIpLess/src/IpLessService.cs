@@ -303,15 +303,15 @@ namespace Siemens.Automation.PMC.Com.IpLess
 
                 var respondingInterface = _networkInterfaces.GetByMacAddress(endPoint);
                 // The wildcard endpoint answers on the receiving interface itself; the empty-MAC
-                // lookup above is still made but its result is only used as the data side.
+                // lookup above is still made but its result is not used here.
                 if (endPoint.IsEmpty)
                 {
                     if (_logger.IsDebugEnabled)
                     {
-                        _logger.Debug($"Found local response interface {(receivingInterface, respondingInterface)}");
+                        _logger.Debug($"Found local response interface {(receivingInterface, receivingInterface)}");
                     }
 
-                    yield return (receivingInterface, respondingInterface);
+                    yield return (receivingInterface, receivingInterface);
                 }
                 else if (respondingInterface.IpAddress.GetNetworkAddress(respondingInterface.Netmask).Equals(receivingNetworkAddress))
                 {
