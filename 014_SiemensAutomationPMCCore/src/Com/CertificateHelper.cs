@@ -51,7 +51,7 @@ namespace Siemens.Automation.PMC.Core.Com
 
         /// <summary>
         /// True only when the chain builds and some element matches rootCa by thumbprint or,
-        /// failing that, by subject key identifier.
+        /// failing that, by subject key identifier together with public key.
         /// </summary>
         public static bool ValidateRootCa(X509Certificate cert, X509Chain chain, X509Certificate2 rootCa, Logging.ILog logger)
         {
@@ -85,7 +85,8 @@ namespace Siemens.Automation.PMC.Core.Com
                     if (!retVal && rootSki != null)
                     {
                         var ski = element.Certificate.Extensions?.OfType<X509SubjectKeyIdentifierExtension>().FirstOrDefault();
-                        retVal = ski?.SubjectKeyIdentifier == rootSki.SubjectKeyIdentifier;
+                        retVal = ski?.SubjectKeyIdentifier == rootSki.SubjectKeyIdentifier
+                            && element.Certificate.GetPublicKeyString() == rootCa.GetPublicKeyString();
                     }
                     if (retVal)
                     {
