@@ -155,15 +155,23 @@ namespace Siemens.Automation.PMC.Core.Com
         {
             _ = Task.Run(async () =>
             {
-                if (context.Feedback != null)
+                try
                 {
-                    // Only an explicit No cancels; any other answer, or no feedback service at
-                    // all, lets the action proceed.
-                    if (await context.Feedback.QueryAsync(Resource.DoYouReallyWant_CAT_MESSAGE, FeedbackChoice.Yes | FeedbackChoice.No, context.Device).ConfigureAwait(false) == FeedbackChoice.No)
+                    if (context.Feedback != null)
                     {
-                        context.Queue.SetCanceled();
-                        return;
+                        // Only an explicit No cancels; any other answer, or no feedback service at
+                        // all, lets the action proceed.
+                        if (await context.Feedback.QueryAsync(Resource.DoYouReallyWant_CAT_MESSAGE, FeedbackChoice.Yes | FeedbackChoice.No, context.Device).ConfigureAwait(false) == FeedbackChoice.No)
+                        {
+                            context.Queue.SetCanceled();
+                            return;
+                        }
                     }
+                }
+                catch (Exception ex)
+                {
+                    context.Queue.SetException(ex);
+                    return;
                 }
                 context.Queue.Continue();
             });
@@ -347,11 +355,17 @@ namespace Siemens.Automation.PMC.Core.Com
         {
             _ = Task.Run(async () =>
             {
-                if (context.Feedback != null)
+                try
                 {
-                    await context.Feedback.ErrorAsync(title, details).ConfigureAwait(false);
+                    if (context.Feedback != null)
+                    {
+                        await context.Feedback.ErrorAsync(title, details).ConfigureAwait(false);
+                    }
                 }
-                context.Queue.SetException(new DeviceValidationException(error, title, this));
+                finally
+                {
+                    context.Queue.SetException(new DeviceValidationException(error, title, this));
+                }
             });
         }
 
