@@ -172,9 +172,10 @@ namespace Siemens.Automation.PMC.Core.Com
                         async () => await this.Device.SetComInterfaceAsync(comInterfaceWithDeviceAddress).ConfigureAwait(false))
                     .ConfigureAwait(false);
 
-                // This read caches its values under the data point names, so later cached reads
-                // return these values even though they came from the other address.
-                return await this.ReadDataPointsAsync(dataPointNames).ConfigureAwait(false);
+                // This read does not cache its values, because they came from the other address.
+                var dataPointsContainer = await this.Device.GetDataPointsAsync().ConfigureAwait(false);
+                var dataPoints = dataPointNames.Select(dataPointName => dataPointsContainer.Get<IPollable>(dataPointName));
+                return await this.ReadDataPointsWithDependenciesAsync(dataPoints, false).ConfigureAwait(false);
             }
             finally
             {
