@@ -35,6 +35,9 @@ namespace Siemens.Automation.PMC.Core.Com
         /// </summary>
         private readonly Subject<ChangedValue> _read = new Subject<ChangedValue>();
 
+        private readonly TaskCompletionSource<bool> _readFinished =
+            new TaskCompletionSource<bool>(TaskCreationOptions.RunContinuationsAsynchronously);
+
         public DeviceActionParameterReader(Func<IProject> projectFactoryAction, Func<IDevice> deviceFactoryAction, Func<IComInterface> comInterfaceFactory)
         {
             _projectFactoryAction = projectFactoryAction;
@@ -44,8 +47,8 @@ namespace Siemens.Automation.PMC.Core.Com
 
         public async Task ReadAsync(IReadOnlyCollection<IPollable> dataPoints, DeviceActionContext context, Action completedAction)
         {
-            // The temporary project and device are disposed once the read task finishes, but the
-            // reactive pipeline completes later and still uses the device.
+            // The temporary project and device are disposed once the reactive pipeline has
+            // finished with the device.
             await Using.Async(this._projectFactoryAction(),
                 async tmpProject =>
                 {
@@ -53,6 +56,7 @@ namespace Siemens.Automation.PMC.Core.Com
                     {
                         await PrepareTempDeviceAsync(tmpProject, tmpDevice, context).ConfigureAwait(false);
                         await this.ReadPropertiesAsync(dataPoints, tmpDevice, completedAction, context).ConfigureAwait(false);
+                        await this._readFinished.Task.ConfigureAwait(false);
                     }
                 })
                 .ConfigureAwait(false);
@@ -93,6 +97,7 @@ namespace Siemens.Automation.PMC.Core.Com
             {
                 this._read.OnCompleted();
                 completedAction?.Invoke();
+                this._readFinished.TrySetResult(true);
                 return;
             }
 
@@ -113,6 +118,7 @@ namespace Siemens.Automation.PMC.Core.Com
                     ex =>
                     {
                         this._read?.OnError(ex);
+                        this._readFinished.TrySetResult(true);
                         // A read error faults both the reader stream and the whole action queue.
                         context.Queue.SetException(ex);
                     },
@@ -131,6 +137,7 @@ namespace Siemens.Automation.PMC.Core.Com
                         {
                             _logger.Error($"Error reading parameters: {ex}");
                             context.Queue.SetException(ex);
+                            this._readFinished.TrySetResult(true);
                         }
                     });
         }
