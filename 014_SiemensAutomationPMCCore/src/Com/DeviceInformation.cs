@@ -177,6 +177,8 @@ namespace Siemens.Automation.PMC.Core.Com
                 {
                     Task.Run(async () =>
                     {
+                        try
+                        {
                         FeedbackChoice choice = await context.Feedback.QueryAsync(Resource.ConfigurationMismatch_CAT_MESSAGE, GetDifferenceText(), FeedbackChoice.Yes | FeedbackChoice.No, _deviceInformation._device).ConfigureAwait(false);
                         if (choice == FeedbackChoice.No)
                         {
@@ -196,6 +198,11 @@ namespace Siemens.Automation.PMC.Core.Com
                         }).ConfigureAwait(false);
 
                         context.Queue.Continue();
+                        }
+                        catch (Exception ex)
+                        {
+                            context.Queue.SetException(new DeviceActionException(_ => ex.Message, _ => ex.ToString()));
+                        }
                     });
                 }
                 else
