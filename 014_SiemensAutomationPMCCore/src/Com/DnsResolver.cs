@@ -17,9 +17,8 @@ namespace Siemens.Automation.PMC.Core.Com
 			try
 			{
 				var hostEntry = Dns.GetHostEntry(dnsName);
-				// First throws InvalidOperationException when the name has only IPv6 addresses;
-				// that is not caught here.
-				return hostEntry.AddressList.First(x => x.AddressFamily == AddressFamily.InterNetwork);
+				// A name with only IPv6 addresses yields IPAddress.None as well.
+				return hostEntry.AddressList.FirstOrDefault(x => x.AddressFamily == AddressFamily.InterNetwork) ?? IPAddress.None;
 			}
 			catch (SocketException ex)
 			{
