@@ -15,10 +15,11 @@ namespace Siemens.Automation.PMC.Core.Com
 
         private static (string unit, float factor) ScaleUnitTo(IValueFormat format, char scaleFrom, char scaleTo)
         {
-            // Only 'k' changes anything. The unit gains a k prefix and the factor is 0.001, e.g.
+            // Only 'k' changes anything, unless the unit already starts with k. The unit gains a k
+            // prefix and the factor is 0.001, e.g.
             // 2500 W times the factor shows as 2.5 kW. Any other target keeps the unit with factor
             // 1.
-            if (scaleTo == 'k')
+            if (scaleTo == 'k' && scaleFrom != 'k')
                 return ("k" + format.Unit, 0.001f);
 
             return (format.Unit, 1);
