@@ -76,9 +76,8 @@ namespace Siemens.Automation.PMC.Core.Com
     /// </summary>
     INetworkInterface INetworkInterfaces.GetByIndex(int index)
     {
-      // GetIPv4Properties can return null for an adapter without IPv4, which makes this predicate
-      // throw.
-      return new NetworkInterface(GetAllNetworkInterfaces().FirstOrDefault(x => x.GetIPProperties().GetIPv4Properties().Index == index));
+      // GetIPv4Properties can return null for an adapter without IPv4; such an adapter is skipped.
+      return new NetworkInterface(GetAllNetworkInterfaces().FirstOrDefault(x => x.GetIPProperties().GetIPv4Properties()?.Index == index));
     }
 
     INetworkInterface INetworkInterfaces.GetByIpAddress(IPAddress ipAddress)
