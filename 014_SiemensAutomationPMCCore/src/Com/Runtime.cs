@@ -634,7 +634,7 @@ namespace Siemens.Automation.PMC.Core.Com
             .Select(data => (data: (IDataPointValues) new DataPointValues(), data)).ToObservable();
 
           var runtimeObservable = _comData.DataPointsFeature
-            .WhenDataPointsRead(_comData.Communication, subscriptions.Select(x => (x.Addresses, x)));
+            .WhenDataPointsRead(_comData.Communication, subscriptions.Where(x => !x.IsComputedOnly).Select(x => (x.Addresses, x)));
 
           var observable =
             dataPointsObservable
