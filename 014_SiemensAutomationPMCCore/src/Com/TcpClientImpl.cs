@@ -211,6 +211,11 @@ namespace Siemens.Automation.PMC.Core.Com
 							throw new TimeoutException();
 						}
 
+						if ( read == 0 )
+						{
+							throw new IOException( "Connection closed by remote side" );
+						}
+
 						// Copied out because _readBuffer is reused by the next receive.
 						byte[] received = new byte[ read ];
 						Array.Copy( _readBuffer, 0, received, 0, read );
