@@ -69,7 +69,7 @@ namespace Siemens.Automation.PMC.Core
         {
             T register = seed;
 
-            for(int b = offset; b < count; ++b)
+            for(int b = offset; b < offset + count; ++b)
             {
                 for(int i = 7; i >= 0; i--)
                 {
