@@ -139,7 +139,7 @@ namespace Siemens.Automation.PMC.Core
         /// </summary>
         public bool Equals(DeviceVersion other)
         {
-            return _prefix == other._prefix && Equals(_version, other._version);
+            return !ReferenceEquals(null, other) && _prefix == other._prefix && Equals(_version, other._version);
         }
 
         public override bool Equals(object obj)
