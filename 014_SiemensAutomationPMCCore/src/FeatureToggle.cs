@@ -98,7 +98,7 @@ namespace Siemens.Automation.PMC.Core
         public bool IsActiveFeature(params string[] features)
         {
             // Duplicate names in the arguments make ToDictionary throw.
-            var dict = features.ToDictionary(x => x, x => false);
+            var dict = features.ToDictionary(x => x, x => false, StringComparer.OrdinalIgnoreCase);
 
             Accept(new DoFeatureVisitor(feature =>
             {
