@@ -58,11 +58,11 @@ namespace Siemens.Automation.PMC.Core
         public static FileDisposer FromTemporaryFileName(string path, string prefix, string extension)
         {
             string directory = path;
-            // Up to 100 tries at a name stamped with the current Unix milliseconds, skipping names
+            // Up to 100 tries at a name stamped with the current Unix milliseconds and a random suffix, skipping names
             // already on disk. If every try finds an existing file, an exception is thrown.
             for(int i = 0; i < 100; i++)
             {
-                string file = Path.Combine(directory, $"{prefix}_{SystemClock.Instance.GetCurrentInstant().ToUnixTimeMilliseconds()}.{extension}");
+                string file = Path.Combine(directory, $"{prefix}_{SystemClock.Instance.GetCurrentInstant().ToUnixTimeMilliseconds()}_{Guid.NewGuid():N}.{extension}");
                 if(!File.Exists(file))
                 {
                     return new FileDisposer(file);
