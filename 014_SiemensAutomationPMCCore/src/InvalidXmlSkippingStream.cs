@@ -17,7 +17,7 @@ namespace Siemens.Automation.PMC.Core
 
         public override bool            CanRead     => _stream.CanRead;
         public override bool            CanSeek     => _stream.CanSeek;
-        public override bool            CanWrite    => false;
+        public override bool            CanWrite    => _stream.CanWrite;
         public override long            Length      => _stream.Length;
         public override long            Position    { get; set; }
 
@@ -52,7 +52,7 @@ namespace Siemens.Automation.PMC.Core
         }
 
         /// <summary>
-        /// Reads until count raw bytes are consumed or the source ends. The result counts only kept
+        /// Reads until count raw bytes are consumed (more while none is kept) or the source ends. The result counts only kept
         /// bytes, e.g. 10 read with 2 rejected returns 8.
         /// </summary>
         public override int Read(byte[] buffer, int offset, int count)
@@ -79,6 +79,8 @@ namespace Siemens.Automation.PMC.Core
                         validContentLength++;
                     }
                 }
+                if(validContentLength == 0)
+                    totalRead = 0;
             }
             while(totalRead < count);
             return validContentLength;
