@@ -23,8 +23,8 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
         {
             var s = expression;
             // Names need at least two characters, so a one-letter variable is left in place and is
-            // not replaced. Replace swaps every occurrence, so a name that is a prefix of another
-            // can corrupt the longer one.
+            // not replaced. Only whole names are replaced, so a name that is a prefix of another
+            // leaves the longer one intact.
             foreach (Match m in new Regex("[a-zA-Z_][a-zA-Z_:0-9]+").Matches(s))
             {
                 if (!m.Value.StartsWith("fn:"))
@@ -32,7 +32,8 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
                     var value = valueProvider.GetValue(m.Value);
                     // Invariant culture keeps the decimal point a dot, since a comma would be
                     // taken as an argument separator.
-                    s = s.Replace(m.Value, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
+                    s = Regex.Replace(s, "(?<![a-zA-Z_:0-9])" + Regex.Escape(m.Value) + "(?![a-zA-Z_:0-9])",
+                        _ => value.ToString(System.Globalization.CultureInfo.InvariantCulture));
                 }
             }
 
@@ -58,7 +59,7 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
 
             if (expression.TrimStart().StartsWith("!"))
             {
-                return GetOneSide(expression.Substring(expression.IndexOf("!", StringComparison.Ordinal) + 1), ArithmeticNot);
+                return ArithmeticNot(Evaluate(expression.Substring(expression.IndexOf("!", StringComparison.Ordinal) + 1)), 0);
             }
 
             if (expression.TrimStart().StartsWith("if"))
