@@ -394,11 +394,15 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
             switch (value._type)
             {
                 case ExtremaValueType.Int:
-                    // Int 10 / 2.5 divides by 2 and gives 5; a factor between 0.00001 and 1
-                    // truncates to 0 and throws.
-                    return new ExtremeValue(value._intValue / (int)scaleFactor);
+                    // Int 10 / 2.5 divides by 2 and gives 5; a factor whose magnitude is below 1
+                    // divides by the factor itself, so Int 10 / 0.5 gives 20.
+                    return (int)scaleFactor == 0
+                        ? new ExtremeValue((int)(value._intValue / scaleFactor))
+                        : new ExtremeValue(value._intValue / (int)scaleFactor);
                 case ExtremaValueType.UInt:
-                    return new ExtremeValue(value._uintValue / (uint)scaleFactor);
+                    return (uint)scaleFactor == 0
+                        ? new ExtremeValue((uint)(value._uintValue / scaleFactor))
+                        : new ExtremeValue(value._uintValue / (uint)scaleFactor);
                 case ExtremaValueType.Float:
                     return new ExtremeValue(value._floatValue / scaleFactor);
                 case ExtremaValueType.Double:
