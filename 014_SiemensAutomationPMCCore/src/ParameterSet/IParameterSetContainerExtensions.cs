@@ -18,9 +18,10 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
         {
             var paramDep = await container.TypeId.GetParameterDependenciesAsync();
 
-            // No null check here; a type with no dependencies fails here, unlike the overload
+            // When the type has no dependencies nothing is adjusted, as in the overload
             // above.
-            await paramDep.EvaluateSetValueAsync(container, propertyName).ConfigureAwait(false);
+            if (paramDep != null)
+                await paramDep.EvaluateSetValueAsync(container, propertyName).ConfigureAwait(false);
         }
 
         public static ParameterSet GetParameterSet(this IParameterSetContainer container)
