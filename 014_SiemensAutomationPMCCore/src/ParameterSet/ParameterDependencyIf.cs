@@ -273,7 +273,9 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
       }
       if( Item is IParameterDependencyHandleItem || HandleName.IsNotNullOrEmpty() )
       {
-        var handleValue = await Item.GetHandleValueAsync( device ).ConfigureAwait( false );
+        var handleValue = HandleName.IsNotNullOrEmpty()
+          ? await ParameterDependencyItemBase.GetHandleValueAsync( device, HandleName ).ConfigureAwait( false )
+          : await Item.GetHandleValueAsync( device ).ConfigureAwait( false );
         return value == handleValue;
       }
       throw new ArgumentException( $"Property '{GetReferencedName()}' not found" );

@@ -76,9 +76,11 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
     /// <summary>
     /// Only the device interface handle is known; every other name yields an empty string.
     /// </summary>
-    public async Task<string> GetHandleValueAsync( IParameterSetContainerParameterDependenciesFacade device )
+    public Task<string> GetHandleValueAsync( IParameterSetContainerParameterDependenciesFacade device ) => GetHandleValueAsync( device, Name );
+
+    internal static async Task<string> GetHandleValueAsync( IParameterSetContainerParameterDependenciesFacade device, string name )
     {
-      switch( Name )
+      switch( name )
       {
         case "Handle.Communication.DeviceInterface":
           var com = await device.GetComInterfaceAsync().ConfigureAwait( false );
