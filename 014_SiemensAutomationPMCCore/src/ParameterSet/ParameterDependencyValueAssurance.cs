@@ -85,8 +85,8 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
 					case "default":
 					{
 						// With "default", an out-of-range value is replaced by the parsed default,
-						// not clamped; that parse uses the current culture.
-						valueInRange = itemProperty.Value.ToFloat().IsBetween(itemProperty.MinValue, itemProperty.MaxValue) ? itemProperty.Value.ToFloat() : float.Parse(itemProperty.Default);
+						// not clamped; that parse uses the invariant culture.
+						valueInRange = itemProperty.Value.ToFloat().IsBetween(itemProperty.MinValue, itemProperty.MaxValue) ? itemProperty.Value.ToFloat() : float.Parse(itemProperty.Default, CultureInfo.InvariantCulture);
 						break;
 					}
 					default:
