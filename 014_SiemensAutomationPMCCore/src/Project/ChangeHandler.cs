@@ -83,6 +83,10 @@ namespace Siemens.Automation.PMC.Core.Project
                             changes = _changes.ToArray();
                             _changes.Clear();
                         }
+                        else
+                        {
+                            changes = null;
+                        }
                     }
 
                     hasChange = changes?.Length > 0;
