@@ -65,9 +65,11 @@ namespace Siemens.Automation.PMC.Core.Project
 
             do
             {
-                // The shared MD5 instance is not synchronized, so concurrent callers may corrupt
-                // hashes.
-                id = _md5.ComputeHash(Encoding.UTF8.GetBytes($"{objectId}_{Name}_{counter}")).ToHexString();
+                // The shared MD5 instance is not thread safe, so it is used under a lock.
+                lock (_md5)
+                {
+                    id = _md5.ComputeHash(Encoding.UTF8.GetBytes($"{objectId}_{Name}_{counter}")).ToHexString();
+                }
                 counter++;
             } while (ids.Contains(id));
 
