@@ -132,10 +132,9 @@ namespace Siemens.Automation.PMC.Core.Project
         TagExpression IProperty.ReadOnlyTagExpression => CompoundElement.ReadOnlyTagExpression;
 
         /// <summary>
-        /// The value is created lazily from the definition's Default, not from the instance
-        /// Default. A Default set on this instance before first access does not seed it.
+        /// The value is created lazily from the instance Default, which may have been changed.
         /// </summary>
-        IParameterSetItemValue IStorageItem.Value => _value ?? (_value = new ParameterSetItemValueInstance(this, CompoundElement.Default));
+        IParameterSetItemValue IStorageItem.Value => _value ?? (_value = new ParameterSetItemValueInstance(this, ((IProperty)this).Default));
 
         IProjectItem IValueContext.ProjectItem => Instances.Container;
 

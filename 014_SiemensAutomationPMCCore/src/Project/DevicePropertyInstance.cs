@@ -72,10 +72,9 @@ namespace Siemens.Automation.PMC.Core.Project {
     ParameterSet.TagExpressions.TagExpression IProperty.ReadOnlyTagExpression => DeviceProperty.ReadOnlyTagExpression;
 
     /// <summary>
-    /// The value is created lazily from the definition's Default, not from the instance's Default,
-    /// which may have been changed.
+    /// The value is created lazily from the instance's Default, which may have been changed.
     /// </summary>
-    IParameterSetItemValue IStorageItem.Value => _value ?? (_value = new ParameterSetItemValueInstance(this, DeviceProperty.Default));
+    IParameterSetItemValue IStorageItem.Value => _value ?? (_value = new ParameterSetItemValueInstance(this, ((IProperty)this).Default));
 
     IProjectItem IValueContext.ProjectItem => Instances.Container;
 

@@ -50,10 +50,9 @@ namespace Siemens.Automation.PMC.Core.Project
         string[] IProperty.ReadOnlyTags => Property.ReadOnlyTags;
         TagExpression IProperty.ReadOnlyTagExpression => Property.ReadOnlyTagExpression;
         /// <summary>
-        /// The value is created on first access from the definition's default, not from the
-        /// instance default that may have been changed.
+        /// The value is created on first access from the instance default, which may have been changed.
         /// </summary>
-        IParameterSetItemValue IStorageItem.Value => _value ?? (_value = new ParameterSetItemValueInstance(this, Property.Default));
+        IParameterSetItemValue IStorageItem.Value => _value ?? (_value = new ParameterSetItemValueInstance(this, ((IProperty)this).Default));
 
         // IValueContext
 
