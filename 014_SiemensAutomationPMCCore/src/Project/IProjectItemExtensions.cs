@@ -18,9 +18,8 @@ namespace Siemens.Automation.PMC.Core.Project
             {
                 // The item itself is never asked; the search starts at its gateway parent.
                 parent = await (await parent.GetLinksAsync().ConfigureAwait(false)).GetGatewayParentAsync().ConfigureAwait(false);
-                // Reached with parent null at the end of the chain; whether GetService accepts
-                // null is not shown here.
-                var item = parent.GetService<T>();
+                // Reached with parent null at the end of the chain; the lookup is skipped then.
+                var item = parent?.GetService<T>();
                 if (item != null)
                 {
                     return item;
