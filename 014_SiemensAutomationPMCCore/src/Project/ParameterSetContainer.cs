@@ -286,7 +286,7 @@ namespace Siemens.Automation.PMC.Core.Project
                     }
                     else
                     {
-                        ((IWidgetInstances)widgets).ResetToDefaultsAsync();
+                        await ((IWidgetInstances)widgets).ResetToDefaultsAsync().ConfigureAwait(false);
                     }
 
                     // Only the first completed load is stored; a concurrent loser's widgets,
