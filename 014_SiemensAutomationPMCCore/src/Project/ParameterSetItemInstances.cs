@@ -99,12 +99,12 @@ namespace Siemens.Automation.PMC.Core.Project
 			ObjectOrArray<IParameterSetItem> uniformNameItems;
 			// A uniform name can map to several items; all matching trees are instantiated first,
 			// because the index is only filled as a side effect of creation.
-			if (!_uniformNames.TryGetValue(uniformName, out uniformNameItems))
+			if (!_uniformNames.TryGetValue(uniformName, out uniformNameItems) || _itemTrees.GetByUniformName(uniformName).Items.Any(x => !_instances.ContainsKey(x.Name)))
 			{
 				var uniformNameItemTrees = _itemTrees.GetByUniformName(uniformName);
 				foreach (var uniformNameItemTree in uniformNameItemTrees.Items)
 				{
-					CreateParameterSetItemInstance(uniformNameItemTree.Name);
+					Get(uniformNameItemTree.Name);
 				}
 				// Still absent when no created item is an IDataPointAddress that lists this
 				// uniform name.
