@@ -310,8 +310,8 @@ namespace Siemens.Automation.PMC.Core.Project
 					return c;
 				case Version c:
 					// Each version part is cast to byte, so parts above 255 wrap; an unset
-					// Revision is -1 and becomes 255.
-					return new DeviceVersion('V', (byte) c.Major, (byte) c.Minor, (byte) c.Revision);
+					// Build is -1 and becomes 255.
+					return new DeviceVersion('V', (byte) c.Major, (byte) c.Minor, (byte) c.Build);
 				case string str:
 					// Unparsable text yields DeviceVersion.Empty rather than null.
 					return DeviceVersion.Parse(str) ?? DeviceVersion.Empty;
