@@ -67,8 +67,9 @@ namespace Siemens.Automation.PMC.Core.Project
 			if (_storage != null)
 			{
 				// The old storage is disposed before the new one opens; if opening fails, _storage
-				// still points at the disposed object.
+				// stays null.
 				await _storage.DisposeAsync().ConfigureAwait(false);
+				_storage = null;
 			}
 
 			// The disposer releases the new storage if any load step throws; DetachValue keeps it
