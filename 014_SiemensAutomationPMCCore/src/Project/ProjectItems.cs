@@ -215,6 +215,7 @@ namespace Siemens.Automation.PMC.Core.Project
                     // new one, so the subtree stays consistent.
                     var newObjectId = ObjectId.Create();
                     ((IProjectItemInternal)internalItem).ObjectId = newObjectId;
+                    internalItemsCache[newObjectId] = internalItem;
 
                     var internalItemLinks = await internalItem.GetLinksAsync().ConfigureAwait(false);
                     foreach (var internalItemLink in internalItemLinks.GetLinks().ToArray())
