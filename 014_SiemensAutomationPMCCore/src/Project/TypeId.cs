@@ -49,6 +49,8 @@ namespace Siemens.Automation.PMC.Core.Project
                 // Every type's parameter set is awaited in turn, so the lookup waits for each
                 // type's loading to finish.
                 var parameterSet = await typeId.GetParameterSetAsync().ConfigureAwait(false);
+                if (parameterSet == null)
+                    continue;
 
                 var dropDownList = parameterSet.DropDownCollectionTree.Get<DropDownList>("VariantList");
                 if (dropDownList != null)
