@@ -165,6 +165,7 @@ namespace Siemens.Automation.PMC.Core.Project
         {
             var trees = await GetWidgetTreesAsync(typeId).ConfigureAwait(false);
             var widget = InsertWidget(widgetViewName, position, typeId, trees, typeName, name ?? typeName);
+            if (widget == null) { return null; }
             try
             {
                 // Initialization runs outside the lock; if it throws, the half-added widget is
@@ -243,7 +244,7 @@ namespace Siemens.Automation.PMC.Core.Project
                         var widget = InsertWidget(widgetView.Name, -1, typeId, trees, widgetItem.NameRef, widgetItem.NameRef);
                         // Blocks on the async call while the lock is held, because await is not
                         // allowed inside a lock.
-                        widget.SetPropertiesAsync(widgetItem.Properties).Wait();
+                        widget?.SetPropertiesAsync(widgetItem.Properties).Wait();
                     }
                 }
                 SetModified();
