@@ -62,14 +62,15 @@ namespace Siemens.Automation.PMC.Core
 					Disposable.Create(() =>
 					{
 						// Completing adding before failing items lets the consumer's enumeration
-						// end; remaining items get the exception and fail their tasks if the
-						// consumer still takes them.
+						// end; remaining items are taken here and their tasks fail with the
+						// exception.
 						_workItems.CompleteAdding();
 
 						var disposedException = new ObjectDisposedException(nameof(TaskQueueTask));
-						foreach (var workItem in _workItems)
+						while (_workItems.TryTake(out var workItem))
 						{
 							workItem.Fail(disposedException);
+							workItem.DoAsync(CancellationToken.None);
 						}
 					}),
 					Disposable.Create(() =>
@@ -295,8 +296,8 @@ namespace Siemens.Automation.PMC.Core
 												}
 											}
 
-											// Clearing discards pending items without failing
-											// them, so their callers' tasks stay incomplete.
+											// Clearing fails pending items, so their callers'
+											// tasks complete with an exception.
 											if (itemCount > itemsOverflowResetThreshold)
 											{
 												if (_logger.IsWarnEnabled)
@@ -304,7 +305,11 @@ namespace Siemens.Automation.PMC.Core
 													_logger.Warn($"{_owner}: Too many elements in the queue (> {itemsOverflowResetThreshold}) - clearing queue!");
 												}
 
-												while (_workItems.TryTake(out var workItemDispose)) ;
+												while (_workItems.TryTake(out var workItemDispose))
+												{
+													workItemDispose.Fail(new InvalidOperationException($"{_owner}: Queue cleared because it held too many elements."));
+													workItemDispose.DoAsync(CancellationToken.None);
+												}
 											}
 										}
 									}
@@ -320,6 +325,11 @@ namespace Siemens.Automation.PMC.Core
 										Interlocked.Decrement(ref _isProcessing);
 									}
 								}
+							}
+							else
+							{
+								currentWorkItem.Fail(new ObjectDisposedException(nameof(TaskQueueTask)));
+								currentWorkItem.DoAsync(CancellationToken.None);
 							}
 
 							// Checked after each item so the loop stops promptly once disposal
