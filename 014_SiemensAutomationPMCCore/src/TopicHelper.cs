@@ -12,12 +12,13 @@ namespace Siemens.Automation.PMC.Core
 		/// </summary>
 		public static Dictionary<string, string> ParseQuery(string s)
 		{
-			var arguments = s?.Split(new [] { '?' }, StringSplitOptions.RemoveEmptyEntries).LastOrDefault();
+			var index = s?.LastIndexOf('?') ?? -1;
+			var arguments = index >= 0 ? s.Substring(index + 1) : null;
 			if (arguments.IsNotNullOrEmpty())
 			{
 				return arguments
 					.Split(new[] { '&' }, StringSplitOptions.RemoveEmptyEntries)
-					.Select(x => x.Split(new[] { '=' }, StringSplitOptions.RemoveEmptyEntries))
+					.Select(x => x.Split(new[] { '=' }, StringSplitOptions.None))
 					.ToDictionary(x => x[0], x => x[1]);
 			}
 
