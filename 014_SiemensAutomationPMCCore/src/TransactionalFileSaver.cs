@@ -210,6 +210,7 @@ namespace Siemens.Automation.PMC.Core
 			}
 
 			var isRollback = false;
+			var rollbackFailed = false;
 			// One marker for any file rolls back every file with a backup, keeping the set
 			// consistent.
 			foreach (var fileName in _fileNames)
@@ -244,9 +245,17 @@ namespace Siemens.Automation.PMC.Core
 						catch (Exception ex)
 						{
 							_logger.Error($"Rollback failed and skipped for '{fileName}': {ex}");
+
+							rollbackFailed = true;
 						}
 					}
 				}
+			}
+
+			// keep backups and markers so the next restore check can retry
+			if (rollbackFailed)
+			{
+				return isRollback;
 			}
 
 			// delete occurrences
