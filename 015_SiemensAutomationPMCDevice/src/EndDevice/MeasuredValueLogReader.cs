@@ -196,7 +196,7 @@ namespace Siemens.Automation.PMC.Device.EndDevice
             IEnumerable<IDataPointAddress> GetDataPointAddressesToEndOfLog()
             {
                 var endAddress = (ushort)(logStartAddress + (this.LengthOfLog - 1) * ONE_ENTRY_REGISTER_COUNT);
-                while (currentAddress <= endAddress)
+                while (currentAddress <= endAddress && index <= (long)this.ToOid.Value - this.FromOid.Value)
                 {
                     // The name carries the running entry index across both passes; ReadEntries
                     // parses it back to work out each entry's oid.
@@ -210,7 +210,7 @@ namespace Siemens.Automation.PMC.Device.EndDevice
             {
                 // Stops just before the starting slot, so each slot is read once. When FromOid
                 // falls in slot 0, this pass yields nothing.
-                while (currentAddress < startAddress)
+                while (currentAddress < startAddress && index <= (long)this.ToOid.Value - this.FromOid.Value)
                 {
                     yield return new DataPointAddress($"{index}", currentAddress, ONE_ENTRY_REGISTER_COUNT);
                     currentAddress += ONE_ENTRY_REGISTER_COUNT;
