@@ -47,9 +47,12 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
         protected override async Task ExecuteAsync(DeviceActionContext context)
         {
             // Runs only after all slot states have been read. As async void, an exception here is
-            // not observed by ExecuteAsync, and the action finishes only through Queue.Continue.
+            // not observed by ExecuteAsync, so it is passed to Queue.SetException; otherwise the
+            // action finishes through Queue.Continue.
             async void processResult(Dictionary<int, EndDeviceSlotState> endDeviceStatusList)
             {
+                try
+                {
                 foreach (var pairing in _pairingDeviceInformation)
                 {
                     // A device with a preset address must use that slot; one without gets the
@@ -73,6 +76,11 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
                 // Completing progress before releasing the queue lets subscribers see every result
                 // before the next action runs.
                 context.Queue.Continue();
+                }
+                catch (Exception ex)
+                {
+                    context.Queue.SetException(ex);
+                }
             }
 
             await DiscoverEndDeviceStatesAsync(context, processResult).ConfigureAwait(false);
@@ -126,6 +134,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
             // if slot is free based on online status send pairing info
             if (onlineSlotStatus.IsReadyToPair())
             {
+                slotStates[deviceToPair.ModbusAddress] = EndDeviceSlotState.Pairing;
                 await SendPairingInfoAsync(deviceToPair, installationCode, context).ConfigureAwait(false);
             }
             else
