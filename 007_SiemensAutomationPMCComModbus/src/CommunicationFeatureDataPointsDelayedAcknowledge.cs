@@ -57,7 +57,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
                 {
                     // Runs even on failure or cancellation, so the acknowledge register is cleared
                     // whatever the outcome.
-                    await ResetAcknowledgeRegisterAsync(modbus, deviceAddress, token).ConfigureAwait(false);
+                    await ResetAcknowledgeRegisterAsync(modbus, deviceAddress, CancellationToken.None).ConfigureAwait(false);
                 }
             }
         }

@@ -104,7 +104,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
             }
             finally
             {
-                await ResetAcknowledgeRegisterAsync(modbusAddress, token).ConfigureAwait(false);
+                await ResetAcknowledgeRegisterAsync(modbusAddress, CancellationToken.None).ConfigureAwait(false);
             }
         }
 
