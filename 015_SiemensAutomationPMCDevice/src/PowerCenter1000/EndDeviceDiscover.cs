@@ -62,7 +62,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
                 }
                 return;
             }))
-            .Concat().Subscribe((x) => { }, () =>
+            .Concat().Subscribe((x) => { }, ex => { _read.OnError(ex); context.Queue.SetException(ex); }, () =>
                                {
                                    // Completion comes after every queued detail read has finished,
                                    // so all devices have been published.
