@@ -42,12 +42,11 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
 
         public static bool IsPaired(this EndDeviceSlotState endDeviceSlotState)
         {
-            // PairingTimedOut counts as paired while RemovingTimedOut and Pairing do not.
+            // PairingTimedOut, RemovingTimedOut and Pairing do not count as paired.
             return endDeviceSlotState == EndDeviceSlotState.Connecting
                 || endDeviceSlotState == EndDeviceSlotState.Connected
                 || endDeviceSlotState == EndDeviceSlotState.Disconnected
-                || endDeviceSlotState == EndDeviceSlotState.Removing
-                || endDeviceSlotState == EndDeviceSlotState.PairingTimedOut;
+                || endDeviceSlotState == EndDeviceSlotState.Removing;
         }
 
         public static bool IsUsed(this EndDeviceSlotState endDeviceSlotState)
