@@ -95,9 +95,9 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000.Messages
         internal override int[] GetSizesOfParameter() => new int[0];
 
         /// <summary>
-        /// Uses the same resource key as DEVICE_TIME_CHANGED, so both events show the same text.
+        /// Uses the resource key of this event's own mnemonic.
         /// </summary>
-        internal override Task<string> GetTextAsync(MessageLogEntryTextParameter parameter) => Task.FromResult(GetResource("Event_DEVICE_TIME_CHANGED", parameter.Culture));
+        internal override Task<string> GetTextAsync(MessageLogEntryTextParameter parameter) => Task.FromResult(GetResource("Event_RESET_ENERGY_COUNTER", parameter.Culture));
     }
 
     public class FIRMWARE_UPDATE_STARTED_UNIT_ID : Event
