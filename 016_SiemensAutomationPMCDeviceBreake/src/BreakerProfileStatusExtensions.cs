@@ -192,8 +192,8 @@ namespace Siemens.Automation.PMC.Device.Breaker
 		/// </summary>
 		private static (string state, string message) GetStatusTextEntries(this BreakerProfileStatus breakerProfileStatus, bool isDrawOutPresent, Core.ParameterSet.ParameterSet parameterSet, CultureInfo culture)
 		{
-			// A null text from GetStatusText would throw here.
-			var statusEntries = breakerProfileStatus.GetStatusText(isDrawOutPresent, parameterSet, culture).Split(new[] { ". " }, StringSplitOptions.RemoveEmptyEntries);
+			// A null text from GetStatusText is treated as empty.
+			var statusEntries = (breakerProfileStatus.GetStatusText(isDrawOutPresent, parameterSet, culture) ?? "").Split(new[] { ". " }, StringSplitOptions.RemoveEmptyEntries);
 			var state = statusEntries.Get(0);
 			if (statusEntries.Length > 2)
 				state = statusEntries.Take(statusEntries.Length - 1).ToString(". ", null);
