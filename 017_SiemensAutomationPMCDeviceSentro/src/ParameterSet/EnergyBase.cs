@@ -18,7 +18,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL.ParameterSet
                 channelValue = values.GetValue(energyM, CultureInfo.InvariantCulture, DateTimeZone.Utc);
 
             // Unparsable text becomes NaN but keeps the quality of the channel it was read from.
-            if (!double.TryParse(channelValue.RawValue, out double d))
+            if (!double.TryParse(channelValue.RawValue, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out double d))
                 d = double.NaN;
             values.Add(computedDataPoint, new QualifiedValue(d, channelValue.Quality));
         }
