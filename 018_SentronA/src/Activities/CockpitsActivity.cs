@@ -242,6 +242,11 @@ namespace SentronA.Activities
         {
             Siemens.Automation.PMC.Feedback.RegisterView(this);
             base.OnResume();
+            // Pages that were never built cannot be reused, so setup builds them as new.
+            if (_adapter == null)
+            {
+                _isPaused = false;
+            }
             // Setup runs on every resume, not only on create. OnPause tears down the runtime
             // connection, so returning to the screen reconnects.
             CockpitSetupAsync();
@@ -289,11 +294,18 @@ namespace SentronA.Activities
 
             var success = await RuntimeStartAsync(cts, _actualCommunicationDevice).ConfigureAwait(false);
 
+            // A later resume has started its own setup with a new token; this run leaves the
+            // screen to it.
+            if (cts != _cts)
+            {
+                return;
+            }
+
             // A failed start ends the screen unless the device type allows offline pages. In that
             // case the pages are built in offline mode below.
             if (!success && !_actualCommunicationDevice.TypeId.IsOfflineCockpitEnabled())
             {
-                _cts.Cancel();
+                cts.Cancel();
                 HideProgressBar();
                 Finish();
                 return;
@@ -620,6 +632,7 @@ namespace SentronA.Activities
             
             cockpit.PutExtra("TD400ObjectID", td400ObjectID.ToString());
             cockpit.PutExtra("ObjectId", objectId.ToString());
+            cockpit.PutExtra("ProjectObjectId", _projectObjectId.ToString());
 
             StartActivity(cockpit);
             OverridePendingTransition(0, 0);
