@@ -269,7 +269,7 @@ public sealed class JobsProjectTreeTests : IDisposable
 
         var run = await StartWithAsync((project, handler) => handler.AddDeviceAsync(project, Info("Gateway", PAC4200.TypeId, port)), null,
             "click projectitem_layout_nav_to_child_layout 0", "waitfor breadcrumbText", "click menu", "click fonOnline", "waitfor DeviceActivity",
-            "item spinner_devicetypes 2", "item spinner_conn_type 1", $"type port {gatewayPort}", "type breaker_address 3", "menu action_save", "waitfor added");
+            "item spinner_devicetypes 7", "item spinner_devicetypes 2", "item spinner_conn_type 1", $"type port {gatewayPort}", "type breaker_address 3", "menu action_save", "waitfor added");
 
         Assert.Contains("\"Interface 2\"", run.After("item spinner_conn_type 1"));
         Assert.Contains($"\"127.0.0.1:{gatewayPort}/3\"", run.After("waitfor added"));

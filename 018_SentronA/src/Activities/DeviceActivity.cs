@@ -237,7 +237,7 @@ namespace SentronA.Activities
             // For a serial device under a PAC4200 the connection spinner is not rebuilt, so the
             // chosen interface and its port are kept.
             bool isSerial = typeId.IsSerialSupportedDevice() && _parentTypeId == PAC4200.TypeId;
-            UpdateVisibility(typeId, updateConnectionType: !isSerial);
+            UpdateVisibility(typeId, updateConnectionType: !isSerial || !_isSerial);
             UpdateName();
         }
 
@@ -638,6 +638,12 @@ namespace SentronA.Activities
             CreateEthernetProjectItemAsync()
                 .ContinueWith(t =>
                 {
+                    if (t.IsFaulted)
+                    {
+                        System.Console.WriteLine(t.Exception);
+                        RunOnUiThread(() => DismissProgressDialog());
+                        return;
+                    }
                     // A null result means a dialog has taken over the flow. The activity stays
                     // open until that dialog finishes or cancels.
                     if (t.Result != null)
@@ -715,15 +721,18 @@ namespace SentronA.Activities
                 // The child's IP address differs from its gateway's. The user can only
                 // acknowledge it; nothing is created.
                 case EthernetDeviceCreationStatus.AlreadyExist:
-                    DismissProgressDialog();
                     string message = Resources.GetString(Resource.String.message_same_ip_address);
-                    var builderSingle = new AlertDialog.Builder(this);
-                    builderSingle.SetTitle(GetString(Resource.String.AlertDialogTitle));
-                    builderSingle.SetMessage(message);
-                    builderSingle.SetPositiveButton(GetString(Resource.String.positiveButton), (senderAlert, args) =>
+                    RunOnUiThread(() =>
                     {
+                        DismissProgressDialog();
+                        var builderSingle = new AlertDialog.Builder(this);
+                        builderSingle.SetTitle(GetString(Resource.String.AlertDialogTitle));
+                        builderSingle.SetMessage(message);
+                        builderSingle.SetPositiveButton(GetString(Resource.String.positiveButton), (senderAlert, args) =>
+                        {
+                        });
+                        builderSingle.Show();
                     });
-                    builderSingle.Show();
                     result = null;
                     break;
 
