@@ -514,8 +514,12 @@ namespace SentronA.Activities
             intent.SetFlags(ActivityFlags.SingleTop);
             var parentObjectId = GetFragment<ProjectFragment>()?.CurrentItem?.ObjectId.ToString();
             intent.PutExtra("ParentObjectId", parentObjectId);
-            int parentObjectTypeId = GetFragment<ProjectFragment>().CurrentItem.TypeId.ToInt();
-            intent.PutExtra("ParentObjectTypeId", parentObjectTypeId);
+            var parentItem = GetFragment<ProjectFragment>()?.CurrentItem;
+            if (parentItem != null)
+            {
+                int parentObjectTypeId = parentItem.TypeId.ToInt();
+                intent.PutExtra("ParentObjectTypeId", parentObjectTypeId);
+            }
             StartActivityForResult(intent, IDForAddDeviceManually);
         }
 
@@ -797,9 +801,18 @@ namespace SentronA.Activities
             dialog.SetPositiveButton(GetString(Resource.String.set_yes_message), (senderAlert, args) =>
             {
                 ShowProgressDialog();
-                new Thread(() =>
+                new Thread(async () =>
                 {
-                    ImportDevices(tempProject);
+                    try
+                    {
+                        await ImportDevices(tempProject);
+                    }
+                    catch (Exception ex)
+                    {
+                        HideProgressDialog();
+                        RunOnUiThread(() => Alerts.ShowAlert(GetString(Resource.String.main_warning_title), GetString(Resource.String.main_import_failed_otherissue), Resource.Drawable.WarningBar, this));
+                        Console.WriteLine("error while import :" + ex.Message);
+                    }
                 }).Start();
             });
 
