@@ -229,12 +229,15 @@ namespace SentronA.Adapter
          {
             // A validation failure gets a dialog that cannot be cancelled; its only button leaves
             // the screen through OnBackPressed.
-            var builder = new AlertDialog.Builder( _activity );
-            builder.SetMessage( e.Message );
-            builder.SetPositiveButton( "OK", ( senderAlert, args ) => { _activity.OnBackPressed(); } );
-            var dialog = builder.Create();
-            dialog.SetCancelable( false );
-            dialog.Show();
+            _activity.RunOnUiThread( () =>
+            {
+               var builder = new AlertDialog.Builder( _activity );
+               builder.SetMessage( e.Message );
+               builder.SetPositiveButton( "OK", ( senderAlert, args ) => { _activity.OnBackPressed(); } );
+               var dialog = builder.Create();
+               dialog.SetCancelable( false );
+               dialog.Show();
+            } );
          }
          catch( Exception e )
          {
@@ -323,9 +326,9 @@ namespace SentronA.Adapter
             var breakerAddressValue = Convert.ToString( item.BreakerAddress );
             _breakerAddressValueView.TextFormatted = _activity.GetString( Resource.String.breaker_details_breakerAddress_text, breakerAddressValue ).ToHtmlCharSequence();
 
-            // The branch is entered when either display is set, but its body reads both
+            // The branch is entered only when both displays are set, since its body reads both
             // BreakerStatusDisplay and BreakerCurrentDisplay.
-            if( item.BreakerStatusDisplay != null || item.BreakerCurrentDisplay != null )
+            if( item.BreakerStatusDisplay != null && item.BreakerCurrentDisplay != null )
             {
                _breakerStateImageView.SetImageResource( item.BreakerStatusDisplay.DisplayedBreakerState.GetStatusDrawableId( item.BreakerStatusDisplay.BreakerIsInFrame ) );
                _breakerStateTextView.Text = _activity.GetString( GetStatusShortTextId( item ) );
