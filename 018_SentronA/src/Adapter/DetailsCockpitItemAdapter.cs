@@ -109,6 +109,8 @@ namespace SentronA.Adapter
             if (category.Pollable == null)
             {
                 progressBar.Visibility = ViewStates.Gone;
+                valueView.Visibility = ViewStates.Gone;
+                valueView.Text = "";
             }
             else
             {
