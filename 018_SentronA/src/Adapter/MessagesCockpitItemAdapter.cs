@@ -92,13 +92,14 @@ namespace SentronA.Adapter
 
         /// <summary>
         /// Runs unawaited from GetChildView, so text and the details button are filled in after the
-        /// view is returned and may land on a recycled view.
+        /// view is returned, and are skipped once the view has been recycled for another entry.
         /// </summary>
         private async Task InitChildViewAsync(ObjectHolder<IMessageLogEntry> item, ChildMessageViewHolder view)
         {
             var culture = System.Globalization.CultureInfo.CurrentUICulture;
             var timezone = DateTimeZoneProviders.Tzdb.GetSystemDefault();
             var resolver = new DeviceMessageTextResolver(_device, this, culture, timezone);
+            view.DetailsButton.Tag = item;
 
             if (_noTimeInfo == false)
             {
@@ -113,7 +114,12 @@ namespace SentronA.Adapter
             }
 
             view.ImageType.SetImageResource(item.Value.Severity.GetImageId());
-            view.Message.Text = await item.Value.GetTextAsync(resolver);
+            var text = await item.Value.GetTextAsync(resolver);
+            if (!ReferenceEquals(view.DetailsButton.Tag, item))
+            {
+                return;
+            }
+            view.Message.Text = text;
 
 
             var details = view.DetailsButton;
@@ -125,6 +131,10 @@ namespace SentronA.Adapter
             // The details button appears only when the resolver yields at least one detail; an
             // empty sequence hides it.
             var detailAny = (await item.Value.GetDetailsAsync(resolver)).Any();
+            if (!ReferenceEquals(details.Tag, item))
+            {
+                return;
+            }
             if (detailAny == true)
             {
                 details.Visibility = ViewStates.Visible;
@@ -251,7 +261,7 @@ namespace SentronA.Adapter
             view.FindViewById<ImageView>(Resource.Id.details).Visibility = ViewStates.Gone;
 
             // Deliberately not awaited, because Android requires the view synchronously.
-            InitChildViewAsync(item, holder);
+            InitChildViewAsync(item, holder).ContinueWith(t => Android.Util.Log.Error(nameof(MessagesCockpitItemAdapter), t.Exception.ToString()), TaskContinuationOptions.OnlyOnFaulted);
             return view;
         }
 
