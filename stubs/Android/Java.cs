@@ -41,7 +41,10 @@ namespace Java.Lang
         public override string ToString() => Instance?.ToString();
     }
 
-    public interface ICharSequence : IJavaObject { }
+    public interface ICharSequence : IJavaObject
+    {
+        int Length();
+    }
 
     /// <summary>Plain text as a char sequence (what Html, TextView and menus hand out).</summary>
     internal sealed class CharSequence(string text) : Object, ISpanned, IEditable
@@ -57,6 +60,7 @@ namespace Java.Lang
         public StringBuilder() { }
         public StringBuilder(string text) => _text.Append(text);
         public StringBuilder Append(string text) { _text.Append(text); return this; }
+        public int Length() => _text.Length;
         public override string ToString() => _text.ToString();
     }
 

@@ -49,7 +49,10 @@ namespace SentronA.Adapter {
                     var device = item as IDevice;
                     // Project items that are not devices never match any constraint, so every
                     // non-empty search drops them.
-                    if (device == null) continue;
+                    if (device == null) {
+                        if (constraint.Length() == 0) resultList.Add(item);
+                        continue;
+                    }
 
                     // Since only IP and Plant Identifier properties are shown on the list, they are only searched here.
                     var properties = device.GetPropertiesAsync().ConfigureAwait(false).GetAwaiter().GetResult();
@@ -61,7 +64,7 @@ namespace SentronA.Adapter {
                     // IP. For example, "10.0" matches a device at 192.168.10.5.
                     if (!device.Name.ToLower(CultureInfo.InvariantCulture).Contains(constraint.ToString().ToLower(CultureInfo.InvariantCulture)) &&
                         !identifierValue.ToLower(CultureInfo.InvariantCulture).Contains(constraint.ToString().ToLower(CultureInfo.InvariantCulture)) &&
-                        !ipAddress.ToLower(CultureInfo.InvariantCulture).Contains(constraint.ToString().ToLower(CultureInfo.InvariantCulture)))
+                        !(ipAddress ?? string.Empty).ToLower(CultureInfo.InvariantCulture).Contains(constraint.ToString().ToLower(CultureInfo.InvariantCulture)))
                             continue;
 
                     resultList.Add(item);
@@ -78,9 +81,10 @@ namespace SentronA.Adapter {
                 // The wrapped Java array is disposed once it has been converted back into a
                 // managed list.
                 using (var values = results.Values) 
-                    _adapter._projectItems = values.ToArray<Object>().Select(a => a.ToNetObject<IProjectItem>()).ToList();
+                    if (values != null)
+                        _adapter._projectItems = values.ToArray<Object>().Select(a => a.ToNetObject<IProjectItem>()).ToList();
                 _adapter.Refresh();
-                constraint.Dispose();
+                constraint?.Dispose();
             }
         }
 
@@ -147,6 +151,11 @@ namespace SentronA.Adapter {
             // skip the async lines and child navigation.
             if (device?.Project == null) {
                 holder.DeviceInfo1.Text = item.Name;
+                holder.DeviceInfo2.Text = string.Empty;
+                holder.DeviceInfo3.Text = string.Empty;
+                holder.ChildCount.Visibility = ViewStates.Invisible;
+                holder.ChildCount.Text = "";
+                view.FindViewById<RelativeLayout>(Resource.Id.projectitem_layout_nav_to_child_layout).Click -= OnNavLayoutClick;
             }
             else {
                 // The three text lines cascade. If a plant identifier exists, line 1 shows it,
@@ -172,7 +181,7 @@ namespace SentronA.Adapter {
                     var ip = await new DevicePropertyHandler().GetIPAddress(device);
                     // The Bluetooth icon is hidden first and is shown again only for a connected
                     // Bluetooth device.
-                    connectionTypeImage.Visibility = ViewStates.Gone;
+                    _context.RunOnUiThread(() => connectionTypeImage.Visibility = ViewStates.Gone);
                     // An IP address takes precedence over any Bluetooth connection text.
                     if (!string.IsNullOrEmpty(ip)) {
                         return ip;
@@ -192,7 +201,7 @@ namespace SentronA.Adapter {
                             var deviceMask = _context.Resources.GetString(Resource.String.deviceinfolayout_connection_bt);
                             if (connected) {
                                 deviceMask = _context.Resources.GetString(Resource.String.deviceinfolayout_connection_bt_connected);
-                                connectionTypeImage.Visibility = ViewStates.Visible;
+                                _context.RunOnUiThread(() => connectionTypeImage.Visibility = ViewStates.Visible);
                             }
 
                             return string.Format(deviceMask, device.Name.Trim());
