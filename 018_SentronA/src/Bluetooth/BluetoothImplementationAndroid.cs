@@ -22,7 +22,7 @@ namespace SentronA.Bluetooth
 {
     /// <summary>
     /// Android side of the BLE layer: tracks one ConnectionRecord per device address and keeps
-    /// every GATT handle opened per address so a disconnect can close them all.
+    /// the GATT handle opened per address so a disconnect can reach it.
     /// </summary>
     internal class BluetoothImplementationAndroid : BluetoothImplementationBase
     {
@@ -32,8 +32,8 @@ namespace SentronA.Bluetooth
         private readonly Java.Util.UUID _characteristicStateUuid;
         private readonly Android.App.Activity _activity;
         /// <summary>
-        /// Keyed by device address; each connect appends a new handle, so a list can hold several
-        /// GATT objects for one device.
+        /// Keyed by device address; each connect closes the earlier handles for that device and
+        /// stores the new one.
         /// </summary>
         private readonly Dictionary<string, IList<BluetoothGatt>> _listOfgatts;
 
@@ -90,10 +90,15 @@ namespace SentronA.Bluetooth
                 // autoConnect is false, so Android makes one direct connection attempt instead of
                 // waiting in the background for the device.
                 deviceItem.Gatt = deviceItem.Device.ConnectGatt(_activity, false, rec.GattCallback as BluetoothGattCallback);
-                // The handle is kept even when one already exists for this address, so
-                // DisconnectImpl can reach every connection made to it.
+                // Handles from earlier connects to this address are closed first, so only the
+                // current one stays open for DisconnectImpl.
                 if (_listOfgatts.TryGetValue(deviceItem.Address, out IList<BluetoothGatt> gatts))
                 {
+                    foreach (var oldGatt in gatts)
+                    {
+                        oldGatt.Close();
+                    }
+                    gatts.Clear();
                     gatts.Add(deviceItem.Gatt);
 
                 }
