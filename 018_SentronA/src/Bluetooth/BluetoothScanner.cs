@@ -36,10 +36,10 @@ namespace SentronA.Bluetooth
         /// </summary>
         public override void StopScan()
         {
-            // BluetoothLeScanner is null while the adapter is off, so stopping or starting then
-            // throws.
+            // BluetoothLeScanner is null while the adapter is off, so stopping and starting are
+            // then skipped.
             var bleScanner = BluetoothAdapter.DefaultAdapter.BluetoothLeScanner;
-            bleScanner.StopScan(_scanReceiver);
+            bleScanner?.StopScan(_scanReceiver);
         }
         /// <summary>
         /// Starts the scan.
@@ -47,7 +47,7 @@ namespace SentronA.Bluetooth
         public override void StartScan()
         {
             var bleScanner = BluetoothAdapter.DefaultAdapter.BluetoothLeScanner;
-            bleScanner.StartScan(_scanReceiver);
+            bleScanner?.StartScan(_scanReceiver);
         }
 
 
