@@ -1,6 +1,5 @@
 using System;
 using System.Reactive.Disposables;
-using System.Threading;
 using Android.App;
 using Android.Runtime;
 using Android.Views;
@@ -29,9 +28,8 @@ namespace SentronA
 
             if (start)
             {
-                // After 100 ms the first refresh runs once on the UI thread; a zero period means
-                // no repeat.
-                var timer = new Timer((state) => activity.RunOnUiThread(() => { refresher.Refreshing = true; listener.OnRefresh(); }), null, TimeSpan.FromMilliseconds(100), TimeSpan.Zero);
+                // After 100 ms the first refresh runs once on the UI thread.
+                refresher.PostDelayed(() => { refresher.Refreshing = true; listener.OnRefresh(); }, 100);
             }
 
             // Disposing detaches the scroll handler and refresh listener but leaves the adapter

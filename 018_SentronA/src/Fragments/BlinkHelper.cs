@@ -11,6 +11,8 @@ namespace SentronA.Fragments
     /// </summary>
     static class BlinkHelper
     {
+        private static readonly System.Collections.Generic.HashSet<System.Threading.Timer> ActiveTimers =
+            new System.Collections.Generic.HashSet<System.Threading.Timer>();
         internal static void Blink(TypeId typeId, ImageView deviceTypeImageView, TimeSpan blinkingTime, string message)
         {
             // A default TypeId has no animation or image to show, so nothing happens at all.
@@ -26,14 +28,26 @@ namespace SentronA.Fragments
                 // One-shot timer: period TimeSpan.Zero fires once after blinkingTime; the callback
                 // runs on a pool thread, so the view work is posted to the application's
                 // main-thread context.
-                Console.WriteLine(new System.Threading.Timer(_ =>
+                System.Threading.Timer timer = null;
+                timer = new System.Threading.Timer(_ =>
                 {
+                    lock (ActiveTimers)
+                    {
+                        ActiveTimers.Remove(timer);
+                    }
+                    timer.Dispose();
                     Android.App.Application.SynchronizationContext.Post(delegate
                     {
                         frameAnimation.Stop();
                         deviceTypeImageView.SetImageResource(typeId.GetImageId());
                     }, null);
-                }, null, blinkingTime, TimeSpan.Zero) + " - Blink tiggered");
+                }, null, System.Threading.Timeout.InfiniteTimeSpan, System.Threading.Timeout.InfiniteTimeSpan);
+                lock (ActiveTimers)
+                {
+                    ActiveTimers.Add(timer);
+                }
+                timer.Change(blinkingTime, TimeSpan.Zero);
+                Console.WriteLine(timer + " - Blink tiggered");
             }
         }
     }

@@ -1,5 +1,4 @@
 using System;
-using System.Threading;
 using Android.Views;
 using Android.Widget;
 using EventArgs = System.EventArgs;
@@ -116,9 +115,8 @@ namespace SentronA.Models
         {
             _currentItem = item;
             // The scroll to the right end is delayed 100 ms and posted to the UI thread so it runs
-            // after the new crumb is laid out; a zero period makes the timer fire once.
-            var t = new Timer(obj => { _view.Post(() => { _breadcrumbScrollView.FullScroll(FocusSearchDirection.Right); }); }, null, TimeSpan.FromMilliseconds(100), TimeSpan.Zero);
-            Console.WriteLine(t + " - Timer tiggered");
+            // after the new crumb is laid out.
+            _view.PostDelayed(() => { _breadcrumbScrollView.FullScroll(FocusSearchDirection.Right); }, 100);
 
             CurrentItemChanged?.Invoke(this, EventArgs.Empty);
         }
