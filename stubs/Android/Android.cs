@@ -80,6 +80,8 @@ namespace Android.OS
         public string GetString(string key) => _values.GetValueOrDefault(key) as string;
         public void PutStringArrayList(string key, IList<string> value) => _values[key] = value?.ToList();
         public IList<string> GetStringArrayList(string key) => _values.GetValueOrDefault(key) as IList<string>;
+        public void PutBoolean(string key, bool value) => _values[key] = value;
+        public bool GetBoolean(string key, bool defaultValue) => _values.GetValueOrDefault(key) as bool? ?? defaultValue;
     }
 
     /// <summary>Posts to the UI thread.</summary>

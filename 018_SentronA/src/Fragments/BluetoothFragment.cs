@@ -54,6 +54,7 @@ namespace SentronA.Fragments
         public static BluetoothFragment NewInstance(bool searchEnabled)
         {
             var args = new Bundle();
+            args.PutBoolean("searchEnabled", searchEnabled);
 
             var fragment = new BluetoothFragment { Arguments = args, _searchEnabled = searchEnabled };
             return fragment;
@@ -66,6 +67,7 @@ namespace SentronA.Fragments
         public override void OnCreate(Bundle savedInstanceState)
         {
             base.OnCreate(savedInstanceState);
+            _searchEnabled = Arguments?.GetBoolean("searchEnabled", _searchEnabled) ?? _searchEnabled;
             HasOptionsMenu = true;
             _notification = MainActivity.Container.Resolve<IBluetoothNotification>();
             _notification.DevicePairingFailed += OnDevicePairingFailed;
@@ -214,7 +216,8 @@ namespace SentronA.Fragments
                 {
                     // Every entry sharing the paired address is removed, so duplicates found
                     // during discovery leave the list together.
-                    var item = _adapterNotPaired.Where(x => x.Address == _adapterNotPaired[e.Position].Address);
+                    var address = _adapterNotPaired[e.Position].Address;
+                    var item = _adapterNotPaired.Where(x => x.Address == address).ToList();
                     foreach (var device in item)
                     {
                         // After ConfigureAwait(false) this continues off the UI thread, so adapter
@@ -242,6 +245,16 @@ namespace SentronA.Fragments
             // was refused, failed, or is waiting on the password dialog, and the page stays open.
             await ValidateBluetoothItem().ContinueWith((t) =>
             {
+                if (t.Status != TaskStatus.RanToCompletion)
+                {
+                    Activity?.RunOnUiThread(() =>
+                    {
+                        _adapterPaired.UpdatingItemIndex = -1;
+                        _connecting = false;
+                        _adapterPaired.Refresh();
+                    });
+                    return;
+                }
                 if (t.Result != ObjectId.Empty)
                 {
                     Activity?.RunOnUiThread(() =>
