@@ -209,8 +209,8 @@ namespace SentronA.Fragments
 		async Task IViewPagerTab.OnShowAsync()
 		{
 			var device = await GetDeviceAsync(actualCommunication: true);
-			// ConfigureAwait(false) means the visibility changes below may run off the UI thread.
-			if (await device.GetComInterfaceAsync().ConfigureAwait(false) is IBluetoothComInterface)
+			// The continuation stays on the calling context, so the visibility changes below run on the UI thread.
+			if (await device.GetComInterfaceAsync() is IBluetoothComInterface)
 			{
 				_td400Layout.Visibility = ViewStates.Gone;
 				_selecttd400Layout.Visibility = ViewStates.Gone;
@@ -539,13 +539,13 @@ namespace SentronA.Fragments
 			{
 				// Every read builds new parameter data and a new handler through InitDataAsync.
 				// The handler from the previous read is replaced without being disposed.
-				await InitDataAsync().ConfigureAwait(false);
+				await InitDataAsync();
 
 				ListViewHeight.SetListViewHeight(_listView, toExpand, isOverview: false, listener: false);
 
 				_listView.ExpandGroup(toExpand);
 
-				if ((await GetDeviceAsync(actualCommunication: false).ConfigureAwait(false)).Runtime.IsConnected)
+				if ((await GetDeviceAsync(actualCommunication: false)).Runtime.IsConnected)
 				{
 					_adapter.IsRuntimeActive = true;
 					StartProgress(Resources.GetString(Resource.String.ParameterProgressStartRead));
@@ -608,7 +608,7 @@ namespace SentronA.Fragments
 
 		private async Task InitDataAsync()
 		{
-			var actualCommunicationDevice = await GetDeviceAsync(actualCommunication: false).ConfigureAwait(false);
+			var actualCommunicationDevice = await GetDeviceAsync(actualCommunication: false);
 			_data = new ParameterData(actualCommunicationDevice);
 			await _data.InitDataAsync();
 
