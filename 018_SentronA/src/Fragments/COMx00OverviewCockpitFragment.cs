@@ -53,9 +53,9 @@ namespace SentronA.Fragments
 
 		public override void OnDestroy()
 		{
-			// Assumes OnCreateView ran; if the view was never created _listView is null and this
-			// throws.
-			_listView.Adapter.Dispose();
+			// If the view was never created _listView is null and there is no adapter to
+			// dispose.
+			_listView?.Adapter?.Dispose();
 			_scope?.Dispose();
 			_scope = null;
 			base.OnDestroy();
@@ -98,8 +98,15 @@ namespace SentronA.Fragments
 
 		private async Task InitData()
 		{
-			IDevice device = await GetDeviceAsync();
-			_adapter.Device = device;
+			try
+			{
+				IDevice device = await GetDeviceAsync();
+				_adapter.Device = device;
+			}
+			catch (Exception ex)
+			{
+				Android.Util.Log.Error(nameof(COMx00OverviewCockpitFragment), ex.ToString());
+			}
 		}
 		#endregion Functions
 

@@ -68,7 +68,7 @@ namespace SentronA.Fragments
         {
             base.OnCreateView(inflater, container, savedInstanceState);
             View view = inflater.Inflate(Resource.Layout.overview_cockpit_fragment, null);
-            InitData(view);
+            InitData(view).ContinueWith(t => Android.Util.Log.Error(nameof(OverviewCockpitFragment), t.Exception.ToString()), TaskContinuationOptions.OnlyOnFaulted);
             return view;
         }
 
