@@ -89,7 +89,7 @@ namespace SentronA.Fragments
             _deviceTypeImageView.Clickable = true;
             _deviceTypeImageView.Click += async (s, e) =>
             {
-                var device = await GetDeviceAsync().ConfigureAwait(false);
+                var device = await GetDeviceAsync();
                 if (!await _deviceHanlder.IsBlinkSupported(device)) return;
                 var ts = TimeSpan.FromSeconds(10);
                 // A new tap cancels the blinking started by the previous tap before a fresh token
@@ -158,12 +158,12 @@ namespace SentronA.Fragments
         /// </summary>
         private async Task<IDevice> LoadInfoAsync()
         {
-            var device = await GetDeviceAsync().ConfigureAwait(false);
+            var device = await GetDeviceAsync();
             _deviceTypeImageView.SetImageResource(device.TypeId.GetImageId());
             _deviceTypeNameView.Text = device.TypeId.GetDefaultText();
 
-            var projectProperies = await device.GetPropertiesAsync().ConfigureAwait(false);
-            var ip = await (await device.GetComInterfaceAsync().ConfigureAwait(false)).ToAddressStringAsync();
+            var projectProperies = await device.GetPropertiesAsync();
+            var ip = await (await device.GetComInterfaceAsync()).ToAddressStringAsync();
             var cockpitDeviceProperties = new CockpitDeviceInfoExtension();
             // 3VA devices use a different title for the address row.
             var ipaddress_title = device.TypeId == Sentron3VA.TypeId
@@ -186,12 +186,12 @@ namespace SentronA.Fragments
                 var td400Monitor = await MainActivity.Container.Resolve<TD400MonitorFactory>().GetAsync(device);
                 ipAddress = cockpitDeviceProperties.GetTD400DeviceValues(td400Monitor.TD400Device, projectProperies,
                     out td400Addr);
-                var td400Device = await ProjectHandler.GetProjectAsync().ConfigureAwait(false);
-                var td400 = await td400Device.Items.GetAsync<IDevice>(_objectId).ConfigureAwait(false);
-                var comInterface = await td400.GetComInterfaceAsync().ConfigureAwait(false) as IBluetoothComInterface;
+                var td400Device = await ProjectHandler.GetProjectAsync();
+                var td400 = await td400Device.Items.GetAsync<IDevice>(_objectId);
+                var comInterface = await td400.GetComInterfaceAsync() as IBluetoothComInterface;
                 if (comInterface != null)
                 {
-                    var cd = await comInterface.GetBluetoothDeviceAsync().ConfigureAwait(false);
+                    var cd = await comInterface.GetBluetoothDeviceAsync();
                     // The layout is hidden if either the Bluetooth link or the TD400 monitor is
                     // down.
                     if (!cd.IsConnected || !td400Monitor.IsConnected)
@@ -290,15 +290,15 @@ namespace SentronA.Fragments
         /// </summary>
         public async void OnClick(View v)
         {
-            var td400Device = await ProjectHandler.GetProjectAsync().ConfigureAwait(false);
-            var td400 = await td400Device.Items.GetAsync<IDevice>(_objectId).ConfigureAwait(false);
+            var td400Device = await ProjectHandler.GetProjectAsync();
+            var td400 = await td400Device.Items.GetAsync<IDevice>(_objectId);
             if (td400 == null) return;
-            var comInterface = await td400.GetComInterfaceAsync().ConfigureAwait(false) as IBluetoothComInterface;
+            var comInterface = await td400.GetComInterfaceAsync() as IBluetoothComInterface;
             // Only devices reached over Bluetooth can be renamed or given a new PIN. Other devices
             // do nothing.
             if (comInterface != null)
             {
-                var cd = await comInterface.GetBluetoothDeviceAsync().ConfigureAwait(false);
+                var cd = await comInterface.GetBluetoothDeviceAsync();
                 // No dialog is shown without a live Bluetooth connection.
                 if (!cd.IsConnected)
                 {
