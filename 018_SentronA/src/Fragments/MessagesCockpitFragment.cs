@@ -28,6 +28,7 @@ public class MessagesCockpitFragment: CockpitFragment, IViewPagerTab, IReceiveMe
 	private MessagesCockpitItemAdapter _adapter;
 	private ExpandableListView _listView;
 	private CancellationTokenSource _cancellationTokenSource;
+	private IDisposable _messagesSubscription;
 	private ProgressBar _progressBar;
 	private FrameLayout _progressBarFrameLayout;
 
@@ -94,7 +95,8 @@ public class MessagesCockpitFragment: CockpitFragment, IViewPagerTab, IReceiveMe
 
 		// Each notification of new data starts one async receive; Concat runs them one after
 		// another so receives never overlap.
-		device.Runtime.WhenDataAvailable(new[] {lastMessageOidChannel}, TimeSpan.Zero).Select(x => FromAsync(async () =>
+		_messagesSubscription?.Dispose();
+		_messagesSubscription = device.Runtime.WhenDataAvailable(new[] {lastMessageOidChannel}, TimeSpan.Zero).Select(x => FromAsync(async () =>
 			   {
 				   await CockpitDataHandler.ReceiveMessagesDataFromDeviceAsync(lastMessageOidChannel, device, x, _cancellationTokenSource, this);
 			   }))
@@ -107,6 +109,8 @@ public class MessagesCockpitFragment: CockpitFragment, IViewPagerTab, IReceiveMe
 	/// </summary>
 	Task IViewPagerTab.OnHideAsync()
 	{
+		_messagesSubscription?.Dispose();
+		_messagesSubscription = null;
 		_cancellationTokenSource?.Cancel();
 		_cancellationTokenSource = null;
 		return Task.CompletedTask;
@@ -138,7 +142,7 @@ public class MessagesCockpitFragment: CockpitFragment, IViewPagerTab, IReceiveMe
 
 	public void OnCompletedReceivingMessages()
 	{
-		Activity.RunOnUiThread(() =>
+		Activity?.RunOnUiThread(() =>
 		{
 			_listView.Visibility          = ViewStates.Visible;
 			_progressBar.Visibility       = ViewStates.Gone;
