@@ -52,6 +52,10 @@ namespace SentronA.Fragments
                 ShowProgressDialog();
                 await Task.Delay(4000);
                 DismissProgressDialog();
+                if (Activity == null)
+                {
+                    return;
+                }
                 ((CockpitsActivity)Activity).ReloadCockpitView(_objectId, ObjectId.Empty);
             };
 
