@@ -146,7 +146,7 @@ namespace SentronA.Fragments
 
             // _calculator is also set late in InitData, after the channel lookups have been
             // awaited.
-            _calculator.Show();
+            _calculator?.Show();
         }
 
         Task IViewPagerTab.OnHideAsync()
