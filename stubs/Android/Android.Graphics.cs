@@ -8,6 +8,7 @@ namespace Android.Graphics
     {
         public int ToArgb() => argb;
         public static Color ParseColor(string colorString) => ResourceFiles.ParseColor(colorString);
+        public static Color Green => new(unchecked((int)0xff00ff00));
         public static Color Gray => new(unchecked((int)0xff888888));
         public static Color White => new(unchecked((int)0xffffffff));
         public override string ToString() => "#" + argb.ToString("x8");

@@ -130,7 +130,7 @@ namespace SentronA.Fragments
                 else
                 {
                     _remainingLifeTime.Text = Activity.GetString(Resource.String.overview_good);
-                    _remainingLifeTimeIndicator.SetBackgroundColor(Activity.Resources.GetColor(Resource.Color.snt_red));
+                    _remainingLifeTimeIndicator.SetBackgroundColor(Android.Graphics.Color.Green);
                 }
             });
         }
