@@ -273,9 +273,8 @@ namespace SentronA.Fragments
                             .SetPositiveButton(GetString(Resource.String.menu_delete_title).ToUpper(), (s, e) =>
                             {
                                 // The delete task is started but not awaited, and the action mode
-                                // is finished straight after. Removal therefore reads
-                                // CheckedItemPositions while finishing the mode may already be
-                                // clearing the selection.
+                                // is finished straight after. Removal reads CheckedItemPositions
+                                // before its first await, so finishing the mode does not affect it.
                                 RemoveFromProjectAsync();
                                 _actionMode?.Finish();
                             })
@@ -307,8 +306,8 @@ namespace SentronA.Fragments
                         {
                             (Activity as SentronA.Activities.MainActivity).ShareProject((t.Result));
                         });
-                        // The action mode is finished right away, before the asynchronous share
-                        // reads the checked positions.
+                        // The action mode is finished right away; the share has already read the
+                        // checked positions before its first await.
                         _actionMode?.Finish();
                     }
                     return true;
@@ -397,9 +396,8 @@ namespace SentronA.Fragments
                     nestedProjectItems.Add(projectItem);
                 }
 
-                // ConfigureAwait(false) lets the rest of this walk, including AddBreadCrumb,
-                // resume off the UI thread.
-                var links = await projectItem.GetLinksAsync().ConfigureAwait(false);
+                // The rest of this walk, including AddBreadCrumb, resumes on the UI thread.
+                var links = await projectItem.GetLinksAsync();
                 var parent = await links.GetParentAsync();
                 projectItem = parent;
             }
@@ -416,13 +414,15 @@ namespace SentronA.Fragments
         private async Task RemoveFromProjectAsync()
         {
             _refresher.Refreshing = true;
+            // The checked rows are taken before any await, while the selection is still active.
+            var selectedItems = _listView.CheckedItemPositions.GetTrueKeys().Select(position => _adapter[position]).ToList();
 
             try
             {
                 var project = await ProjectHandler.GetProjectAsync();
                 // The checked positions index into the adapter, which may be filtered by the
                 // current search, so they refer to the visible rows.
-                var projectItems = await project.Items.RemoveAsync(_listView.CheckedItemPositions.GetTrueKeys().Select(position => _adapter[position]));
+                var projectItems = await project.Items.RemoveAsync(selectedItems);
                 (Activity as ICallback).OnDeviceDeleted(projectItems.Count);
                 await project.SaveAsync();
                 // Hack: we need to show that the refreshing is complete otherwise the progress
@@ -441,6 +441,9 @@ namespace SentronA.Fragments
             // The file name carries a timestamp down to the second, so two shares within the same
             // second produce the same name.
             var fileName = "Project_device_" + System.DateTime.Now.ToString("ddMMyyyyHHmmss") + ".splx";
+            // The checked rows are taken before any await, on the UI thread, while the selection is
+            // still active.
+            var selectedItems = _listView.CheckedItemPositions.GetTrueKeys().Select(position => _adapter[position]).ToList();
             var newproject = await SentronA._Helper.SplxFileUtility.CreateProjectAsync(fileName).ConfigureAwait(continueOnCapturedContext: false);
             // The outer finally always saves the new project and refreshes the list, even when
             // adding devices failed. The inner catch swallows that failure, so callers still get
@@ -452,10 +455,9 @@ namespace SentronA.Fragments
                 // can still be returned and shared.
                 try
                 {
-                    // The checked positions are read here, after the awaits above, so they must
-                    // still match the adapter contents. A refresh that clears the adapter first
-                    // would change what gets shared.
-                    var items = _listView.CheckedItemPositions.GetTrueKeys().Select(position => _adapter[position]);
+                    // The checked rows were read at the start, before the awaits above, so a later
+                    // refresh that clears the adapter does not change what gets shared.
+                    var items = selectedItems;
 
                     var server = new ShareProjectHandler();
 
@@ -473,7 +475,7 @@ namespace SentronA.Fragments
             {
                 var saveOptions = new SaveOptions();
                 await newproject.SaveAsync(saveOptions).ConfigureAwait(continueOnCapturedContext: false);
-                (this as SwipeRefreshLayout.IOnRefreshListener).OnRefresh();
+                Activity?.RunOnUiThread(() => (this as SwipeRefreshLayout.IOnRefreshListener).OnRefresh());
             }
 
             return fileName;
