@@ -99,6 +99,14 @@ namespace SentronA.Fragments
                 // in the finally block runs in any case and reads from the address stored at that
                 // point.
                 _breakerAddress = newBreakerAddress;
+                Arguments.PutString("BreakerAddress", newBreakerAddress.ToString());
+            }
+            catch (Exception)
+            {
+                if (IsAdded)
+                {
+                    Alerts.ShowAlert(GetString(Resource.String.Title_Error), GetString(Resource.String.Message_CommunicationError), Resource.Drawable.Error, this.Activity);
+                }
             }
             finally
             {
