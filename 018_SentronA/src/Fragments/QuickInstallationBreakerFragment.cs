@@ -239,14 +239,14 @@ namespace SentronA.Fragments
                 // The count is captured before the toggle runs. Adding devices refreshes the
                 // adapter, and that can change the checked state.
                 var numberOfDevices = _listView.CheckedItemCount;
-                // ContinueWith runs even when adding failed and returned null. The activity still
-                // finishes with Ok in that case, without an ActionCounter extra if none was stored
-                // before.
+                // ContinueWith runs even when adding failed and returned null. The screen stays
+                // open in that case, so the error dialog remains visible. The continuation runs on
+                // the UI thread.
                 ToggleIsInProjectAsync().ContinueWith(res =>
                 {
                     // An empty parent id means there is no quick list to return to, so the screen
                     // stays open.
-                    if (!_parentObjectId.IsEmpty)
+                    if (res.Result != null && !_parentObjectId.IsEmpty)
                     {
                         var intent = new Intent();
                         intent.PutExtra("NumberOfDevices", numberOfDevices);
@@ -255,7 +255,7 @@ namespace SentronA.Fragments
                         Activity.SetResult(Result.Ok, intent);
                         Activity.Finish(); // Go back to quick list
                     }
-                });
+                }, TaskScheduler.FromCurrentSynchronizationContext());
 
                 return true;
             }
