@@ -211,8 +211,9 @@ public class QuickInstallationDetailsFragment: Fragment, SwipeRefreshLayout.IOnR
 			else
 			{
 #pragma warning disable 618
-				// Adding the handler on every successful refresh attaches it once more each time,
-				// so one tap can open several dialogs.
+				// The handler is detached before it is added, so it stays attached only once
+				// across refreshes.
+				_listView.ItemClick -= OnListViewItemClick;
 				_listView.ItemClick += OnListViewItemClick;
 #pragma warning restore 618
 			}
