@@ -180,12 +180,12 @@ namespace SentronA.Fragments
 
             // With no breaker on the gateway yet, the user is only prompted. The button text below
             // still reflects the last known action.
-            if (_td400Monitor.BreakerDevice == null)
+            if (_td400Monitor?.BreakerDevice == null)
             {
                 Snackbar.Make(_mainLayout, Resource.String.snack_bar_connect_to_breaker, Snackbar.LengthLong).Show();
             }
 
-            _linearLayoutBreakerStatus.Visibility = (_td400Monitor.BreakerDevice?.TypeId == Sentron3WL.TypeId) ? ViewStates.Visible : ViewStates.Gone;
+            _linearLayoutBreakerStatus.Visibility = (_td400Monitor?.BreakerDevice?.TypeId == Sentron3WL.TypeId) ? ViewStates.Visible : ViewStates.Gone;
             _moreDetails.Text = _breakerAction == BreakerAction.GoTo ? GetString(Resource.String.goto_breaker) : GetString(Resource.String.create_breaker);
 
             await Task.CompletedTask;
@@ -222,7 +222,7 @@ namespace SentronA.Fragments
             {
                 // A false result is taken to mean the breaker is no longer reachable, so the
                 // cockpit is closed.
-                HandleDeviceNotFound();
+                Activity?.RunOnUiThread(HandleDeviceNotFound);
             }
         }
 
@@ -260,14 +260,14 @@ namespace SentronA.Fragments
             {
                 if (_breakerAction == BreakerAction.Create3VA)
                 {
-                    await CreateBreaker3VAAsync().ConfigureAwait(false);
+                    await CreateBreaker3VAAsync();
                     _breakerAction = BreakerAction.GoTo;
                     _moreDetails.Text = GetString(Resource.String.goto_breaker);
                     await FindBreakerInProjectAsync(BreakerDeviceObject);
                 }
                 else if (_breakerAction == BreakerAction.Create3WL)
                 {
-                    await CreateBreaker3WLAsync().ConfigureAwait(false);
+                    await CreateBreaker3WLAsync();
                     _breakerAction = BreakerAction.GoTo;
                     _moreDetails.Text = GetString(Resource.String.goto_breaker);
                     await FindBreakerInProjectAsync(BreakerDeviceObject);
@@ -330,7 +330,10 @@ namespace SentronA.Fragments
                 {
                     // The runtime is started before the displays register. Its handle is held in
                     // the set so that hiding the tab stops it.
-                    _disposables.Add(await device.Runtime?.StartAsync());
+                    if (device.Runtime != null)
+                    {
+                        _disposables.Add(await device.Runtime.StartAsync());
+                    }
 
                     _breakerStatusDisplay = MainActivity.Container.ResolveKeyed<IBreakerStatusDisplay>(device.TypeId);
 
@@ -369,7 +372,7 @@ namespace SentronA.Fragments
 
             foreach (IDevice deviceinfo in devices)
             {
-                IParameterSetItemInstances parameters = await deviceinfo.GetPropertiesAsync().ConfigureAwait(false);
+                IParameterSetItemInstances parameters = await deviceinfo.GetPropertiesAsync();
 
                 // Each breaker type keeps its serial number under a different property name. The
                 // first device whose stored value equals the reported serial wins.
