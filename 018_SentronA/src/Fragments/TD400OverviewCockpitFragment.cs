@@ -112,7 +112,7 @@ namespace SentronA.Fragments
             _connectTd400 = view.FindViewById<TextView>(Resource.Id.ConnectTD400);
             _connectTd400.SetOnClickListener(this);
             TextView td400NameText = view.FindViewById<TextView>(Resource.Id.TD400NameView);
-            td400NameText.Text = _td400Device.Name;
+            td400NameText.Text = _td400Device?.Name;
             _batterystatusview = view.FindViewById<ImageView>(Resource.Id.TD400BatteryStateView);
             _batterystatustext = view.FindViewById<TextView>(Resource.Id.TD400BatteryStateText);
             return view;
@@ -143,7 +143,7 @@ namespace SentronA.Fragments
         {
             if (v == _connectTd400)
             {
-                var bleDevice = await _td400Monitor.GetBluetoothDeviceAsync();
+                var bleDevice = _td400Monitor != null ? await _td400Monitor.GetBluetoothDeviceAsync() : null;
                 var td400State = await GetTd400StateAsync(_td400Monitor);
 
                 switch (td400State)
