@@ -225,6 +225,7 @@ namespace SentronA
                 }
                 else
                 {
+                    _inputText.SetFilters(new IInputFilter[0]);
                     _dialog.Window.SetSoftInputMode(SoftInput.AdjustPan);
                 }
 
@@ -237,6 +238,8 @@ namespace SentronA
         private void StyleInputText(IProperty property)
         {
             // Format Text
+            _inputText.Click -= InputText_Click;
+            _inputText.SetFilters(new IInputFilter[0]);
             if (property.ValueFormat == ValueFormat.Float || property.ValueFormat == ValueFormat.Int ||
                 property.ValueFormat == ValueFormat.Enum)
             {
@@ -267,8 +270,8 @@ namespace SentronA
                 // Shows today's date in place of the stored value, but SetText in the caller then
                 // overwrites it with the stored value.
                 _inputText.Text = DateTime.Now.ToString("d", LanguageHandler.CurrentUiCulture);
-                // A new Click handler is attached on every call and never detached.
-                _inputText.Click += delegate { OnClickDateEditText(); };
+                // The Click handler is detached above on every call and attached only for dates.
+                _inputText.Click += InputText_Click;
             }
             else if (property.ValueFormat == ValueFormat.Text)
             {
@@ -276,6 +279,11 @@ namespace SentronA
                 // MaxValue is used here as the maximum character count for text properties.
                 _inputText.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(property.MaxValue.ToInt()) });
             }
+        }
+
+        private void InputText_Click(object sender, EventArgs e)
+        {
+            OnClickDateEditText();
         }
 
         private void OnClickDateEditText()
