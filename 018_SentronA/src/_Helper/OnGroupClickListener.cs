@@ -31,6 +31,7 @@ namespace SentronA._Helper
         private ExpandableListView _listView;
         private DetailsCockpitHelper _detailsCockpitHelper;
         private ObjectId _devObjectId;
+        private object _comInterface;
         #endregion
 
         public bool OnGroupClick(ExpandableListView parent, View clickedView, int groupPosition, long id)
@@ -116,13 +117,13 @@ namespace SentronA._Helper
             // object id set in DetailsListViewHanlder, which must run first.
             if (device == null)
             {
-                _adapter.Device = await _detailsCockpitHelper.GetDeviceAsync().ConfigureAwait(false);
-                channels = await _detailsCockpitHelper.GetChannelsAsync().ConfigureAwait(false);
+                _adapter.Device = await _detailsCockpitHelper.GetDeviceAsync();
+                channels = await _detailsCockpitHelper.GetChannelsAsync();
             }
             else
             {
                 _adapter.Device = device;
-                channels = await device.GetChannelsAsync().ConfigureAwait(false);
+                channels = await device.GetChannelsAsync();
             }
 
             // The config file name depends on the device type and language and must exist in the
@@ -134,6 +135,8 @@ namespace SentronA._Helper
             {
                 configFile = XDocument.Load(xmlStream);
             }
+
+            _comInterface = await _adapter.Device.GetComInterfaceAsync();
 
             await CockpitDataHandler.ReceiveDetailsDataFromDeviceAsync(
                 channels, configFile, _adapter.Device, OnDetailsDataReceived
@@ -155,10 +158,10 @@ namespace SentronA._Helper
         /// Callback invoked once per received value; each one is added to the adapter as its own
         /// item.
         /// </summary>
-        private async void OnDetailsDataReceived(IPollable pollable, string abbreviation, string categoryTmp,
+        private void OnDetailsDataReceived(IPollable pollable, string abbreviation, string categoryTmp,
             string categoryAbbreviation, IPollable categoryPollable)
         {
-            var comInterface = await _adapter.Device.GetComInterfaceAsync();
+            var comInterface = _comInterface;
             // Over a Bluetooth connection the breaker state value is left out of the list; over
             // any other interface it is shown.
             var isBleProfileStatGetFromTd400 = comInterface is BluetoothComInterface &&
