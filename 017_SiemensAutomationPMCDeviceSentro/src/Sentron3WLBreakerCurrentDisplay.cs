@@ -25,6 +25,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
         /// </summary>
         private ParameterSetOnDevice _activeParameterSet;
         private ChannelValue _actualOverloadThreshold;
+        private readonly Dictionary<string, ChannelValue> _overloadThresholds = new Dictionary<string, ChannelValue>();
         private ChannelValue _actualMaximalCurrent;
 
         protected override IEnumerable<string> GetDataPointsNamesToRegister()
@@ -48,14 +49,22 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
                     : ParameterSetOnDevice.B;
             }
 
+            foreach (var name in new[] { "DS51/ParaIrA", "DS51/ParaIrB" })
+            {
+                if (values.Values.HasValue(name))
+                {
+                    _overloadThresholds[name] = values.Values.GetValue(name, CultureInfo);
+                }
+            }
+
             // Until the active set is known, no threshold is read, since it would be unclear
             // whether IrA or IrB applies.
             if (_activeParameterSet != ParameterSetOnDevice.NotSet)
             {
                 var parameterSetToUse = _activeParameterSet == ParameterSetOnDevice.A ? "DS51/ParaIrA" : "DS51/ParaIrB";
-                if (values.Values.HasValue(parameterSetToUse))
+                if (_overloadThresholds.TryGetValue(parameterSetToUse, out var threshold))
                 {
-                    _actualOverloadThreshold = values.Values.GetValue(parameterSetToUse, CultureInfo);
+                    _actualOverloadThreshold = threshold;
                     OverloadThreshold = _actualOverloadThreshold.ToDisplayString(); // show at least parameter with unit when initializing
                 }
             }

@@ -13,6 +13,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WA
         /// </summary>
         private ParameterSetOnDevice _activeParameterSet;
         private ChannelValue _actualOverloadThreshold;
+        private readonly Dictionary<string, ChannelValue> _overloadThresholds = new Dictionary<string, ChannelValue>();
         private ChannelValue _actualMaximalCurrent;
 
         protected override IEnumerable<string> GetDataPointsNamesToRegister()
@@ -36,17 +37,27 @@ namespace Siemens.Automation.PMC.Device.Sentron3WA
                     : ParameterSetOnDevice.B;
             }
 
+            if (values.Values.HasValue("Etu_LT_IR_A"))
+            {
+                this._overloadThresholds["Etu_LT_IR_A"] = values.Values.GetValue("Etu_LT_IR_A", this.CultureInfo);
+            }
+
+            if (values.Values.HasValue("Etu_LT_IR_B_Group_LT_IR_B"))
+            {
+                this._overloadThresholds["Etu_LT_IR_B_Group_LT_IR_B"] = values.Values.GetValue("Etu_LT_IR_B_Group_LT_IR_B", this.CultureInfo);
+            }
+
             if (this._activeParameterSet != ParameterSetOnDevice.NotSet)
             {
                 // The threshold shown is read from whichever parameter set is active.
                 string checkOverloadThresholdName = this._activeParameterSet == ParameterSetOnDevice.A
                     ? "Etu_LT_IR_A"
                     : "Etu_LT_IR_B_Group_LT_IR_B";
-                if (values.Values.HasValue(checkOverloadThresholdName))
+                if (this._overloadThresholds.TryGetValue(checkOverloadThresholdName, out ChannelValue activeThreshold))
                 {
-                    // The last threshold read is kept across calls, so it is still used in later
-                    // calls that carry no new threshold.
-                    this._actualOverloadThreshold = values.Values.GetValue(checkOverloadThresholdName, this.CultureInfo);
+                    // The last threshold read for each set is kept across calls, so it is still used
+                    // after a set switch or in later calls that carry no new threshold.
+                    this._actualOverloadThreshold = activeThreshold;
                     this.OverloadThreshold = this._actualOverloadThreshold.ToDisplayString();
                 }
             }
