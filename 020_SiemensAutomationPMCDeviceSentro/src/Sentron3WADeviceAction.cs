@@ -215,7 +215,9 @@ namespace Siemens.Automation.PMC.Device.Sentron3WA
                 "Etu_AVAILABLE_PROTECTION_FUNCTIONS_ParaSet",
                 "Etu_AVAILABLE_APPLICATION_FUNCTIONS_P_S_Q_PF",
                 "Etu_AVAILABLE_APPLICATION_FUNCTIONS_COS_f_ASYM_T",
-                "Etu_AVAILABLE_APPLICATION_FUNCTIONS_Energies").ConfigureAwait(false);
+                "Etu_AVAILABLE_APPLICATION_FUNCTIONS_Energies",
+                "Etu_AVAILABLE_APPLICATION_FUNCTIONS_DemandValues",
+                "Etu_AVAILABLE_APPLICATION_FUNCTIONS_THD").ConfigureAwait(false);
 
             // Each pair maps the device's data-point name to the project property name. The two
             // names often differ, so both sides must be kept in step when a feature is added.
