@@ -38,7 +38,7 @@ namespace Siemens.Automation.PMC.Device.PAC3100.ParameterSet
                               item.Instances.Get<IParameterSetItem>(item.Name.Replace("/Value/", "/Lowest/"));
             // A name without /Value/ maps to itself. Returning null there keeps an item from being
             // its own extreme.
-            return compareItem.Name == item.Name ? null : compareItem;
+            return compareItem?.Name == item.Name ? null : compareItem;
         }
 
         [CanBeNull]
