@@ -280,7 +280,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA.Messages
             // An unchanged set bit maps to "ArcFlashModeActive" and an unchanged clear bit to
             // "ArcFlashModeInactive". The compound keys mark a change.
             var res      = oldState ? (newState ? "ArcFlashModeActive" : "ArcFlashModeActiveInactive")
-                                    : (newState ? "ArcFlashModeInactive" : "ArcFlashModeInactiveActive");
+                                    : (newState ? "ArcFlashModeInactiveActive" : "ArcFlashModeInactive");
             return GetResource(res, culture);
         }
     }
@@ -326,7 +326,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA.Messages
             var oldState = (entry.EscortValues[1].Value[0] & index) == index;
             var newState = (entry.EscortValues[0].Value[0] & index) == index;
             var res      = oldState ? (newState ? "ArcFlashModeActive" : "ArcFlashModeActiveInactive")
-                                    : (newState ? "ArcFlashModeInactive" : "ArcFlashModeInactiveActive");
+                                    : (newState ? "ArcFlashModeInactiveActive" : "ArcFlashModeInactive");
             return GetResource(res, culture);
         }
     }
