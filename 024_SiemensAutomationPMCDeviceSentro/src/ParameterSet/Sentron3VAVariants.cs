@@ -237,9 +237,9 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA.ParameterSet
             var orderNumberTmp = orderNumber.SubstringSafe(0, 12);
             if (!_variantsByOrderNumber.ContainsKey(orderNumberTmp))
             {
-                // The untruncated order number is passed here, unlike in GetVariant, so the zip
-                // entry name is looked up from the full string.
-                LoadVariant(orderNumber);
+                // The truncated order number is passed here, as in GetVariant, so the zip
+                // entry name is looked up from the first 12 characters.
+                LoadVariant(orderNumberTmp);
 
                 return _variantsByOrderNumber.ContainsKey(orderNumberTmp);
             }
