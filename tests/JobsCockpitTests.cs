@@ -336,10 +336,19 @@ public sealed class JobsCockpitGatewayTests
     {
         using var host = DeviceHost.Start(DeviceFile.Parse(Cockpit.Gateway.Replace("ADDRESS", "127.0.8.72")));
         byte[] Register601() => host.ModbusTcp[0].Units[247].Handle(new byte[] { 3, 2, 0x58, 0, 1 })[2..];
-        AppRun.Start(null, () => Register601()[1] != 0, Cockpit.Actions(Cockpit.Project(COM800.TypeId, "127.0.8.72"),
+        // The command is sent again each second while the device blinks: each send is taken back
+        // here, and a second one must follow.
+        var sends = 0;
+        bool SentAgain()
+        {
+            if (Register601()[1] == 0) return false;
+            host.ModbusTcp[0].Units[247].Handle(new byte[] { 6, 2, 0x58, 0, 0 });
+            return ++sends == 2;
+        }
+        AppRun.Start(null, SentAgain, Cockpit.Actions(Cockpit.Project(COM800.TypeId, "127.0.8.72"),
             "waitfor Address 5", "item tabLayout 2", "waitfor SN-COM-0001", "click deviceInfoTypeImage"));
 
-        Assert.Equal(new byte[] { 0, 1 }, Register601());
+        Assert.Equal(2, sends);
     }
 
     [Fact]

@@ -84,11 +84,13 @@ namespace Siemens.Automation.PMC.Device.PAC3200
             {
                 await _dataPointsFeature.WriteDataPointAsync(context.Communication, _command, _command.GetCommandValue(true), context.CancellationToken).ConfigureAwait(false);
                 // The delay is not awaited. The next write is queued one second later, and
-                // Continue runs right away.
+                // Continue runs then.
                 Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith((t) =>
                 {
                     context.Queue.Insert(SendBlinkingCommandAsync);
+                    context.Queue.Continue();
                 });
+                return;
             }
             context.Queue.Continue();
         }

@@ -63,11 +63,13 @@ namespace Siemens.Automation.PMC.Device.PAC4200 {
                 await _dataPointsFeature.WriteDataPointAsync(context.Communication, _command,
                         _command.GetCommandValue(true), context.CancellationToken)
                     .ConfigureAwait(false);
-                // The delay is not awaited, so this step completes at once and the repeat is
-                // queued later from a timer continuation.
+                // The delay is not awaited; the repeat is queued later from a timer continuation,
+                // which then lets the queue go on.
                 Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith((t) => {
                     context.Queue.Insert(SendBlinkingCommandAsync);
+                    context.Queue.Continue();
                 });
+                return;
             } else {
                 await _dataPointsFeature.WriteDataPointAsync(context.Communication, _command, _command.GetCommandValue(false),
                     context.CancellationToken)

@@ -101,12 +101,14 @@ namespace Siemens.Automation.PMC.Device.COMx00
                 await _dataPointsFeature.WriteDataPointAsync(
                     context.Communication, _commandAddress, _command.GetCommandValue(), context.CancellationToken).ConfigureAwait(false);
 
-                // The delay is not awaited, so the queue continues immediately and the next send
-                // is inserted later from another thread.
+                // The delay is not awaited; the next send is inserted later from another thread,
+                // and the queue continues then.
                 Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith(t =>
                 {
                     context.Queue.Insert(SendBlinkingCommandAsync);
+                    context.Queue.Continue();
                 });
+                return;
             }
 
             context.Queue.Continue();

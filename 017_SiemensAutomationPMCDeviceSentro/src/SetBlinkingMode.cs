@@ -62,13 +62,14 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
                 await _dataPointsFeature.WriteDataPointAsync(context.Communication, 
                     _command, _command.GetCommandValue(true), context.CancellationToken)
                     .ConfigureAwait(false);
-                // The delay is not awaited: Continue runs right away and the next send is inserted
-                // about one second later.
+                // The delay is not awaited: the next send is inserted about one second later, and
+                // Continue runs then.
                 Task.Delay(TimeSpan.FromSeconds(1d)).ContinueWith(t =>
                 {
                     context.Queue.Insert(SendBlinkingCommandAsync);
-                    return;
+                    context.Queue.Continue();
                 });
+                return;
             }
 
             context.Queue.Continue();

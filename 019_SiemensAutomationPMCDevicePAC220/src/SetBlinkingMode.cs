@@ -59,12 +59,14 @@ namespace Siemens.Automation.PMC.Device.PAC2200
             {
                 await _dataPointsFeature.WriteDataPointAsync<ICommandValue>(context.Communication, _command, _command.GetCommandValue(true), context.CancellationToken).ConfigureAwait(false);
                 // Not awaited: the next send is inserted into the queue about 1 second later,
-                // while the queue continues at once.
+                // and the queue continues then.
                 Task.Delay(TimeSpan.FromSeconds(1))
                     .ContinueWith(t =>
                     {
                         context.Queue.Insert(SendBlinkingCommandAsync);
+                        context.Queue.Continue();
                     });
+                return;
             }
             else
             {

@@ -78,11 +78,15 @@ namespace Siemens.Automation.PMC.Device.Sentron3WA
             if (!context.CancellationToken.IsCancellationRequested && !_token.IsCancellationRequested)
             {
                 await _dataPointsFeature.WriteDataPointAsync(context.Communication, _commandAddress, _command.GetCommandValue(true), context.CancellationToken).ConfigureAwait(false);
-                Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith(t => context.Queue.Insert(this.SendBlinkingCommandAsync));
+                Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith(t =>
+                {
+                    context.Queue.Insert(this.SendBlinkingCommandAsync);
+                    context.Queue.Continue();
+                });
+                return;
             }
 
-            // Continue is called in both branches, so a cancelled run still lets the queue
-            // proceed.
+            // A cancelled run still lets the queue proceed.
             context.Queue.Continue();
         }
     }

@@ -61,12 +61,14 @@ namespace Siemens.Automation.PMC.Device.EndDevice
             if (!context.CancellationToken.IsCancellationRequested && !_token.IsCancellationRequested)
             {
                 await _dataPointsFeature.WriteDataPointAsync(context.Communication, _command, _command.GetCommandValue(true), context.CancellationToken).ConfigureAwait(false);
-                // The delay is not awaited, so Continue runs at once and the next blink step is
-                // inserted into the queue about one second later from another thread.
+                // The delay is not awaited; the next blink step is inserted into the queue about
+                // one second later from another thread, and Continue runs then.
                 Task.Delay(TimeSpan.FromSeconds(1.0d)).ContinueWith((t =>
                 { 
                     context.Queue.Insert(SendBlinkingCommandAsync);
+                    context.Queue.Continue();
                 }));
+                return;
             }
             else
             {

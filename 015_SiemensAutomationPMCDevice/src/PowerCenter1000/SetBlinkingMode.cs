@@ -59,11 +59,13 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000
             {
                 await _dataPointsFeature.WriteDataPointAsync(context.Communication, _command, _command.GetCommandValue(true), context.CancellationToken).ConfigureAwait(false);
                 // The delay is not awaited, so the step finishes now and the next send is queued
-                // later from another thread.
+                // later from another thread, which then continues the queue.
                 Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith(t =>
                 {
                     context.Queue.Insert(SendBlinkingCommandAsync);
+                    context.Queue.Continue();
                 });
+                return;
             }
             else
             {

@@ -468,7 +468,12 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
             {
 				await _dataPointsFeature.WriteDataPointAsync<ICommandValue>(context.Communication, _command, _command.GetCommandValue(), context.CancellationToken).ConfigureAwait(false);
 
-				Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith(t => context.Queue.Insert(SendBlinkingCommandAsync));
+				Task.Delay(TimeSpan.FromSeconds(1)).ContinueWith(t =>
+				{
+					context.Queue.Insert(SendBlinkingCommandAsync);
+					context.Queue.Continue();
+				});
+				return;
 			}
 			context.Queue.Continue();
 		}
