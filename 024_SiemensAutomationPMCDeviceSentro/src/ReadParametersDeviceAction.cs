@@ -74,7 +74,11 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
                             return c;
                         }))
                         .Concat()
-                        .Subscribe(c => _read?.OnNext(c), ex => _read?.OnError(ex), async () =>
+                        .Subscribe(c => _read?.OnNext(c), ex =>
+                        {
+                            _read?.OnError(ex);
+                            context.Queue.SetException(ex);
+                        }, async () =>
                         {
                             // Setting values can change which properties are visible, so
                             // visibility is fetched again after the whole batch.
