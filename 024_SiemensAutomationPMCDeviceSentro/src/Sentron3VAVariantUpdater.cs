@@ -242,7 +242,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA
 				await property.Value.SetDefaultAsync().ConfigureAwait(false);
 			}
 
-			if ((Math.Abs(Convert.ToSingle(newMinValue)) > 1e-05) && (Math.Abs(Convert.ToSingle(newMaxValue)) > 1e-05))
+			if ((Math.Abs(Convert.ToSingle(newMinValue)) > 1e-05) || (Math.Abs(Convert.ToSingle(newMaxValue)) > 1e-05))
 			{
 				// just adjust the value if the new range is not zero. Setting to zero would make no sense
 				// find out the value where it has to be set so that it is inside of the new range
