@@ -7,7 +7,7 @@ namespace Program.Tests;
 
 public sealed class JobsStartTests
 {
-    private static readonly XElement Manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "018_SentronA", "Properties", "AndroidManifest.xml")).Root;
+    private static readonly XElement Manifest = XDocument.Load(Path.Combine(AppContext.BaseDirectory, "..", "..", "..", "..", "SentronA", "Properties", "AndroidManifest.xml")).Root;
 
     private static string ManifestValue(string name) => (string)Manifest.Attribute(XName.Get(name, "http://schemas.android.com/apk/res/android"));
 

@@ -4,7 +4,7 @@
 // the app's callers.
 //
 // A host:
-//   1. sets ResourcesRoot (018_SentronA/Resources), AssetsRoot (default: <ResourcesRoot>/../Assets),
+//   1. sets ResourcesRoot (SentronA/Resources), AssetsRoot (default: <ResourcesRoot>/../Assets),
 //      DataFolder (where SharedPreferences, ApplicationData, the user profile and the external
 //      files dir live), optionally ResourceClass (default: the app's "Resource" class), Language,
 //      PackageName/VersionCode/VersionName (from the app's manifest) and BluetoothDevices (the

@@ -73,7 +73,7 @@ public sealed class HostOptions
     /// <summary>The app: an assembly name (found beside the host) or the path of its .dll.</summary>
     public string App { get; set; } = "SentronA";
     public string DataFolder { get; set; } = "appdata";
-    /// <summary>Default: 018_SentronA/Resources, looked for upwards from the current and the host's folder.
+    /// <summary>Default: SentronA/Resources, looked for upwards from the current and the host's folder.
     /// The package name and version come from ../Properties/AndroidManifest.xml beside it.</summary>
     public string ResourcesRoot { get; set; }
     /// <summary>Default: the Assets folder beside the resources.</summary>
@@ -124,7 +124,7 @@ public sealed class HostSession
         if (Environment.GetEnvironmentVariable("DEVICES_ON_LOOPBACK") == null)
             Environment.SetEnvironmentVariable("DEVICES_ON_LOOPBACK", "1");
         AndroidRuntime.ResourcesRoot = Path.GetFullPath(options.ResourcesRoot ?? FindResources()
-            ?? throw new DirectoryNotFoundException("018_SentronA/Resources not found; give --resources"));
+            ?? throw new DirectoryNotFoundException("SentronA/Resources not found; give --resources"));
         if (options.AssetsRoot != null) AndroidRuntime.AssetsRoot = Path.GetFullPath(options.AssetsRoot);
         var manifest = XDocument.Load(Path.Combine(AndroidRuntime.ResourcesRoot, "..", "Properties", "AndroidManifest.xml")).Root;
         XNamespace android = "http://schemas.android.com/apk/res/android";
@@ -143,7 +143,7 @@ public sealed class HostSession
     {
         foreach (var start in new[] { Directory.GetCurrentDirectory(), AppContext.BaseDirectory })
             for (var dir = new DirectoryInfo(start); dir != null; dir = dir.Parent)
-                if (Directory.Exists(Path.Combine(dir.FullName, "018_SentronA", "Resources"))) return Path.Combine(dir.FullName, "018_SentronA", "Resources");
+                if (Directory.Exists(Path.Combine(dir.FullName, "SentronA", "Resources"))) return Path.Combine(dir.FullName, "SentronA", "Resources");
         return null;
     }
 
