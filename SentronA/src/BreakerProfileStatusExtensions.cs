@@ -13,8 +13,8 @@ namespace SentronA
         /// </summary>
         public static int GetStatusDrawableId_(this BreakerProfileStatus breakerStates, bool breakerIsInFrame)
         {
-            string bashPart = GetPositionStateIdentifier_(breakerStates, breakerIsInFrame);
-            var fieldInfo = typeof(Resource.Drawable).GetField($"breaker_state_{bashPart}");
+            string positionStateIdentifier = GetPositionStateIdentifier_(breakerStates, breakerIsInFrame);
+            var fieldInfo = typeof(Resource.Drawable).GetField($"breaker_state_{positionStateIdentifier}");
 
             return fieldInfo != null ? (int)fieldInfo.GetValue(null) : (breakerIsInFrame ? Resource.Drawable.buried_icon_1 : Resource.Drawable.buried_icon_0);
         }

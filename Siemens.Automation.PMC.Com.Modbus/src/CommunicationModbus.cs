@@ -337,12 +337,12 @@ namespace Siemens.Automation.PMC.Com.Modbus
                         {
                             t.Token.ThrowIfCancellationRequested();
 
-                            var readRequest = new WriteFilePacketRequest(transactionId, packetId,
+                            var writeRequest = new WriteFilePacketRequest(transactionId, packetId,
                                 payload.Skip(offset).Take(bytesPerPacket).ToArray());
                             var writeResult =
                                 WriteFilePacketRequest.Parse(
-                                    await ProcessAsync(modbusAddress, readRequest, t.Token).ConfigureAwait(false));
-                            writeResult.ThrowIfException(modbusAddress, readRequest);
+                                    await ProcessAsync(modbusAddress, writeRequest, t.Token).ConfigureAwait(false));
+                            writeResult.ThrowIfException(modbusAddress, writeRequest);
 
                             offset += bytesPerPacket;
                             packetId++;

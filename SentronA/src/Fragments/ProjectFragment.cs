@@ -459,12 +459,12 @@ namespace SentronA.Fragments
                     // refresh that clears the adapter does not change what gets shared.
                     var items = selectedItems;
 
-                    var server = new ShareProjectHandler();
+                    var shareHandler = new ShareProjectHandler();
 
                     // The device factory comes from the activity's container, not from this
                     // fragment's Container property.
                     var component = Autofac.ResolutionExtensions.Resolve<Siemens.Automation.PMC.IDeviceFactory>(SentronA.Activities.MainActivity.Container);
-                    await server.AddDevicesToProject(items, newproject, component).ConfigureAwait(continueOnCapturedContext: false);
+                    await shareHandler.AddDevicesToProject(items, newproject, component).ConfigureAwait(continueOnCapturedContext: false);
                 }
                 catch (Exception e)
                 {

@@ -438,8 +438,8 @@ namespace SentronA.Fragments
                 // 12345".
                 await Using.Async(breakerDevice.Changes().Begin(), async () =>
                                 {
-                                    var typ = (await breakerDevice.GetPropertiesAsync().ConfigureAwait(false)).Get<IProperty>("IDENT_BREAKER_IM0_DATA_ORIG_SerialNumber");
-                                    typ.Value.SetValue(_serialNumber);
+                                    var serialNumberProperty = (await breakerDevice.GetPropertiesAsync().ConfigureAwait(false)).Get<IProperty>("IDENT_BREAKER_IM0_DATA_ORIG_SerialNumber");
+                                    serialNumberProperty.Value.SetValue(_serialNumber);
                                     breakerDevice.Name = Sentron3VA.TypeId.GetDefaultText() + " " + _serialNumber;
 
                                     // The breaker gets no radio of its own. It is reached through
@@ -468,8 +468,8 @@ namespace SentronA.Fragments
                 // 3WL identity property.
                 await Using.Async(breakerDevice.Changes().Begin(), async () =>
                 {
-                    var typ = (await breakerDevice.GetPropertiesAsync().ConfigureAwait(false)).Get<IProperty>("EnvIdentCircuitBreaker");
-                    typ.Value.SetValue(_serialNumber);
+                    var serialNumberProperty = (await breakerDevice.GetPropertiesAsync().ConfigureAwait(false)).Get<IProperty>("EnvIdentCircuitBreaker");
+                    serialNumberProperty.Value.SetValue(_serialNumber);
                     breakerDevice.Name = Sentron3WL.TypeId.GetDefaultText() + " " + _serialNumber;
 
                     await SetComInterfaceAsync(breakerDevice, bluetoothDevice, Sentron3WL.TypeId).ConfigureAwait(false);

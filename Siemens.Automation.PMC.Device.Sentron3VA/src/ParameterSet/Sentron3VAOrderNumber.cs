@@ -236,9 +236,8 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA.ParameterSet
                     orderNumber.Set(is3or4or5 ? "40" : "xx", 5);
                     break;
                 case DDC_In._500:
-                    // Accepts frame '3' or '4', despite the variable name.
-                    bool is3or5 = (orderNumberPos4 == '3' || orderNumberPos4 == '4');
-                    orderNumber.Set(is3or5 ? "50" : "xx", 5);
+                    bool is3or4 = (orderNumberPos4 == '3' || orderNumberPos4 == '4');
+                    orderNumber.Set(is3or4 ? "50" : "xx", 5);
                     break;
                 case DDC_In._600:
                     bool is4or5 = (orderNumberPos4 == '4' || orderNumberPos4 == '5');

@@ -31,8 +31,8 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000.Messages
                 var readDataLogData = range.GetReadDataLogData();
                 var messageLogEntries = new MessageLogEntries(dataLogId, parameter.Container, 64);
 
-                var reader = new ReadDataLogConfiguration(10);
-                return service.WhenDataLogEntryRead(deviceAddress.ToModbusAddress(), dataLogId, readDataLogData.Item1, readDataLogData.Item2, reader)
+                var readConfig = new ReadDataLogConfiguration(10);
+                return service.WhenDataLogEntryRead(deviceAddress.ToModbusAddress(), dataLogId, readDataLogData.Item1, readDataLogData.Item2, readConfig)
                     .Select(bytes =>
                     {
                         var entry = messageLogEntries.Add(bytes);
