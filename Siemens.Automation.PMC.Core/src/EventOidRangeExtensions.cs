@@ -45,13 +45,13 @@ namespace Siemens.Automation.PMC.Core
         /// </summary>
         public static EventOid GetFirstOidToRead(this EventOidRange range, uint valueLastOid = 0)
         {
-            EventOid oidOfySelectionFirst = range.StartOid;
-            if (oidOfySelectionFirst == EventOid.Invalid)
+            EventOid firstOid = range.StartOid;
+            if (firstOid == EventOid.Invalid)
             {
-                oidOfySelectionFirst = EventOid.FromUInt(valueLastOid);
+                firstOid = EventOid.FromUInt(valueLastOid);
             }
 
-            return oidOfySelectionFirst;
+            return firstOid;
         }
     }
 }

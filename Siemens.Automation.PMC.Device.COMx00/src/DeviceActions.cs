@@ -50,9 +50,9 @@ namespace Siemens.Automation.PMC.Device.COMx00
             var globalStateValues = await context.ReadDataPointsAsync("BDS_GLOBAL_STATE/BDS_GLOBAL_DEVICE_STATE_BOOTLOADER_ACTIVE").ConfigureAwait(false);
             if (!globalStateValues.HasValue("BDS_GLOBAL_STATE/BDS_GLOBAL_DEVICE_STATE_BOOTLOADER_ACTIVE"))
             {
-                var currentgStateValues = await context.ReadDataPointsAsync(ModbusAddress.Device, "BDS_GLOBAL_STATE/BDS_GLOBAL_DEVICE_STATE_BOOTLOADER_ACTIVE").ConfigureAwait(false);
+                var deviceAddressStateValues = await context.ReadDataPointsAsync(ModbusAddress.Device, "BDS_GLOBAL_STATE/BDS_GLOBAL_DEVICE_STATE_BOOTLOADER_ACTIVE").ConfigureAwait(false);
                 // A missing value counts as false, meaning the device is not in the bootloader.
-                if (currentgStateValues.GetBoolValue("BDS_GLOBAL_STATE/BDS_GLOBAL_DEVICE_STATE_BOOTLOADER_ACTIVE", null, false))
+                if (deviceAddressStateValues.GetBoolValue("BDS_GLOBAL_STATE/BDS_GLOBAL_DEVICE_STATE_BOOTLOADER_ACTIVE", null, false))
                 {
                     FeedbackErrorDeviceInBootloaderMode(context);
                     return;

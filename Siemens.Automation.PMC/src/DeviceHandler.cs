@@ -189,7 +189,7 @@ namespace Siemens.Automation.PMC
                 // Items are handled only while the parent is not a device or is a device still
                 // held by a project; for a parent device already out of a project, the whole list
                 // is skipped and only the final save runs.
-                if (parentItem is not IDevice gatewd || gatewd.Project is not null)
+                if (parentItem is not IDevice parentDevice || parentDevice.Project is not null)
                 {
                     if (deviceInfo.Device is null)
                     {

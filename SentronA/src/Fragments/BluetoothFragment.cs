@@ -43,7 +43,7 @@ namespace SentronA.Fragments
         private IBluetoothImplementation _bluetoothImplementation;
         private IBluetoothNotification _notification;
         private bool _searchEnabled;
-        private CancellationTokenSource _searchCCS = new CancellationTokenSource();
+        private CancellationTokenSource _searchCts = new CancellationTokenSource();
         private bool _connecting;
         private int position;
 
@@ -148,11 +148,11 @@ namespace SentronA.Fragments
 
             // Each refresh gets a fresh token, so StopRefreshing or Bluetooth being turned off
             // ends only the current discovery stream.
-            _searchCCS = new CancellationTokenSource();
+            _searchCts = new CancellationTokenSource();
 
             if (_searchEnabled)
             {             
-                _bluetoothImplementation.WhenDiscovered(_searchCCS.Token)
+                _bluetoothImplementation.WhenDiscovered(_searchCts.Token)
                     .ObserveOn(Android.App.Application.SynchronizationContext)
                     .Subscribe(async item =>
                     {
@@ -414,7 +414,7 @@ namespace SentronA.Fragments
         private void OnBluetoothIsDisabled(EventArgs<bool> eventArgs)
         {
             // Losing Bluetooth ends discovery and closes the page.
-            _searchCCS.Cancel();
+            _searchCts.Cancel();
             Activity.Finish();
         }        
 
@@ -437,7 +437,7 @@ namespace SentronA.Fragments
             Activity?.RunOnUiThread(() => { _refresher.Refreshing = false; });
             // Also cancels the discovery stream, so no new devices are added while pairing or
             // validating.
-            _searchCCS.Cancel();
+            _searchCts.Cancel();
         }
         #endregion
     }

@@ -165,8 +165,8 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
           return false;
         if (parameterSet.ComponentVersionMapping?.Count > 0)
         {
-          var strucVersion = await container.GetComponentVersionAsync().ConfigureAwait(false);
-          if (!parameterSet.ComponentVersionMapping.IsCompatible(strucVersion, firstDataSetVersion))
+          var componentVersion = await container.GetComponentVersionAsync().ConfigureAwait(false);
+          if (!parameterSet.ComponentVersionMapping.IsCompatible(componentVersion, firstDataSetVersion))
             return false;
         }
         if (container is IDevice device)

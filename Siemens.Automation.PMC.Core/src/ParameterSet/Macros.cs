@@ -13,8 +13,8 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
         {
             // Lazy match stops at the first closing brace, so "{L1}{L2}" yields two macros rather
             // than one.
-            var refex = new Regex(@"{.+?}");
-            return refex.Replace(s, x => ExpandMacro(x.Value, market));
+            var macroRegex = new Regex(@"{.+?}");
+            return macroRegex.Replace(s, x => ExpandMacro(x.Value, market));
         }
 
 

@@ -128,14 +128,14 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA.ParameterSet
         /// </summary>
         public async Task SetVariantAsync(IParameterSetContainer container, bool force = false)
         {
-            var pis = await container.GetPropertiesAsync().ConfigureAwait(false);
+            var properties = await container.GetPropertiesAsync().ConfigureAwait(false);
 
-            pis.Get<IProperty>("Market").Value.SetValue(Market, force);
-            pis.Get<IProperty>("FrameSize").Value.SetValue(FrameSize, force);
-            pis.Get<IProperty>("EtuType").Value.SetValue(EtuType, force);
-            pis.Get<IProperty>("In").Value.SetValue(In, force);
-            pis.Get<IProperty>("Poles").Value.SetValue(Poles, force);
-            pis.Get<IProperty>("Aic").Value.SetValue(BreakingCapacityClass, force);
+            properties.Get<IProperty>("Market").Value.SetValue(Market, force);
+            properties.Get<IProperty>("FrameSize").Value.SetValue(FrameSize, force);
+            properties.Get<IProperty>("EtuType").Value.SetValue(EtuType, force);
+            properties.Get<IProperty>("In").Value.SetValue(In, force);
+            properties.Get<IProperty>("Poles").Value.SetValue(Poles, force);
+            properties.Get<IProperty>("Aic").Value.SetValue(BreakingCapacityClass, force);
         }
     }
 }

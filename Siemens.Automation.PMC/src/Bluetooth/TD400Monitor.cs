@@ -490,8 +490,7 @@ namespace Siemens.Automation.PMC.Bluetooth
             // when the replacement is created.
             BreakerDevice?.DisposeAsync().ConfigureAwait(false);
 
-            var froantComIFace = await TD400Device.GetComInterfaceAsync().ConfigureAwait(false);
-            var com = (BluetoothComInterface)froantComIFace;
+            var com = (BluetoothComInterface)await TD400Device.GetComInterfaceAsync().ConfigureAwait(false);
             BreakerDevice = _deviceFactory.GetDevice(Sentron3VA.TypeId);
             // The breaker needs a project that links it under the TD400 as a gateway child before
             // its com interface is set.
@@ -518,8 +517,7 @@ namespace Siemens.Automation.PMC.Bluetooth
         {
             BreakerDevice?.DisposeAsync().ConfigureAwait(false);
 
-            var froantComIFace = await TD400Device.GetComInterfaceAsync().ConfigureAwait(false);
-            var com = (BluetoothComInterface)froantComIFace;
+            var com = (BluetoothComInterface)await TD400Device.GetComInterfaceAsync().ConfigureAwait(false);
             BreakerDevice = _deviceFactory.GetDevice(Sentron3WL.TypeId);
             var tempProject = await CreateTempProject(TD400Device, BreakerDevice);
             await Using.Async(BreakerDevice.Changes().Begin(), async () =>
