@@ -48,7 +48,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
 
             // The header is written last because Init and InitCOM35 replace Bytes; writing it
             // first would put it into a discarded array.
-            Header = new PacketHeader(Bytes, 66, (byte)version, macAddressOfRecipient);
+            Header = new PacketHeader(Bytes, OpcodeConfigdata, (byte)version, macAddressOfRecipient);
         }
 
         internal ConfigdataPayload Payload { get; private set; }
@@ -84,7 +84,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
         /// </summary>
         internal static bool IsValid(Span<byte> bytes, OpcodeVersion version, MacAddress macAddress)
         {
-            return bytes[0] == 66 &&
+            return bytes[0] == OpcodeConfigdata &&
                    bytes[1] == (byte)version &&
                    macAddress == bytes.Slice(2, 6);
         }

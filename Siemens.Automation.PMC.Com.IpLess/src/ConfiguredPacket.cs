@@ -19,7 +19,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
             : base(new byte[12])
         {
             // The 12-byte frame is built with MacAddress.Empty as recipient.
-            Header = new PacketHeader(Bytes, 67, 1, MacAddress.Empty);
+            Header = new PacketHeader(Bytes, OpcodeConfigured, 1, MacAddress.Empty);
             Payload = new ConfiguredPayload(Bytes);
         }
 

@@ -10,7 +10,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
         internal DiscoverPacket()
             : base(new byte[8])
         {
-            Header = new PacketHeader(Bytes, 49, 1, MacAddress.Broadcast);
+            Header = new PacketHeader(Bytes, OpcodeDiscover, 1, MacAddress.Broadcast);
         }
 
         internal DiscoverPacket(byte[] bytes)
@@ -25,7 +25,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
         internal static bool IsValid(System.Span<byte> bytes)
         {
             return bytes.Length == 8 &&
-                            bytes[0] == 49 &&
+                            bytes[0] == OpcodeDiscover &&
                             bytes[1] == 1 &&
                             MacAddress.Broadcast == bytes.Slice(2, 6);
         }

@@ -10,14 +10,14 @@ namespace Siemens.Automation.PMC.Com.IpLess
         internal IdentifyPacket(MacAddress macAddressOfRecipient)
             : base(new byte[8])
         {
-            Header = new PacketHeader(Bytes, 73, 1, macAddressOfRecipient);
+            Header = new PacketHeader(Bytes, OpcodeIdentify, 1, macAddressOfRecipient);
         }
 
         internal static bool IsValid(System.Span<byte> bytes, MacAddress macAddress)
         {
             // Accepts only 8-byte frames with opcode 73, version 1 and the given MAC.
             return bytes.Length == 8 &&
-                bytes[0] == 73 &&
+                bytes[0] == OpcodeIdentify &&
                 bytes[1] == 1 &&
                 macAddress == bytes.Slice(2, 6);
         }

@@ -10,7 +10,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
         internal IdentifyingPacket(MacAddress macAddressOfRecipient)
             : base(new byte[12])
         {
-            Header = new PacketHeader(Bytes, 105, 1, macAddressOfRecipient);
+            Header = new PacketHeader(Bytes, OpcodeIdentifying, 1, macAddressOfRecipient);
             Payload = new IdentifyingPayload(Bytes, 8);
         }
 

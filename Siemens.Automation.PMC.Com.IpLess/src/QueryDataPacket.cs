@@ -76,7 +76,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
             // An undefined version leaves Bytes null, so building the header here would then fail.
             Header = new PacketHeader(Bytes)
             {
-                Opcode = 0x36,
+                Opcode = OpcodeQueryData,
                 OpcodeVersion=(byte)version
             };
         }

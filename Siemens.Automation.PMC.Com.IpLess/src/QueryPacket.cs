@@ -11,7 +11,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
         #region Constructor
         internal QueryPacket(MacAddress macAddressOfRecipient) : base(new byte[8])
         {
-            Header = new PacketHeader(Bytes, (byte)0x35, 0x01, macAddressOfRecipient);
+            Header = new PacketHeader(Bytes, OpcodeQuery, 0x01, macAddressOfRecipient);
         }
         #endregion
 
@@ -23,7 +23,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
         /// </summary>
         internal static bool IsValid(Span<byte> bytes, MacAddress macAddress)   
             => bytes.Length == 8
-                && bytes[0] == (byte)0x35
+                && bytes[0] == OpcodeQuery
                 && bytes[1] == 0x01
                 && macAddress == bytes.Slice(2, 6);
 

@@ -9,7 +9,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
     {
         internal ResetPacket(MacAddress macAddressOfRecipient) : base(new byte[8])
         {
-            Header = new PacketHeader(Bytes, (byte)0x44, 0x01, macAddressOfRecipient);
+            Header = new PacketHeader(Bytes, OpcodeReset, 0x01, macAddressOfRecipient);
         }
     }
 }

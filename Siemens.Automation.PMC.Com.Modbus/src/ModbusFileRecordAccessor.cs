@@ -33,7 +33,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
             IReadOnlyCollection<IDataPointAddress> addresses, 
             IReadFileRecordConfiguration configuration = null)
         {
-            var maxByteCount = configuration?.MaxByteCount ?? 0xf5;
+            var maxByteCount = configuration?.MaxByteCount ?? ReadFileRecordRequest.MaxByteCount;
 
             var accessor = new ModbusFileRecordAccessor(addresses.Count);
 

@@ -83,7 +83,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
 
         private int GetRequestSize()
         {
-            return RequestHeaderByteCount + SubRequests.Count * 7;
+            return RequestHeaderByteCount + SubRequests.Count * ReadFileRecordSubRequest.RequestByteCount;
         }
 
         private int GetResponseSize(IEnumerable<ReadFileRecordSubRequest> subRequests)

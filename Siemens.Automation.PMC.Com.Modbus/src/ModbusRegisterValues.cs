@@ -808,7 +808,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
         {
             var byteOffset = GetByteOffset(address, rawValue);
             // The first byte is skipped, and exactly 9 bytes after it form the designator.
-            var text = new VersionDesignator(rawValue.Bytes.ToSpan(byteOffset + 1, 9)).ToString();
+            var text = new VersionDesignator(rawValue.Bytes.ToSpan(byteOffset + 1, VersionDesignator.Length)).ToString();
             dataPointValue.SetValue(text);
             dataPointValue.RawValue = text;
         }

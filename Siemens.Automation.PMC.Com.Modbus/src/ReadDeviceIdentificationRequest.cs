@@ -37,13 +37,13 @@ namespace Siemens.Automation.PMC.Com.Modbus
         {
             public byte MeiType => Pdu[1];
             public ReadDeviceIdCode ReadDeviceIdCode => (ReadDeviceIdCode)Pdu[2];
-            public ConformityLevel ConformityLevel => (ConformityLevel)Pdu[3];
+            public ConformityLevel ConformityLevel => (ConformityLevel)Pdu[Offsets.ConformityLevel];
             /// <summary>
             /// Only 0xFF means more objects follow; any other value counts as no.
             /// </summary>
-            public bool MoreFollows => Pdu[4] == 0b11111111;
-            public byte NextObjectId => Pdu[5];
-            public byte NumberOfObjects => Pdu[6];
+            public bool MoreFollows => Pdu[Offsets.MoreFollows] == 0b11111111;
+            public byte NextObjectId => Pdu[Offsets.NextObjectId];
+            public byte NumberOfObjects => Pdu[Offsets.NumberOfObjects];
 
             public Return(byte[] pdu) : base(_functionCode, pdu)
             {
@@ -67,11 +67,11 @@ namespace Siemens.Automation.PMC.Com.Modbus
                     var textBytes = BigEndianConverter.GetBytes(text).ToArray();
                     // Byte 6 holds the running object count, so it also supplies the next object
                     // id.
-                    bytes.Add(bytes[6]); // increase object id
+                    bytes.Add(bytes[Offsets.NumberOfObjects]); // increase object id
                     bytes.Add((byte)textBytes.Length); // length
                     bytes.AddRange(textBytes);
                     // Wraps after 255 objects because the counter is a byte.
-                    bytes[6]++; // increase counter for number of objects
+                    bytes[Offsets.NumberOfObjects]++; // increase counter for number of objects
                 }
                 return bytes.ToArray();
             }

@@ -45,7 +45,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
             public ushort TransactionId => BigEndianConverter.ToUShort(Pdu, 2);
             public uint PacketId => BigEndianConverter.ToUInt(Pdu, 4, 4);
             public byte PayloadSize => Pdu[8];
-            public IEnumerable<byte> Payload => Pdu.Skip(9);
+            public IEnumerable<byte> Payload => Pdu.Skip(HeaderLength);
 
             public Return(byte[] pdu) : base(_functionCode, pdu)
             {

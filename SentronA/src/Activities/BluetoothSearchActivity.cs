@@ -149,9 +149,8 @@ namespace SentronA.Activities
                 ContextCompat.CheckSelfPermission(Android.App.Application.Context, Manifest.Permission.BluetoothAdmin) != Android.Content.PM.Permission.Granted ||
                 ContextCompat.CheckSelfPermission(Android.App.Application.Context, Manifest.Permission.AccessCoarseLocation) != Android.Content.PM.Permission.Granted)
             {
-                // The request code must equal _blePermissionsID, which is 1, for
-                // OnRequestPermissionsResult to handle the result.
-                AndroidX.Core.App.ActivityCompat.RequestPermissions(this, new[] { Manifest.Permission.Bluetooth, Manifest.Permission.BluetoothAdmin, Manifest.Permission.AccessCoarseLocation }, 1);
+                // OnRequestPermissionsResult handles the result by this request code.
+                AndroidX.Core.App.ActivityCompat.RequestPermissions(this, new[] { Manifest.Permission.Bluetooth, Manifest.Permission.BluetoothAdmin, Manifest.Permission.AccessCoarseLocation }, _blePermissionsID);
                 return false;
             }
             else

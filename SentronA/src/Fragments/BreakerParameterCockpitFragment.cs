@@ -186,7 +186,7 @@ namespace SentronA.Fragments
 				{
 					Intent intent = new Intent(Activity, typeof(BluetoothSearchActivity));
 					intent.SetFlags(ActivityFlags.ReorderToFront);
-					Activity.StartActivityForResult(intent, 1);
+					Activity.StartActivityForResult(intent, CockpitsActivity.IDForBluetoothActivity);
 				}
 				else
 				{

@@ -293,9 +293,9 @@ namespace SentronA.Fragments
                     if (AndroidX.Core.Content.ContextCompat.CheckSelfPermission(Android.App.Application.Context, Android.Manifest.Permission.WriteExternalStorage) != Android.Content.PM.Permission.Granted)
                     {
                         // When permission is missing, sharing does not start. The user has to pick
-                        // Share again after granting it, and request code 4 identifies the request
+                        // Share again after granting it, and the request code identifies the request
                         // to the activity.
-                        AndroidX.Core.App.ActivityCompat.RequestPermissions((Android.App.Activity)(Activity as SentronA.Activities.MainActivity), new string[] { Android.Manifest.Permission.WriteExternalStorage, Android.Manifest.Permission.ReadExternalStorage }, 4);
+                        AndroidX.Core.App.ActivityCompat.RequestPermissions(Activity as SentronA.Activities.MainActivity, new string[] { Android.Manifest.Permission.WriteExternalStorage, Android.Manifest.Permission.ReadExternalStorage }, SentronA.Activities.MainActivity.IDForFileStoragePermission);
                     }
                     else
                     {

@@ -197,7 +197,7 @@ namespace Siemens.Automation.PMC.Core.Project
         {
             get
             {
-                return new ExtremeValue(256);
+                return new ExtremeValue(ProjectItem.MaxNameLength);
             }
             set
             {
