@@ -30,7 +30,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
             // used.
             var fileIdBytes = fileId.ToByteArray();
 
-            var fileSizeBytes = BigEndianConverter.GetBytes((uint)fileSize).ToArray();
+            var fileSizeBytes = BigEndianConverter.GetBytes(fileSize).ToArray();
             var functionBytes = BigEndianConverter.GetBytes(_fileType).ToArray();
             Frame = new[] { _functionCode, _opCode,
                 functionBytes[0], functionBytes[1],

@@ -139,7 +139,7 @@ namespace Siemens.Automation.PMC.Com.Modbus
         // telegrams keep input order.
         var g = await task.ConfigureAwait(false);
         accessor._telegrams.Add(new ModbusRegisterTelegram(new[] {g.DataPointAddress}, g.DeviceAddress.ToModbusAddress(),
-          g.DataPointAddress.RegisterAddress, (ushort) g.DataPointAddress.RegisterCount, g.DataPointAddress.SelectorAddress, g.DataPointAddress.SelectorId));
+          g.DataPointAddress.RegisterAddress, g.DataPointAddress.RegisterCount, g.DataPointAddress.SelectorAddress, g.DataPointAddress.SelectorId));
       }
 
       return accessor;

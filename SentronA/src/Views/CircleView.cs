@@ -196,7 +196,7 @@ namespace SentronA.Views
 
             // The base ring is inset past the outer ring and half its own stroke, less one pixel,
             // e.g. 9 + 3 + 4 - 1 = 15 for 72 px.
-            int baseMargin = outerMargin + ((int)width / 2) + ((int)stroke / 2) - 1;
+            int baseMargin = outerMargin + (width / 2) + (stroke / 2) - 1;
             _rectBaseRing = new RectF(baseMargin, baseMargin, _width - baseMargin, _height - baseMargin);
 
             _paintArc = new Paint

@@ -103,35 +103,35 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000.Messages
   /// </summary>
   public static class EventIds
   {
-    public static EventId Invalid = EventId.FromUShort((ushort)0);
-    public static EventId DEVICE_TIME_CHANGED = EventId.FromUShort((ushort)1);
-    public static EventId RESET_ENERGY_COUNTER = EventId.FromUShort((ushort)2);
-    public static EventId FIRMWARE_UPDATE_STARTED_UNIT_ID = EventId.FromUShort((ushort)3);
-    public static EventId FIRMWARE_UPDATE_ABORTED_UNIT_ID = EventId.FromUShort((ushort)4);
-    public static EventId FIRMWARE_UPDATE_COMPLETED_UNIT_ID = EventId.FromUShort((ushort)5);
-    public static EventId DHCP_NETWORK_FAULT = EventId.FromUShort((ushort)6);
-    public static EventId LIMIT_VIOLATION_OPERATING_HOURS_LOADED_UPPER_THRESHOLD = EventId.FromUShort((ushort)7);
-    public static EventId LIMIT_VIOLATION_OPERATING_HOURS_UPPER_THRESHOLD = EventId.FromUShort((ushort)8);
-    public static EventId LIMIT_VIOLATION_MECH_OPERATING_CYCLES_UPPER_THRESHOLD = EventId.FromUShort((ushort)9);
-    public static EventId LIMIT_VIOLATION_TRIP_CYCLES_UPPER_THRESHOLD = EventId.FromUShort((ushort)10);
-    public static EventId ENTER_LIMIT_VIOLATION_TEMPERATURE_UPPER_THRESHOLD = EventId.FromUShort((ushort)11);
-    public static EventId ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_OVERCURRENT_ALARM1_THRESHOLD = EventId.FromUShort((ushort)12);
-    public static EventId ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_OVERCURRENT_ALARM2_THRESHOLD = EventId.FromUShort((ushort)13);
-    public static EventId ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD = EventId.FromUShort((ushort)14);
-    public static EventId ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM2_THRESHOLD = EventId.FromUShort((ushort)15);
-    public static EventId ENTER_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM1_THRESHOLD = EventId.FromUShort((ushort)16);
-    public static EventId ENTER_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM2_THRESHOLD = EventId.FromUShort((ushort)17);
-    public static EventId ENTER_LIMIT_VIOLATION_U_L1_UNDERVOLTAGE_ALARM1_THRESHOLD = EventId.FromUShort((ushort)18);
-    public static EventId ENTER_LIMIT_VIOLATION_U_L1_UNDERVOLTAGE_ALARM2_THRESHOLD = EventId.FromUShort((ushort)19);
-    public static EventId LEAVE_LIMIT_VIOLATION_TEMPERATURE_UPPER_THRESHOLD = EventId.FromUShort((ushort)20);
-    public static EventId LEAVE_LIMIT_VIOLATION_I_L1_AVERAGE_OVERCURRENT_ALARM1_THRESHOLD = EventId.FromUShort((ushort)21);
-    public static EventId LEAVE_LIMIT_VIOLATION_I_L1_AVERAGE_OVERCURRENT_ALARM2_THRESHOLD = EventId.FromUShort((ushort)22);
-    public static EventId LEAVE_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD = EventId.FromUShort((ushort)23);
-    public static EventId LEAVE_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM2_THRESHOLD = EventId.FromUShort((ushort)24);
-    public static EventId LEAVE_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM1_THRESHOLD = EventId.FromUShort((ushort)25);
-    public static EventId LEAVE_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM2_THRESHOLD = EventId.FromUShort((ushort)26);
-    public static EventId LEAVE_LIMIT_VIOLATION_U_L1_UNDERVOLTAGE_ALARM1_THRESHOLD = EventId.FromUShort((ushort)27);
-    public static EventId LEAVE_LIMIT_VIOLATION_U_L1_UNDERVOLTAGE_ALARM2_THRESHOLD = EventId.FromUShort((ushort)28);
+    public static EventId Invalid = EventId.FromUShort(0);
+    public static EventId DEVICE_TIME_CHANGED = EventId.FromUShort(1);
+    public static EventId RESET_ENERGY_COUNTER = EventId.FromUShort(2);
+    public static EventId FIRMWARE_UPDATE_STARTED_UNIT_ID = EventId.FromUShort(3);
+    public static EventId FIRMWARE_UPDATE_ABORTED_UNIT_ID = EventId.FromUShort(4);
+    public static EventId FIRMWARE_UPDATE_COMPLETED_UNIT_ID = EventId.FromUShort(5);
+    public static EventId DHCP_NETWORK_FAULT = EventId.FromUShort(6);
+    public static EventId LIMIT_VIOLATION_OPERATING_HOURS_LOADED_UPPER_THRESHOLD = EventId.FromUShort(7);
+    public static EventId LIMIT_VIOLATION_OPERATING_HOURS_UPPER_THRESHOLD = EventId.FromUShort(8);
+    public static EventId LIMIT_VIOLATION_MECH_OPERATING_CYCLES_UPPER_THRESHOLD = EventId.FromUShort(9);
+    public static EventId LIMIT_VIOLATION_TRIP_CYCLES_UPPER_THRESHOLD = EventId.FromUShort(10);
+    public static EventId ENTER_LIMIT_VIOLATION_TEMPERATURE_UPPER_THRESHOLD = EventId.FromUShort(11);
+    public static EventId ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_OVERCURRENT_ALARM1_THRESHOLD = EventId.FromUShort(12);
+    public static EventId ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_OVERCURRENT_ALARM2_THRESHOLD = EventId.FromUShort(13);
+    public static EventId ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD = EventId.FromUShort(14);
+    public static EventId ENTER_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM2_THRESHOLD = EventId.FromUShort(15);
+    public static EventId ENTER_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM1_THRESHOLD = EventId.FromUShort(16);
+    public static EventId ENTER_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM2_THRESHOLD = EventId.FromUShort(17);
+    public static EventId ENTER_LIMIT_VIOLATION_U_L1_UNDERVOLTAGE_ALARM1_THRESHOLD = EventId.FromUShort(18);
+    public static EventId ENTER_LIMIT_VIOLATION_U_L1_UNDERVOLTAGE_ALARM2_THRESHOLD = EventId.FromUShort(19);
+    public static EventId LEAVE_LIMIT_VIOLATION_TEMPERATURE_UPPER_THRESHOLD = EventId.FromUShort(20);
+    public static EventId LEAVE_LIMIT_VIOLATION_I_L1_AVERAGE_OVERCURRENT_ALARM1_THRESHOLD = EventId.FromUShort(21);
+    public static EventId LEAVE_LIMIT_VIOLATION_I_L1_AVERAGE_OVERCURRENT_ALARM2_THRESHOLD = EventId.FromUShort(22);
+    public static EventId LEAVE_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM1_THRESHOLD = EventId.FromUShort(23);
+    public static EventId LEAVE_LIMIT_VIOLATION_I_L1_AVERAGE_UNDERCURRENT_ALARM2_THRESHOLD = EventId.FromUShort(24);
+    public static EventId LEAVE_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM1_THRESHOLD = EventId.FromUShort(25);
+    public static EventId LEAVE_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM2_THRESHOLD = EventId.FromUShort(26);
+    public static EventId LEAVE_LIMIT_VIOLATION_U_L1_UNDERVOLTAGE_ALARM1_THRESHOLD = EventId.FromUShort(27);
+    public static EventId LEAVE_LIMIT_VIOLATION_U_L1_UNDERVOLTAGE_ALARM2_THRESHOLD = EventId.FromUShort(28);
   }
 
   #endregion
