@@ -18,7 +18,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
         {
             // ToBool takes a byte index and then a bit index; the first eight flags come from byte
             // 0 and the last two from byte 1.
-            var z = new BreakerWarningStatus
+            var status = new BreakerWarningStatus
             {
                 Overload = _bytes.ToBool(0, 0),
                 OverloadNConductor = _bytes.ToBool(0, 1),
@@ -33,7 +33,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
                 AnyWarning = _bytes.ToBoolFromBits(0, 2, 0, 16),
             };
 
-            return z as T;
+            return status as T;
         }
     }
 }

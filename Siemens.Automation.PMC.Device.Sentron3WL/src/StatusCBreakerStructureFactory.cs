@@ -17,7 +17,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
 
         T IStructureFactory.Get<T>()
         {
-            var z = new StatusCBreaker
+            var status = new StatusCBreaker
             {
                 PositionOfCircuitBreaker = (PositionOfCircuitBreaker) _bytes.ToByteFromBits(0, 1, 0, 4),
                 BreakerIsOff = _bytes.ToBool(1, 0),
@@ -29,7 +29,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
                 BreakerOn2ndAux = _bytes.ToBool(1, 6),
             };
 
-            return z as T;
+            return status as T;
         }
     }
 }

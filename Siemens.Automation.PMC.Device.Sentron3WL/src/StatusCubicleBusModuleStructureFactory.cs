@@ -18,7 +18,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
         {
             // Some bits are never read, such as byte 1 bits 1 and 7 and byte 2 bits 0, 2 and 7, so
             // reordering these lines changes which module each flag reports.
-            var z = new StatusCubicleBusModule
+            var status = new StatusCubicleBusModule
             {
                 Com15 = _bytes.ToBool(0, 0),
                 TripUnitEtu = _bytes.ToBool(0, 1),
@@ -35,7 +35,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
                 AnalogOutputModule1 = _bytes.ToBool(2, 5),
                 MeteringFunctionPlus = _bytes.ToBool(2, 6),
             };
-            return z as T;
+            return status as T;
         }
     }
 }

@@ -169,12 +169,11 @@ namespace SentronA.Fragments
             var ipaddress_title = device.TypeId == Sentron3VA.TypeId
                 ? GetText(Resource.String.ip_addr_3va)
                 : GetText(Resource.String.ip_addr);
-            var ipaddress_value = ip;
             // Row stream with a single item, the address row. The per-type branches below may
             // replace or extend it.
             var ipAddress = Observable.Create<(string title, string value)>(o =>
             {
-                o.OnNext((ipaddress_title, ipaddress_value));
+                o.OnNext((ipaddress_title, ip));
                 o.OnCompleted();
                 return Disposable.Empty;
             });

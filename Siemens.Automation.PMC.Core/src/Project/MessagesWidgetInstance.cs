@@ -38,10 +38,9 @@ namespace Siemens.Automation.PMC.Core.Project
     /// <inheritdoc />
     protected override IEnumerable<(string Name, string Value)> GetProperties()
     {
-      var w = this;
       // Rows is written with the invariant culture so the stored text reads the same back in every
       // culture.
-      return base.GetProperties().ConcatElement(("Rows", w.Rows.ToString(CultureInfo.InvariantCulture)));
+      return base.GetProperties().ConcatElement(("Rows", Rows.ToString(CultureInfo.InvariantCulture)));
     }
 
     /// <inheritdoc />

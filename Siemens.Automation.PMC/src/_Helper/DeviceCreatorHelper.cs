@@ -150,8 +150,7 @@ namespace Siemens.Automation.PMC._Helper
         /// <returns>Item added to the project</returns>
         public async Task<IProjectItem> CreateDeviceInRoot(IProject project, TypeId typeId, InMemoryDeviceStorage deviceStorage, IProjectItem parentItem)
         {
-            var itemAdded = await project.Items.AddAsync(typeId, deviceStorage, parentItem);
-            var item = itemAdded;
+            var item = await project.Items.AddAsync(typeId, deviceStorage, parentItem);
             var parameterDependencies = await item.TypeId.GetParameterDependenciesAsync();
             // The parameter dependencies are adjusted inside one change scope, which is opened
             // before the project is saved.

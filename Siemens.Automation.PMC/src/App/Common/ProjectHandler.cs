@@ -99,8 +99,7 @@ namespace Siemens.Automation.PMC.App.Common
                         project = container.Resolve<IProject>();
                     }
 
-                    var masterData = await project.MasterData.GetPropertiesAsync().ConfigureAwait(false);
-                    var properties = masterData;
+                    var properties = await project.MasterData.GetPropertiesAsync().ConfigureAwait(false);
 
                     // Name, version and description are set in one change block and overwrite any
                     // values read from the file.

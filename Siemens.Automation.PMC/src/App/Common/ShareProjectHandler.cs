@@ -141,17 +141,16 @@ namespace Siemens.Automation.PMC.App.Common
 
                 storage.ComInterface = comInterface;
 
-                IProjectItem proIte = await targetProject.Items
+                IProjectItem newDevice = await targetProject.Items
                     .AddAsync(deviceToAdd.TypeId, storage, parentDevice)
                     .ConfigureAwait(false);
-                IProjectItem newDevice = proIte;
                 //call AdjustAsync, because the device is created outside of the IProject.
                 IParameterDependencies parameterDependencies =
                     await newDevice.TypeId.GetParameterDependenciesAsync();
                 // AdjustAsync runs inside a change scope opened on the new device, which
                 // Using.Async ends when the delegate completes.
                 await Using.Async(
-                    ((newDevice as IDevice) ).Changes().Begin(),
+                    (newDevice as IDevice).Changes().Begin(),
                     async () =>
                     {
                         await parameterDependencies.AdjustAsync(newDevice as IDevice);
