@@ -32,13 +32,13 @@ namespace Siemens.Automation.PMC.Com.Modbus
             : base(_functionCode)
         {
             var funcBytes = BigEndianConverter.GetBytes(_fileType).ToArray();
-            var fildIdBytes = BigEndianConverter.GetBytes(fileId.ToUShort()).ToArray();
+            var fileIdBytes = BigEndianConverter.GetBytes(fileId.ToUShort()).ToArray();
 
             Frame = new[] { 
                 _functionCode, 
                 OpCode, 
                 funcBytes[0], funcBytes[1], 
-                fildIdBytes[0], fildIdBytes[1] 
+                fileIdBytes[0], fileIdBytes[1] 
             };
         }
 

@@ -59,8 +59,8 @@ namespace Siemens.Automation.PMC.Device.Breaker
 		{
 			// The parameter set is loaded before the null check, so even a null update refreshes
 			// it.
-			var paramenterSet = await TypeId.GetParameterSetAsync().ConfigureAwait(false);
-			ParameterSet = paramenterSet;
+			var parameterSet = await TypeId.GetParameterSetAsync().ConfigureAwait(false);
+			ParameterSet = parameterSet;
 			// A null update reports true while keeping the previous status.
 			if (values == null)
 				return true;

@@ -50,10 +50,10 @@ namespace Siemens.Automation.PMC.Device.PAC3100
             builder.RegisterType<ParameterSet.MinMaxValueHandler, Core.ParameterSet.IMinMaxValueHandler>(TypeId, false);
             // The device information feature is registered for both Modbus TCP and Modbus
             // TCP-to-RTU, so product name reads work over either protocol.
-            foreach (var protocoll in new[] { ModbusTcp.ProtocolId, ModbusTcpRtu.ProtocolId })
+            foreach (var protocolId in new[] { ModbusTcp.ProtocolId, ModbusTcpRtu.ProtocolId })
             {
                 builder.RegisterCommunicationFeature<CommunicationFeatureDeviceInformationPAC3100,
-                    ICommunicationFeatureDeviceInformation>(protocoll, TypeId);
+                    ICommunicationFeatureDeviceInformation>(protocolId, TypeId);
             }
         }
     }

@@ -566,10 +566,10 @@ namespace SentronA.Activities
             // creation from the dialog marks the child creation as forced.
             if (action.FoundType != typeId)
             {
-                string trimedTypeText = Siemens.Automation.PMC.Core.Project.TypeIdExtensions.GetDefaultText(action.FoundType);
+                string trimmedTypeText = Siemens.Automation.PMC.Core.Project.TypeIdExtensions.GetDefaultText(action.FoundType);
                 string selectedFoundTypeText = Siemens.Automation.PMC.Core.Project.TypeIdExtensions.GetDefaultText(typeId);
 
-                var msg = Resources.GetString(Resource.String.message_device_incompatible, selectedFoundTypeText, _ipAddress, trimedTypeText);
+                var msg = Resources.GetString(Resource.String.message_device_incompatible, selectedFoundTypeText, _ipAddress, trimmedTypeText);
                 ShowWarningDialogBeforeDeviceCreation(msg);
                 return false;
             }

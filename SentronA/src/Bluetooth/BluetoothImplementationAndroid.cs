@@ -219,10 +219,10 @@ namespace SentronA.Bluetooth
             return Scanner = new BluetoothScanner();
         }
 
-        protected override byte[] GetCharacteristicValue(BluetoothItemBase bluetoothItem, string charactersticUuid)
+        protected override byte[] GetCharacteristicValue(BluetoothItemBase bluetoothItem, string characteristicUuid)
         {
             BluetoothGattService bluetoothGattService = (bluetoothItem as BluetoothItem)?.Gatt.GetService(Java.Util.UUID.FromString(ServiceUuid));
-            var characteristic = bluetoothGattService?.GetCharacteristic(Java.Util.UUID.FromString(charactersticUuid));
+            var characteristic = bluetoothGattService?.GetCharacteristic(Java.Util.UUID.FromString(characteristicUuid));
             return characteristic?.GetValue();
         }
 

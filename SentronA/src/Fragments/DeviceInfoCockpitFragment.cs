@@ -39,7 +39,7 @@ namespace SentronA.Fragments
         View.IOnClickListener
     {
         private static readonly ILog _logger = Log.GetLogger(typeof(DeviceInfoCockpitFragment));
-        private readonly DeviceHandler _deviceHanlder = new DeviceHandler();
+        private readonly DeviceHandler _deviceHandler = new DeviceHandler();
 
         private CancellationTokenSource _ctsBlinking;
         private SwipeRefreshLayout _refresher;
@@ -90,7 +90,7 @@ namespace SentronA.Fragments
             _deviceTypeImageView.Click += async (s, e) =>
             {
                 var device = await GetDeviceAsync();
-                if (!await _deviceHanlder.IsBlinkSupported(device)) return;
+                if (!await _deviceHandler.IsBlinkSupported(device)) return;
                 var ts = TimeSpan.FromSeconds(10);
                 // A new tap cancels the blinking started by the previous tap before a fresh token
                 // replaces it.
@@ -144,7 +144,7 @@ namespace SentronA.Fragments
             if (_wasCanceled) ((SwipeRefreshLayout.IOnRefreshListener)this).OnRefresh();
 
             // The blink hint only appears for devices that support blinking.
-            if (await _deviceHanlder.IsBlinkSupported(device))
+            if (await _deviceHandler.IsBlinkSupported(device))
             {
                 _blinkSnackbar = Snackbar.Make(View, Resource.String.switchToBlinkActionText,
                     Snackbar.LengthLong);
@@ -162,7 +162,7 @@ namespace SentronA.Fragments
             _deviceTypeImageView.SetImageResource(device.TypeId.GetImageId());
             _deviceTypeNameView.Text = device.TypeId.GetDefaultText();
 
-            var projectProperies = await device.GetPropertiesAsync();
+            var deviceProperties = await device.GetPropertiesAsync();
             var ip = await (await device.GetComInterfaceAsync()).ToAddressStringAsync();
             var cockpitDeviceProperties = new CockpitDeviceInfoExtension();
             // 3VA devices use a different title for the address row.
@@ -183,7 +183,7 @@ namespace SentronA.Fragments
             {
                 _td400layout.Visibility = ViewStates.Visible;
                 var td400Monitor = await MainActivity.Container.Resolve<TD400MonitorFactory>().GetAsync(device);
-                ipAddress = cockpitDeviceProperties.GetTD400DeviceValues(td400Monitor.TD400Device, projectProperies,
+                ipAddress = cockpitDeviceProperties.GetTD400DeviceValues(td400Monitor.TD400Device, deviceProperties,
                     out td400Addr);
                 var td400Device = await ProjectHandler.GetProjectAsync();
                 var td400 = await td400Device.Items.GetAsync<IDevice>(_objectId);
@@ -210,11 +210,11 @@ namespace SentronA.Fragments
             }
             else if (device.TypeId != Sentron3WL.TypeId)
             {
-                ipAddress = await cockpitDeviceProperties.GetNon3WLDeviceValues(device, projectProperies, ipAddress);
+                ipAddress = await cockpitDeviceProperties.GetNon3WLDeviceValues(device, deviceProperties, ipAddress);
             }
             else
             {
-                ipAddress = await cockpitDeviceProperties.Get3WLDeviceValues(device, projectProperies, ipAddress);
+                ipAddress = await cockpitDeviceProperties.Get3WLDeviceValues(device, deviceProperties, ipAddress);
             }
 
             // Hiding the tab disposes of this and sets it to null, so it is rebuilt on the next

@@ -331,7 +331,7 @@ namespace SentronA.Fragments
 
         public interface ICallback
         {
-            void OnListItemClick((MacAddress mac, IPAddress ip, IPAddress subnetMask, IPAddress gateway, string deviceName, TypeId typeId) ethernetInteface);
+            void OnListItemClick((MacAddress mac, IPAddress ip, IPAddress subnetMask, IPAddress gateway, string deviceName, TypeId typeId) ethernetInterface);
             void OnNavToClick(ObjectId parentObjectId, QuickInstallationItem item);
         }
 

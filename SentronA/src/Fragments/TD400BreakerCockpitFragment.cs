@@ -38,7 +38,7 @@ namespace SentronA.Fragments
         private LinearLayout _linearLayoutBreakerStatus;
         private ImageView _breakerStateImageView;
         private TextView _breakerStateTextView;
-        private TextView _breakerTpyeTextView;
+        private TextView _breakerTypeTextView;
         private TextView _moreDetails;
         private TextView _maxCurrentTextView;
         private TextView _maxCurrentValueView;
@@ -124,7 +124,7 @@ namespace SentronA.Fragments
             // type id.
             _mainLayout.Visibility = ViewStates.Gone;
 
-            _breakerTpyeTextView = view.FindViewById<TextView>(Resource.Id.back_type_textView);
+            _breakerTypeTextView = view.FindViewById<TextView>(Resource.Id.back_type_textView);
 
             _moreDetails = view.FindViewById<TextView>(Resource.Id.more_details_Text_View);
             _moreDetails.SetOnClickListener(this);
@@ -379,7 +379,7 @@ namespace SentronA.Fragments
                 if (eventArgs.Value.TypeId == Sentron3VA.TypeId)
                 {
                     var serialProperty = parameters.Get<IProperty>("IDENT_BREAKER_IM0_DATA_ORIG_SerialNumber");
-                    _breakerTpyeTextView.Text = "3VA";
+                    _breakerTypeTextView.Text = "3VA";
 
                     if (serialProperty != null && serialProperty.Value.ToStorageString() == eventArgs.Value.SerialNumber)
                     {
@@ -392,7 +392,7 @@ namespace SentronA.Fragments
                 if (eventArgs.Value.TypeId == Sentron3WL.TypeId)
                 {
                     var serialProperty = parameters.Get<IProperty>("EnvIdentCircuitBreaker");
-                    _breakerTpyeTextView.Text = "3WL";
+                    _breakerTypeTextView.Text = "3WL";
 
                     if (serialProperty != null && serialProperty.Value.ToStorageString() == eventArgs.Value.SerialNumber)
                     {

@@ -78,10 +78,10 @@ namespace Siemens.Automation.PMC.Bluetooth
             return null;
         }
 
-        public TD400Monitor(IDevice tdDevice, IDeviceFactory deviceFacotry)
+        public TD400Monitor(IDevice tdDevice, IDeviceFactory deviceFactory)
         {
             TD400Device = tdDevice;
-            _deviceFactory = deviceFacotry;
+            _deviceFactory = deviceFactory;
         }
 
         /// <summary>

@@ -98,10 +98,10 @@ namespace Siemens.Automation.PMC.App.Common
                     {
                         // An entry may already exist with a null parent when a child was copied
                         // before its gateway; the copy of the gateway is filled in here.
-                        var existingGetewayNewDevice = parentDictionary[originalDevice];
-                        if (existingGetewayNewDevice.parentDevice == null)
+                        var existingGatewayNewDevice = parentDictionary[originalDevice];
+                        if (existingGatewayNewDevice.parentDevice == null)
                         {
-                            parentDictionary[originalDevice] = (newDevice, existingGetewayNewDevice.children);
+                            parentDictionary[originalDevice] = (newDevice, existingGatewayNewDevice.children);
                         }
                     }
                 }
