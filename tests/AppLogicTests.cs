@@ -15,7 +15,7 @@ using Xunit;
 namespace Program.Tests
 {
     /// <summary>
-    /// The app's common logic (009) through the container the app builds, with the stand-in as the
+    /// The app's common logic (Siemens.Automation.PMC) through the container the app builds, with the stand-in as the
     /// devices. ProjectHandler keeps one project per process; the tests of a class run one after the other.
     /// </summary>
     public sealed class AppLogicTests : IDisposable

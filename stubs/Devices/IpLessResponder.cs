@@ -2,7 +2,7 @@
 // under "ipLess" in the device file. It receives on a loopback address (default 127.0.0.1:17008)
 // and sends every reply to replyAddress:replyPort (default 127.0.0.1:17009), from its own socket.
 //
-// Packets as the app's client (folder 013) builds and parses them; header = opcode, opcode
+// Packets as the app's client (Siemens.Automation.PMC.Com.IpLess) builds and parses them; header = opcode, opcode
 // version, MAC(6) (the device's own MAC in replies):
 //   31 01 FF*6 Discover   -> one 32 01 Offer per device (72 bytes): ip@8 mask@12 gw@16
 //                            orderId[20]@20 plant[32]@40

@@ -1,6 +1,6 @@
 // Stand-in for the field devices the app talks to: a PAC4200 RS485 gateway port (17002/17003) in
 // the "serial gateway" mode, where the app sends bare Modbus RTU frames over TCP
-// (folder 007, CommunicationModbusTcpRtu): unit(1) PDU CRC-16/MODBUS(2, low byte first), one frame
+// (Siemens.Automation.PMC.Com.Modbus, CommunicationModbusTcpRtu): unit(1) PDU CRC-16/MODBUS(2, low byte first), one frame
 // per socket write and one reply frame of the same layout. The units behind the port are the
 // serial devices, served from the device file like any other unit ("modbusRtuTcp" endpoints).
 // A frame with a wrong CRC gets no reply, as on a serial line.

@@ -2,7 +2,7 @@
 // one per "modbusTcp" endpoint of the device file (a meter on 502, a COMx00 gateway with its
 // breakers as further unit ids, a PAC4200 gateway port 17002/17003 with its serial devices).
 //
-// Framing as the app's client (folder 007, ModbusIpFrame) builds it: MBAP header transaction id(2),
+// Framing as the app's client (Siemens.Automation.PMC.Com.Modbus, ModbusIpFrame) builds it: MBAP header transaction id(2),
 // protocol 0(2), length(2) = unit + PDU, unit id(1), then the PDU. The reply copies transaction id
 // and unit id and goes out in one socket write, since the client reads each reply with one read.
 using System;

@@ -2,7 +2,7 @@
 // gateway, a TD400 module) answering request PDUs from what the device file holds. The same unit
 // serves Modbus TCP (ModbusTcpServer.cs) and the TD400's RTU frames (Td400Relay.cs).
 //
-// PDU layouts follow the app's Modbus client (folder 007): FC 3, 6, 16, 43/14, 20, 100 and 108
+// PDU layouts follow the app's Modbus client (Siemens.Automation.PMC.Com.Modbus): FC 3, 6, 16, 43/14, 20, 100 and 108
 // (read of a file: op 1 initiate, op 2 packet, op 5 terminate). Anything the file does not hold
 // gets the exception a device gives: 01 illegal function, 02 illegal data address, 03 illegal
 // data value.
