@@ -11,8 +11,6 @@ namespace SentronA.Fragments
     /// </summary>
     static class BlinkHelper
     {
-        private static readonly System.Collections.Generic.HashSet<System.Threading.Timer> ActiveTimers =
-            new System.Collections.Generic.HashSet<System.Threading.Timer>();
         internal static void Blink(TypeId typeId, ImageView deviceTypeImageView, TimeSpan blinkingTime, string message)
         {
             // A default TypeId has no animation or image to show, so nothing happens at all.
@@ -25,29 +23,12 @@ namespace SentronA.Fragments
                 // already running.
                 frameAnimation.Stop();
                 frameAnimation.Start();
-                // One-shot timer: period TimeSpan.Zero fires once after blinkingTime; the callback
-                // runs on a pool thread, so the view work is posted to the application's
-                // main-thread context.
-                System.Threading.Timer timer = null;
-                timer = new System.Threading.Timer(_ =>
+                // The static image comes back once blinkingTime has passed, on the UI thread.
+                deviceTypeImageView.PostDelayed(() =>
                 {
-                    lock (ActiveTimers)
-                    {
-                        ActiveTimers.Remove(timer);
-                    }
-                    timer.Dispose();
-                    Android.App.Application.SynchronizationContext.Post(delegate
-                    {
-                        frameAnimation.Stop();
-                        deviceTypeImageView.SetImageResource(typeId.GetImageId());
-                    }, null);
-                }, null, System.Threading.Timeout.InfiniteTimeSpan, System.Threading.Timeout.InfiniteTimeSpan);
-                lock (ActiveTimers)
-                {
-                    ActiveTimers.Add(timer);
-                }
-                timer.Change(blinkingTime, TimeSpan.Zero);
-                Console.WriteLine(timer + " - Blink tiggered");
+                    frameAnimation.Stop();
+                    deviceTypeImageView.SetImageResource(typeId.GetImageId());
+                }, (long)blinkingTime.TotalMilliseconds);
             }
         }
     }
