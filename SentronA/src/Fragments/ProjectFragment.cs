@@ -455,16 +455,14 @@ namespace SentronA.Fragments
                 // can still be returned and shared.
                 try
                 {
-                    // The checked rows were read at the start, before the awaits above, so a later
-                    // refresh that clears the adapter does not change what gets shared.
-                    var items = selectedItems;
-
                     var shareHandler = new ShareProjectHandler();
 
                     // The device factory comes from the activity's container, not from this
                     // fragment's Container property.
                     var component = Autofac.ResolutionExtensions.Resolve<Siemens.Automation.PMC.IDeviceFactory>(SentronA.Activities.MainActivity.Container);
-                    await shareHandler.AddDevicesToProject(items, newproject, component).ConfigureAwait(continueOnCapturedContext: false);
+                    // The checked rows were read at the start, before the awaits above, so a later
+                    // refresh that clears the adapter does not change what gets shared.
+                    await shareHandler.AddDevicesToProject(selectedItems, newproject, component).ConfigureAwait(continueOnCapturedContext: false);
                 }
                 catch (Exception e)
                 {
