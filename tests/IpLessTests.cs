@@ -6,6 +6,7 @@ using System.Threading.Tasks;
 using Autofac;
 using Siemens.Automation.PMC.Com.IpLess;
 using Siemens.Automation.PMC.Core;
+using Siemens.Automation.PMC.Core.Com;
 using Siemens.Automation.PMC.Core.Dependencies.Autofac;
 using Stubs.Devices;
 using Xunit;
@@ -51,5 +52,19 @@ public sealed class IpLessTests : IDisposable
 
         Assert.True(await _client.ConfigdataAsync(device.MacAddress, IPAddress.Parse("127.0.0.6")));
         Assert.Equal(IPAddress.Parse("127.0.0.6"), (await DiscoverAsync()).IpAddress);
+    }
+
+    [Fact]
+    public async Task A_receive_pending_when_the_listener_closes_ends()
+    {
+        using var cancel = new System.Threading.CancellationTokenSource();
+        IUdpListener listener = new UdpListenerSocket(IPAddress.Loopback, UdpPort.FromInt(17010), null);
+        var receive = listener.ReceiveMessageFromAsync(IPAddress.Any, UdpPort.FromInt(0), cancel.Token);
+
+        cancel.Cancel();
+        listener.Dispose();
+
+        Assert.Same(receive, await Task.WhenAny(receive, Task.Delay(5000)));
+        Assert.True(receive.IsCanceled);
     }
 }

@@ -30,6 +30,7 @@ namespace Siemens.Automation.PMC.Com.IpLess
             _networkInterfaces = networkInterfaces;
             _sourceIpAddress = ipAddress;
             _sourcePort = port;
+            _eventArgs.Completed += OnReceiveCompleted;
         }
 
         #endregion
@@ -38,8 +39,8 @@ namespace Siemens.Automation.PMC.Com.IpLess
         #region Properties
 
         /// <summary>
-        /// The socket is created lazily and is created again after Close. The Completed handler is
-        /// attached here and detached in Close, so it is attached exactly once per socket.
+        /// The socket is created lazily and is created again after Close. The Completed handler stays
+        /// attached from the constructor on, so a receive aborted by Close still completes its task.
         /// </summary>
         private Socket Socket {
             get
@@ -57,7 +58,6 @@ namespace Siemens.Automation.PMC.Com.IpLess
 
                     Socket.Bind(new IPEndPoint(_sourceIpAddress, _sourcePort.ToInt()));
                     _eventArgs.SetBuffer(_buffer, 0, _buffer.Length);
-                    _eventArgs.Completed += OnReceiveCompleted;
                 }
                 return _socket;
             }
@@ -195,7 +195,6 @@ namespace Siemens.Automation.PMC.Com.IpLess
 
         private void Close()
         {
-            _eventArgs.Completed -= OnReceiveCompleted;
             _socket?.Close();
             _socket?.Dispose();
             _socket = null;
