@@ -81,6 +81,20 @@ public sealed class JobsSearchTests
         Assert.Contains("#quickinstallationitem_layout_plantidentifier \"Meter 1\"", screen);
     }
 
+    /// <summary>
+    /// A refresh while the search runs cancels it, so the new search lists the device at once, and
+    /// the old search's end leaves the new one running.
+    /// </summary>
+    [Fact]
+    public void J09_a_search_started_again_while_it_runs_is_left_to_the_new_one()
+    {
+        var run = RunSearch(Meter("127.0.0.21"), "waitfor 127.0.0.21", "menu refreshView", "wait 2000");
+
+        var screen = run.After("wait 2000");
+        Assert.Contains("#refresher [refreshing]", screen);
+        Assert.Contains("#files 1 rows", screen);
+    }
+
     [Fact]
     public async Task J10_the_selected_device_is_added_to_the_project()
     {

@@ -150,8 +150,8 @@ namespace SentronA.Fragments
                 _actionMode?.Finish();
             }
             _sb?.SetText(Resource.String.IpLessDiscoveryProgress);
-            // Any earlier source is replaced without being disposed. Older subscriptions keep
-            // their own token, so they are not stopped by a later OnPause.
+            // A search still running is cancelled, so it adds no more rows.
+            _tokenSource?.Cancel();
             _tokenSource = new CancellationTokenSource();
             _refresher.Refreshing = true;
             _adapter.Clear();
@@ -203,6 +203,11 @@ namespace SentronA.Fragments
                         async () =>
                         {
                             multiCastLock.Release();
+                            // A search replaced by a newer one leaves the spinner and the source to it.
+                            if (_tokenSource?.Token != token)
+                            {
+                                return;
+                            }
                             // A cancelled search skips the child refresh but still clears the
                             // spinner and checks the count.
                             if (!token.IsCancellationRequested)
