@@ -372,4 +372,17 @@ public sealed class JobsCockpitGatewayTests
         Assert.Contains("#message \"Limit 1: I max above upper threshold (95.00)\"", screen);
         Assert.Contains("#itemName \"Measurement\"\n          TextView #itemValue \"95\"", screen);
     }
+
+    /// <summary>The breaker's one message is a COM060 overcurrent, whose details read its two state masks.</summary>
+    [Fact]
+    public void J26_a_COM060_overcurrent_message_opens_with_its_arc_flash_details()
+    {
+        var log = "0400 0000 6020 00 18 42BE0000 40A00000 00000064 00000001 42A00000 00000001";
+        var run = Cockpit.Open(Cockpit.Gateway.Replace(log, "0400 0000 5080 00 02 06 00"), COM800.TypeId, "127.0.8.25", Breaker.Concat(new[]
+            { "wait 500", "item tabLayout 3", "waitfor COM060 overcurrent", "click details", "waitfor Arc flash mode" }).ToArray());
+
+        var screen = run.After("waitfor Arc flash mode");
+        Assert.Contains("#itemName \"Arc flash mode (parameter)\"\n          TextView #itemValue \"Inactive\"", screen);
+        Assert.Contains("#itemName \"Arc flash mode (AFB state)\"\n          TextView #itemValue \"Inactive to active\"", screen);
+    }
 }

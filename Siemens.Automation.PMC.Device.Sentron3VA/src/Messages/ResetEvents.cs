@@ -292,11 +292,11 @@ namespace Siemens.Automation.PMC.Device.Sentron3VA.Messages
         internal override string       Mnemonic { get { return "HKI_COM060_OVERCURRENT"; } }
 
         /// <summary>
-        /// No escort values are declared, yet GetDetailsAsync below indexes values 0 and 1.
+        /// Two 1-byte state masks, as GetDetailsAsync below reads values 0 and 1.
         /// </summary>
         internal override int[] GetSizesOfParameter()
         {
-            return new int[] { };
+            return new int[] { 1, 1 };
         }
 
         internal override Task<string> GetTextAsync(MessageLogEntryTextParameter parameter)
