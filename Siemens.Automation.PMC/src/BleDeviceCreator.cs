@@ -34,9 +34,13 @@ namespace Siemens.Automation.PMC
             
 
             await td400Monitor.StartAsync().ConfigureAwait(false);
+            // A start already running elsewhere (the factory's connection event) is waited for.
+            while (!td400Monitor.IsConnected && td400Monitor.IsConnecting)
+            {
+                await Task.Delay(1000).ConfigureAwait(false);
+            }
 
-           // IsConnected is read right after StartAsync, so an unreachable device never stays in
-           // the project.
+           // An unreachable device never stays in the project.
            if (!td400Monitor.IsConnected)
             {
                 await project.Items.RemoveAsync(device);

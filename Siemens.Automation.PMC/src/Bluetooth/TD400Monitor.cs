@@ -135,17 +135,25 @@ namespace Siemens.Automation.PMC.Bluetooth
             }
 
             // Without a valid Bluetooth address nothing is started, and the flag is reset so a
-            // later call can retry.
-            if (!await AddressIsValidAsync().ConfigureAwait(false))
+            // later call can retry; so it is when the check or the channel lookup throws.
+            try
+            {
+                if (!await AddressIsValidAsync().ConfigureAwait(false))
+                {
+                    IsConnecting = false;
+                    return;
+                }
+
+                var channels = await TD400Device.GetChannelsAsync().ConfigureAwait(false);
+                _3vaConnectionStateChannel = channels.Get<IPollable>("TD400_ETU_CONNECTION_STATE/3VA_CONNECTION_STATE");
+                _3wlConnectionStateChannel = channels.Get<IPollable>("TD400_ETU_CONNECTION_STATE/3WL_CONNECTION_STATE");
+                _batteryLevelChannel = channels.Get<IPollable>("TD400_DEVICE_POWER_STATE/BATTERY_LEVEL_STATE");
+            }
+            catch
             {
                 IsConnecting = false;
-                return;
+                throw;
             }
-
-            var channels = await TD400Device.GetChannelsAsync().ConfigureAwait(false);
-            _3vaConnectionStateChannel = channels.Get<IPollable>("TD400_ETU_CONNECTION_STATE/3VA_CONNECTION_STATE");
-            _3wlConnectionStateChannel = channels.Get<IPollable>("TD400_ETU_CONNECTION_STATE/3WL_CONNECTION_STATE");
-            _batteryLevelChannel = channels.Get<IPollable>("TD400_DEVICE_POWER_STATE/BATTERY_LEVEL_STATE");
 
             // A default token can never be cancelled, so the runtime start cannot be aborted from
             // here.
@@ -304,10 +312,9 @@ namespace Siemens.Automation.PMC.Bluetooth
                 {
                     await Handle3wlConnectedAsync().ConfigureAwait(false);
                 }
-                else
+                else if (changedValues.Values.HasValue(_3vaConnectionStateChannel) || changedValues.Values.HasValue(_3wlConnectionStateChannel))
                 {
-                    // Also reached when an update carries only a battery value, which clears a
-                    // known breaker.
+                    // An update that carries only a battery value keeps a known breaker.
                     HandleNoBreakerConnected();
                 }
             }
