@@ -3,8 +3,7 @@ using System;
 namespace Siemens.Automation.PMC.Core
 {
 	/// <summary>
-	/// Every member also sets a group bit (0x10, 0x20 or 0x40). Combining permissions from
-	/// different groups therefore mixes those group bits.
+	/// Unix mode bits, one bit each, so permissions of different groups combine without mixing.
 	/// </summary>
 	[Flags]
 	public enum FilePermissions
@@ -14,18 +13,18 @@ namespace Siemens.Automation.PMC.Core
 		// File permissions that are supported on Unix only.
 
 		// any user
-		AnyExecute = 0x11, // S_IXOTH
-		AnyWrite = 0x12, // S_IWOTH
-		AnyRead = 0x14, // S_IROTH
+		AnyExecute = 0x1, // S_IXOTH
+		AnyWrite = 0x2, // S_IWOTH
+		AnyRead = 0x4, // S_IROTH
 
 		// group
-		GroupExecute = 0x21, // S_IXGRP
-		GroupWrite = 0x22, // S_IWGRP
-		GroupRead = 0x24, // S_IRGRP
+		GroupExecute = 0x8, // S_IXGRP
+		GroupWrite = 0x10, // S_IWGRP
+		GroupRead = 0x20, // S_IRGRP
 
 		// owner
-		UserExecute = 0x41, // S_IXUSR
-		UserWrite = 0x42, // S_IWUSR
-		UserRead = 0x44, // S_IRUSR
+		UserExecute = 0x40, // S_IXUSR
+		UserWrite = 0x80, // S_IWUSR
+		UserRead = 0x100, // S_IRUSR
 	}
 }

@@ -8,8 +8,7 @@ namespace Siemens.Automation.PMC.Core
     {
         public static T Get<T>(this IList<T> list, int index, T defaultValue = default(T))
         {
-            // A negative index is not guarded and will throw from the indexer.
-            if (list != null && index < list.Count)
+            if (list != null && index >= 0 && index < list.Count)
                 return list[index];
             else
                 return defaultValue;
@@ -36,13 +35,13 @@ namespace Siemens.Automation.PMC.Core
         /// <summary>
         /// Reorders list to follow newOrder. Each match is removed from the working list, so
         /// duplicates pair up one-to-one. If the counts differ, a key has no match, or items are
-        /// left over, this returns false. On failure, matched items have already been removed from
-        /// the caller's list, so it is left partly emptied.
+        /// left over, this returns false and the caller's list stays as it was.
         /// </summary>
         public static bool Rearrange<TRearrange, TElement>(this IEnumerable<TRearrange> newOrder, ref List<TElement> list, 
                                                             Func<TElement, TRearrange, bool> equalsPredicate)
         {
             var reOrdered = new List<TElement>(list.Count);
+            var remaining = new List<TElement>(list);
             // Count() enumerates newOrder once here and again in the loop.
             bool consistent = list.Count == newOrder.Count();
 
@@ -50,22 +49,22 @@ namespace Siemens.Automation.PMC.Core
             {
                 foreach (var rearrange in newOrder)
                 {
-                    var itemIndex = list.FindIndex(x => equalsPredicate(x, rearrange));
+                    var itemIndex = remaining.FindIndex(x => equalsPredicate(x, rearrange));
                     if (itemIndex == -1)
                     {
                         consistent = false;
                         break;
                     }
 
-                    reOrdered.Add(list[itemIndex]);
-                    list.RemoveAt(itemIndex);
+                    reOrdered.Add(remaining[itemIndex]);
+                    remaining.RemoveAt(itemIndex);
                 }
             }
 
             if (consistent)
             {
                 // Every item must have been consumed for the reorder to count as complete.
-                consistent = list.Count == 0;
+                consistent = remaining.Count == 0;
             }
 
             if (consistent)

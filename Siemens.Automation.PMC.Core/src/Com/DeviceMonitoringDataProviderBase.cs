@@ -320,10 +320,10 @@ namespace Siemens.Automation.PMC.Core.Com
 			{
 				try
 				{
-					_onErrorLock.Release();
 					// Disconnect runs after the report, completing the subjects that subscribers
-					// were just notified on.
+					// were just notified on. It cancels waiting handlers before the lock is released.
 					Disconnect();
+					_onErrorLock.Release();
 				}
 				catch (ObjectDisposedException)
 				{

@@ -100,6 +100,9 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
             // An absent or empty UniformNames attribute yields an empty array, never null.
             UniformNames = elementItem.GetAttributeValue("UniformNames").SplitTrim(";").ToArrayOrEmpty();
             GroupMask = elementItem.GetAttributeValue("GroupMask", 0u);
+            // Scale is a power of ten. For example, Scale="-2" gives a factor of 0.01 and a
+            // missing Scale gives 1.
+            ScaleFactor = (float)Math.Pow(10, elementItem.GetAttributeValue("Scale", 0));
             MinValue = new ExtremeValue(elementItem.GetAttributeValue("MinValue", "0"), ValueFormat, ScaleFactor);
             MinValueExpression = elementItem.GetAttributeValue("MinValueExpression");
             MaxValue = new ExtremeValue(elementItem.GetAttributeValue("MaxValue"), ValueFormat, ScaleFactor);
@@ -107,9 +110,6 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
             ReadOnly = elementItem.GetAttributeValue("ReadOnly", false);
             ReadOnlyTags = elementItem.GetAttributeValue("ReadOnlyTags").Split(new[] { ";" }, StringSplitOptions.RemoveEmptyEntries);
             ReadOnlyTagExpression = elementItem.GetAttributeValue("ReadOnlyTagExpression", default(TagExpression));
-            // Scale is a power of ten. For example, Scale="-2" gives a factor of 0.01 and a
-            // missing Scale gives 1.
-            ScaleFactor = (float)Math.Pow(10, elementItem.GetAttributeValue("Scale", 0));
             SourceId = elementItem.GetAttributeValue("SourceID", -1);
             Unit = StaticStringFactory.Get(elementItem.GetAttributeValue("Unit"));
             // This sets the field directly, so a DropDownList cached earlier is not cleared.

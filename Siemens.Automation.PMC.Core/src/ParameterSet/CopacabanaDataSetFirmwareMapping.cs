@@ -121,9 +121,9 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
 		/// </summary>
 		public Version GetFirstDataSetVersion(HashSet<Version> firmwareVersions)
 		{
-			// For an empty set, firmwareVersion is null.
+			// For an empty set, firmwareVersion is null and so is the result.
 			var firmwareVersion = firmwareVersions.OrderBy(x => x).FirstOrDefault();
-			var version = Elements.GetDataSetVersion(firmwareVersion);
+			var version = firmwareVersion == null ? null : Elements.GetDataSetVersion(firmwareVersion);
 
 			return version;
 		}

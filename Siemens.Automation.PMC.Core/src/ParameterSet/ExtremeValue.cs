@@ -369,11 +369,11 @@ namespace Siemens.Automation.PMC.Core.ParameterSet
             switch (value._type)
             {
                 case ExtremaValueType.Int:
-                    // The factor is truncated for integer types: Int 10 * 0.5 gives 0 and 10 * 2.5
-                    // gives 20.
-                    return new ExtremeValue(value._intValue * (int)scaleFactor);
+                    // The product is truncated for integer types: Int 10 * 0.5 gives 5 and 10 * 2.5
+                    // gives 25.
+                    return new ExtremeValue((int)(value._intValue * scaleFactor));
                 case ExtremaValueType.UInt:
-                    return new ExtremeValue(value._uintValue * (uint)scaleFactor);
+                    return new ExtremeValue((uint)(value._uintValue * scaleFactor));
                 case ExtremaValueType.Float:
                     return new ExtremeValue(value._floatValue * scaleFactor);
                 case ExtremaValueType.Double:

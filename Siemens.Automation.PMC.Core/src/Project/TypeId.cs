@@ -163,8 +163,8 @@ namespace Siemens.Automation.PMC.Core.Project
             // Throws for an id that was never registered, unlike GetInfoAsync.
             TypeIdInfoRegistrationData data = _data[this];
             // Calls a static method by name on the configure type; nothing happens without such a
-            // type or method.
-            var methodInfo = data.ConfigureType?.GetTypeInfo().GetDeclaredMethod(data.ConfigureMethodName);
+            // type, name or method.
+            var methodInfo = data.ConfigureMethodName == null ? null : data.ConfigureType?.GetTypeInfo().GetDeclaredMethod(data.ConfigureMethodName);
             methodInfo?.Invoke(null, new object[] { builder });
         }
 
