@@ -55,7 +55,7 @@ namespace Siemens.Automation.PMC.Device.Sentron3WL
                 breakerProfileStatus.StateOfCircuitBreaker = CircuitBreakerStateComputed.GetValue(statusCBreaker);
             }
 
-            breakerProfileStatus.ReadyToSwitchOn = breakerProfileStatus.ReadyToSwitchOn;
+            breakerProfileStatus.ReadyToSwitchOn = statusCBreaker?.BreakerIsReady ?? false;
 
             values.Add(computedDataPoint, breakerProfileStatus);
 

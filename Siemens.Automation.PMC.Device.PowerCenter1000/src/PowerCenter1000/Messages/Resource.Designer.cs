@@ -273,7 +273,7 @@ namespace Siemens.Automation.PMC.Device.PowerCenter1000.Messages {
         }
 
         /// <summary>
-        ///   Looks up a localized string similar to Implausible undervoltage warning value / shortage voltage (e.g. protection not active) Phase 1 - end of value.
+        ///   Looks up a localized string similar to Threshold violation of overvoltage phase 1 - end of warning threshold 1.
         /// </summary>
         internal static string Event_LEAVE_LIMIT_VIOLATION_U_L1_OVERVOLTAGE_ALARM1_THRESHOLD {
             get {
