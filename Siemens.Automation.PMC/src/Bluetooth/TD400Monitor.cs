@@ -312,9 +312,10 @@ namespace Siemens.Automation.PMC.Bluetooth
                 {
                     await Handle3wlConnectedAsync().ConfigureAwait(false);
                 }
-                else if (changedValues.Values.HasValue(_3vaConnectionStateChannel) || changedValues.Values.HasValue(_3wlConnectionStateChannel))
+                else if (!changedValues.Values.HasValue(_batteryLevelChannel) || changedValues.Values.HasValue(_3vaConnectionStateChannel) || changedValues.Values.HasValue(_3wlConnectionStateChannel))
                 {
-                    // An update that carries only a battery value keeps a known breaker.
+                    // An update that carries only a battery value keeps a known breaker; an empty
+                    // one (the link is lost) clears it.
                     HandleNoBreakerConnected();
                 }
             }
